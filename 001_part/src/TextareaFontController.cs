@@ -1,0 +1,16 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class TextareaFontController : MonoBehaviour {
+    public Color color1;
+    GUIText textDisplay;
+
+    public void Update() {
+        gameObject.renderer.material.color = color1;
+    }
+
+    public void setAlpha(float a) {
+        color1.a = a;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class AiBossCustomController : AiBossController {
+
+	public PhaseCustom[] phaseCustom;
+
+	[System.Serializable]
+	public class PhaseCustom {
+		public bool isCustom;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Dissapearonstart : MonoBehaviour
+{
+	void Start()
+    {
+        renderer.enabled = false;
+        enabled = false;
+    }
+	
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GimmickElevatorController : MonoBehaviour {
+
+	public GameObject target;
+
+	public void SetElevatorActive(){
+		target.collider.enabled = true;
+	}
+}

@@ -1,0 +1,103 @@
+/*
+ * Shows a two-digit number by fading in the tagged sprites named for its ones and tens digits and
+ * fading out every other sprite with the same tag. The sprites are found by tag the first time a
+ * number is set. Later calls only act when the truncated value differs from the last one.
+ */
+using UnityEngine;
+
+public class StageUINumController : MonoBehaviour {
+
+	private GameObject[] num_sprites;
+	private int prev_num=0;
+	public string Tag;
+
+	private string prefix = "num";//i.e. num00, num01.. 
+
+	void awake(){
+		initSprites();
+	}
+
+
+	private void initSprites(){
+		num_sprites = GameObject.FindGameObjectsWithTag(Tag);
+		// Splits the number with remainder and integer division: 47 gives ones digit 7 and tens
+		// digit 4.
+		int num1 = prev_num % 10;
+		int num2 = prev_num / 10;
+		string num1_name = prefix + num1.ToString();
+		string num2_name = prefix + "0" + num2.ToString();
+		
+		foreach(GameObject num_sprite in num_sprites){
+			if(num_sprite.name.CompareTo(num1_name) == 0){
+				TweenColorFadeIn(num_sprite);
+			}else if(num_sprite.name.CompareTo(num2_name) == 0){
+				TweenColorFadeIn(num_sprite);
+			}else{
+				TweenColorInit(num_sprite);
+			}
+		}
+	}
+	
+	private void UpdateNum(float _num){
+		if(num_sprites == null){
+			initSprites();
+		}
+		
+		int num = (int)_num;
+		int num1 = num % 10;
+		int num2 = num / 10;
+		
+		string num1_name = prefix + num1.ToString();
+		// For 47 the names compared are num7 and num40.
+		string num2_name = prefix + num2.ToString() + "0";
+		
+		// An unchanged value starts no tweens, so repeated calls leave the sprites as they are.
+		if(prev_num != num){
+			prev_num = num;
+			foreach(GameObject num_sprite in num_sprites){
+				if(num_sprite.name.CompareTo(num1_name) == 0){
+					TweenColorFadeIn(num_sprite);
+				}else if(num_sprite.name.CompareTo(num2_name) == 0){
+					TweenColorFadeIn(num_sprite);
+				}else{
+					TweenColorFadeOut(num_sprite);
+				}
+			}
+		}
+	}
+
+	//fade in
+	public void TweenColorFadeIn(GameObject go){
+		Color color = Color.white;
+		color.a = 1f;
+		TweenColorBegin(go, 0.2f,color );
+	}
+	
+	//fade out
+	public void TweenColorFadeOut(GameObject go){
+		Color color = Color.white;
+		color.a = 0f;
+		TweenColorBegin(go, 0.2f,color );
+	}
+	//init
+	public void TweenColorInit(GameObject go){
+		Color color = Color.white;
+		color.a = 0f;
+		TweenColorBegin(go, 0f,color );
+	}
+	
+	public void TweenColorBegin(GameObject go,float duration, Color color){
+		TweenColor tw = TweenColor.Begin( go,duration, color );
+		tw.method = UITweener.Method.EaseInOut;
+		tw.callWhenFinished = "OnFadeMaskComplete";
+	}
+	
+	// Event when the tween is done playing
+	void OnFadeMaskComplete ()
+	{
+		Debug.Log( "Mask Faded" );
+	}
+		
+		
+		
+}
