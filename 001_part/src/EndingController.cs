@@ -2,21 +2,13 @@ using UnityEngine;
 
 [System.Serializable]
 
-public class EndingController : MonoBehaviour {
-
-  private float timer;
-  private float waitTime=1;
+public partial class EndingController : MonoBehaviour {
 
   public GameObject mvObject;
   private MovieTexture mv;
 
-  public float bgmTimerOffset = 4.5F;
-    
-  private GameObject bgmPlayer;
-
-  public GameObject[] endingImages;
-
-  public void Start(){
+  // called from Start/Update in 002_part's EndingController
+  public void StartMovie(){
 	
     if( mvObject ){
       mv = mvObject.renderer.material.mainTexture as MovieTexture;
@@ -26,8 +18,8 @@ public class EndingController : MonoBehaviour {
     
   }
 
-  public void Update(){
-	if( ! mv.isPlaying && Input.anyKeyDown ){
+  public void UpdateMovie(){
+	if( mv != null && ! mv.isPlaying && Input.anyKeyDown ){
 	  //TitleMenuのロード
 	  Application.LoadLevel("TitleMenu");
 	}

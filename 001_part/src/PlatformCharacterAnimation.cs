@@ -168,7 +168,7 @@ public class PlatformCharacterAnimation : MonoBehaviour {
 		if (_sqrMagnitude < 0.1f) {
 			return PlatformCharacterAnimationState.Idle;
 		}
-		return (characterMotor.inputRun == true) ? PlatformCharacterAnimationState.Running : PlatformCharacterAnimationState.Walking;
+		return (characterMotor.inputRun != 0) ? PlatformCharacterAnimationState.Running : PlatformCharacterAnimationState.Walking;
 	}
 
 	public virtual void DidPiyo() {

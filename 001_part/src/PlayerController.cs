@@ -381,6 +381,10 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	
+	public virtual bool isImpossibleControl() {
+		return isPiyo || CheckDead() || isKickback;
+	}
+	
 	public virtual bool CheckGameOver(){
 		if (CheckDead()) {
 			scene.GameOver();

@@ -291,6 +291,18 @@ public class SaveLoadController : MonoBehaviour {
     this.SendMessage( "SavePlayerPrefs" , args );
   }
 
+  // receiver of the two Save_* above: the record is merged into the one stored under args["key"]
+  public void SavePlayerPrefs( System.Collections.Hashtable args ){
+    string key = args["key"].ToString();
+    System.Collections.Hashtable record = JSONParse.bu( PlayerPrefs.GetString( key ) ) as System.Collections.Hashtable;
+    if( record == null ) record = new System.Collections.Hashtable();
+    foreach( System.Collections.DictionaryEntry entry in args ){
+      if( entry.Key.ToString() != "key" ) record[ entry.Key ] = entry.Value;
+    }
+    PlayerPrefs.SetString( key , JSONParse.ToJSON( record ) );
+    PlayerPrefs.Save();
+  }
+
   public string GetKeyName(){
     return SaveLoadController.keyPrefix + this.saveSlotIndex;
   }

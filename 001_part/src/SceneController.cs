@@ -328,7 +328,7 @@ public class SceneController : MonoBehaviour
 			targetTimeToDisappearNowSaving = 0;
 			GameObject ns = GameObject.Find("NowSaving");
 			ns.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
-			ns.SendMessage("setAlpha", 0, SendMessageOptions.DontRequireReceiver);
+			ns.SendMessage("setAlpha", 0f, SendMessageOptions.DontRequireReceiver);
 		}
 		
 		switch(state)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EndingController : MonoBehaviour {
+public partial class EndingController : MonoBehaviour {
 	
 	[System.Serializable]
 	public class EndingImage {
@@ -55,6 +55,7 @@ public class EndingController : MonoBehaviour {
 		timerForBgm = 0.0f;
 		GameObject bgmPlayer = GameObject.Find("BgmPlayer");
 		bgmPlayer.audio.Stop();
+		StartMovie();
 	}
 
 	// Update is called once per frame
@@ -89,6 +90,7 @@ public class EndingController : MonoBehaviour {
 		}
 		
 		pastTimeTotal += Time.deltaTime;
+		UpdateMovie();
 	}
 	
 	///////////////////////////////////////////////////////////

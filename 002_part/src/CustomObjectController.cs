@@ -1,0 +1,26 @@
+using UnityEngine;
+
+// Creates a unit's named objects (spells, effects, "StageClear", ...): the one of customObjects
+// with that name is instantiated at the unit, or on and under a given parent.
+public class CustomObjectController : MonoBehaviour {
+	public GameObject[] customObjects;
+
+	public void SetCustomObject(string objName) {
+		GameObject prefab = FindCustomObject(objName);
+		if (prefab != null) Instantiate(prefab, transform.position, transform.rotation);
+	}
+
+	public void SetCustomObjectWithParent(string objName, GameObject parent) {
+		GameObject prefab = FindCustomObject(objName);
+		if (prefab == null || parent == null) return;
+		GameObject go = (GameObject)Instantiate(prefab, parent.transform.position, parent.transform.rotation);
+		go.transform.parent = parent.transform;
+	}
+
+	GameObject FindCustomObject(string objName) {
+		foreach (GameObject o in customObjects) {
+			if (o != null && o.name == objName) return o;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,69 @@
+// The dump: one line for each active object (hierarchy order): path, position and what would show.
+//   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), alpha=A (renderer material colour),
+//   color.a=A (UIWidget), tween.a=A (TweenColor), movie=NAME playing|stopped (material's MovieTexture),
+//   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
+//   off=Type,... (switched-off Behaviours and renderers). Numbers with two decimals, invariant culture.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Dump
+{
+	public static void Write(TextWriter o)
+	{
+		o.WriteLine("=== frame " + Time.frameCount + " scene " + Application.loadedLevelName + " time " + F(Time.time));
+		foreach (GameObject go in Host.AllGameObjects)
+			if (go.transform.parent == null) Walk(o, go.transform, go.name);
+		if (GUI.HostLabels.Count > 0) o.WriteLine("gui: " + string.Join(" | ", GUI.HostLabels));
+	}
+
+	static void Walk(TextWriter o, Transform t, string path)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		o.WriteLine(Line(t.gameObject, path));
+		foreach (Transform child in t) Walk(o, child, path + "/" + child.name);
+	}
+
+	public static string Line(GameObject go, string path)
+	{
+		var sb = new StringBuilder(path).Append(" @").Append(go.transform.position);
+		var off = new List<string>();
+		foreach (Component c in go.GetComponents(typeof(Component))) {
+			if (c is Behaviour b && !b.enabled) off.Add(c.GetType().Name);
+			switch (c) {
+			case TextMesh tm: sb.Append(" text=\"").Append(Esc(tm.text)).Append('"'); break;
+			case GUIText gt: sb.Append(" text=\"").Append(Esc(gt.text)).Append('"'); break;
+			case UISprite sp: sb.Append(" sprite=").Append(sp.spriteName).Append(" color.a=").Append(F(sp.color.a)); break;
+			case UIWidget w: sb.Append(" color.a=").Append(F(w.color.a)); break;
+			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.color.a)); break;
+			case Renderer r:
+				if (!r.enabled) off.Add(c.GetType().Name);
+				Material m = r.sharedMaterial;
+				if (m == null) break;
+				sb.Append(" alpha=").Append(F(m.color.a));
+				if (m.mainTexture is MovieTexture mv) sb.Append(" movie=").Append(mv.name).Append(mv.isPlaying ? " playing" : " stopped");
+				break;
+			case AudioSource a:
+				if (a.clip != null)
+					sb.Append(" audio=").Append(a.clip.name).Append(a.isPlaying ? " playing" : " stopped").Append(" vol=").Append(F(a.volume)).Append(a.loop ? " loop" : "");
+				if (a.HostOneShotClip != null)
+					sb.Append(" oneshot=").Append(a.HostOneShotClip.name).Append(" vol=").Append(F(a.HostOneShotVolume));
+				break;
+			}
+		}
+		if (off.Count > 0) sb.Append(" off=").Append(string.Join(",", off));
+		return sb.ToString();
+	}
+
+	public static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+
+	static string F(float f) { return f.ToString("0.00", CultureInfo.InvariantCulture); }
+	static string Esc(string s) { return (s ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n"); }
+}
