@@ -1,8 +1,10 @@
-// The dump: one line for each active object (hierarchy order): path, position and what would show.
-//   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), alpha=A (renderer material colour),
-//   color.a=A (UIWidget), tween.a=A (TweenColor), movie=NAME playing|stopped (material's MovieTexture),
+// The dump: a header (frame, scene, time, screen size and mode, quality level), then one line an active
+// object in hierarchy order: path @position, then what would show:
+//   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), color.a=A (UIWidget), tween.a=FROM->TO (TweenColor),
+//   alpha=A (renderer's material colour), movie=NAME playing|stopped (its MovieTexture),
 //   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
-//   off=Type,... (switched-off Behaviours and renderers). Numbers with two decimals, invariant culture.
+//   selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
+// Numbers with two decimals, invariant culture; OnGUI labels on a last "gui:" line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,7 +17,8 @@ public static class Dump
 {
 	public static void Write(TextWriter o)
 	{
-		o.WriteLine("=== frame " + Time.frameCount + " scene " + Application.loadedLevelName + " time " + F(Time.time));
+		o.WriteLine("=== frame " + Time.frameCount + " scene " + Application.loadedLevelName + " time " + F(Time.time)
+			+ " screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " full" : " window") + " quality " + QualitySettings.GetQualityLevel());
 		foreach (GameObject go in Host.AllGameObjects)
 			if (go.transform.parent == null) Walk(o, go.transform, go.name);
 		if (GUI.HostLabels.Count > 0) o.WriteLine("gui: " + string.Join(" | ", GUI.HostLabels));
@@ -39,7 +42,7 @@ public static class Dump
 			case GUIText gt: sb.Append(" text=\"").Append(Esc(gt.text)).Append('"'); break;
 			case UISprite sp: sb.Append(" sprite=").Append(sp.spriteName).Append(" color.a=").Append(F(sp.color.a)); break;
 			case UIWidget w: sb.Append(" color.a=").Append(F(w.color.a)); break;
-			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.color.a)); break;
+			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.from.a)).Append("->").Append(F(tc.to.a)); break;
 			case Renderer r:
 				if (!r.enabled) off.Add(c.GetType().Name);
 				Material m = r.sharedMaterial;
@@ -55,6 +58,7 @@ public static class Dump
 				break;
 			}
 		}
+		if (UICamera.selectedObject == go) sb.Append(" selected");
 		if (off.Count > 0) sb.Append(" off=").Append(string.Join(",", off));
 		return sb.ToString();
 	}

@@ -35,7 +35,7 @@ public static class Kit
 		return source;
 	}
 
-	// A renderer with a material of its own (what sprites, quads and labels draw with).
+	// A renderer (its material, a copy of its own, is made when first read).
 	public static Renderer Quad(GameObject go)
 	{
 		return go.GetComponent<MeshRenderer>() ?? go.Add<MeshRenderer>();

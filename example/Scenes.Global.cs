@@ -24,24 +24,32 @@ public static partial class Scenes
 			var loading = Kit.Obj("UILoading", root);
 			var nlc = loading.Add<NowLoadingController>();
 			var bg = Kit.Obj("bg", loading).At(0f, 0f, -1f);
-			Kit.Quad(bg).sharedMaterial.color = new Color(0f, 0f, 0f, 0f);
+			Tinted(bg, new Color(0f, 0f, 0f, 0f));
 			bg.Add<StageUIStatusController>();
 			var fade = bg.Add<TweenColor>();
 			fade.eventReceiver = loading;
 			fade.enabled = false;
 			var nowLoading = Kit.Obj("nowLoading", loading).At(5f, -3f, -1f);
-			Kit.Quad(nowLoading);
+			Tinted(nowLoading, Color.white);
 			nlc.bg = bg;
 			nlc.nowLoading = nowLoading;
 			return root;
 		});
 	}
 
+	// A renderer with a material of its own, in that colour.
+	static Material Tinted(GameObject go, Color color)
+	{
+		var m = new Material(go.name) { color = color };
+		Kit.Quad(go).sharedMaterial = m;
+		return m;
+	}
+
 	// An object that fades in with the title menu (TextareaFontController drives its renderer's alpha).
 	static GameObject Fading(string name, GameObject parent, string tag = null)
 	{
 		var go = Kit.Obj(name, parent, tag);
-		Kit.Quad(go);
+		Tinted(go, Color.white);
 		go.Add<TextareaFontController>().color1 = new Color(1f, 1f, 1f, 0f);
 		return go;
 	}
@@ -52,7 +60,7 @@ public static partial class Scenes
 		Kit.Sound(Kit.Obj("BgmResouce"), "bgm_title", 120f, 1f);
 
 		var op = Kit.Obj("op").At(0f, 0f, 1f);
-		Kit.Quad(op).sharedMaterial.mainTexture = new MovieTexture("opening", 5f);
+		Tinted(op, Color.white).mainTexture = new MovieTexture("opening", 5f);
 
 		var uiRoot = Kit.Obj("UI Root (2D)");
 		var camera = Kit.Obj("Camera", uiRoot);
@@ -77,8 +85,7 @@ public static partial class Scenes
 			var message = button.Add<UIButtonMessage>();
 			message.target = menu;
 			message.functionName = calls[i];
-			Kit.Sound(button, "se_select", 0.3f);
-			button.Add<UIButtonSound>();
+			button.Add<UIButtonSound>().audioClip = new AudioClip("se_select", 0.3f);
 		}
 		// Down/right walk the menu in order, up/left back (the controller relinks Start and Config when no slot is saved).
 		for (int i = 0; i + 1 < names.Length; i++) {

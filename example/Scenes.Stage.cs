@@ -64,6 +64,13 @@ public static partial class Scenes
 		});
 	}
 
+	// What draws an object: a renderer with a white material of its own.
+	static GameObject Shown(GameObject go)
+	{
+		Kit.Quad(go).sharedMaterial = new Material(go.name);
+		return go;
+	}
+
 	// A placeholder animation clip added to the animation under its own name.
 	static AnimationClip Clip(Animation animation, string name, float length)
 	{
@@ -80,6 +87,7 @@ public static partial class Scenes
 	{
 		var player = Kit.Obj("Player", root, "Player").At(0f, 0f, -5f);
 		var cc = player.Add<CharacterController>();
+		player.Add<PlatformCharacterMotor>();
 		cc.center = new Vector3(0f, 1f, 0f);
 		cc.height = 2f;
 		Kit.Sound(player, null, 0f);
@@ -109,7 +117,7 @@ public static partial class Scenes
 		pa.spell7Animation = Clip(anim, "spell7", 1f);
 		pa.spell8Animation = Clip(anim, "spell8", 1f);
 
-		var motor = player.Add<PlatformCharacterMotor>();
+		var motor = player.GetComponent<PlatformCharacterMotor>();
 		Se(motor.createSlave, "se_create_slave", 0.5f);
 		Se(motor.createSlaveCancel, "se_cancel", 0.3f);
 		Se(motor.catching, "se_catch", 0.3f);
@@ -136,7 +144,7 @@ public static partial class Scenes
 		player.Add<Footstep>();
 		player.Add<Pusher>();
 
-		Kit.Quad(Kit.Obj("Body", player).At(0f, 1f, 0f));
+		Shown(Kit.Obj("Body", player).At(0f, 1f, 0f));
 		Kit.Sound(Kit.Obj("FootstepAudio", player), null, 0f);
 		slaves.rightHand = Kit.Obj("RightHand", player).At(0.5f, 1.2f, 0.5f);
 		Kit.Obj("ThrowPoint", player).At(0f, 1.5f, 1f);
@@ -187,7 +195,7 @@ public static partial class Scenes
 			exist.Bomb = bomb;
 			exist.PreBomb = preBomb;
 			exist.mesh = Kit.Obj("Mesh", go);
-			Kit.Quad(exist.mesh);
+			Shown(exist.mesh);
 			return go;
 		});
 		var names = new[] { "RunEffect", "PiyoEffect", "AmanoIwato", "SlaveMove", "GenkiDama", "UnsyuMusan", "Tatara", "Enmu", "TakeInSlave", "Meteor" };
@@ -241,11 +249,13 @@ public static partial class Scenes
 		pc.targetCamera = cam;
 	}
 
-	// A HUD sprite (an NGUI widget the tweens fade).
-	static GameObject Sprite(string name, GameObject parent, string tag = null)
+	// A HUD sprite (an NGUI widget the tweens fade), shown or not at first.
+	static GameObject Sprite(string name, GameObject parent, string tag = null, float alpha = 1f)
 	{
 		var go = Kit.Obj(name, parent, tag);
-		go.Add<UISprite>().spriteName = name;
+		var sprite = go.Add<UISprite>();
+		sprite.spriteName = name;
+		sprite.alpha = alpha;
 		return go;
 	}
 
@@ -272,12 +282,12 @@ public static partial class Scenes
 	static void HudPart(GameObject ui)
 	{
 		var upper = Sliding("BattleUpperUIParts", ui, 5f);
-		Kit.Quad(Kit.Obj("stage_ui_hp_bar", upper).At(-4f, 3f, 0f)).gameObject.Add<StageUIHPController>();
+		Shown(Kit.Obj("stage_ui_hp_bar", upper).At(-4f, 3f, 0f)).Add<StageUIHPController>();
 		Counter("ui_slave_num", upper, "UISlaveNum", 10);
 		Counter("ui_sp_num", upper, "UISpNum", 10);
 		Counter("Level", upper, "UILevelNum", 1);
 		Sprite("hyotan_exp", upper);
-		for (int i = 0; i < 5; i++) Sprite("stage_ui_status" + i, upper).Add<StageUIStatusController>();
+		for (int i = 0; i < 5; i++) Sprite("stage_ui_status" + i, upper, null, 0f).Add<StageUIStatusController>();
 		var popUp = Kit.Obj("PopUp", upper).Add<StageUIPopUpController>();
 		popUp.sprites = Array.ConvertAll(new[] { "LvUp", "sp_up", "atk_up", "atk_down", "def_up", "def_down" }, n => Sprite(n, popUp.gameObject));
 
@@ -285,7 +295,7 @@ public static partial class Scenes
 		var formation = Kit.Obj("UIFormation", bottom);
 		formation.Add<StageUIChangeController>();
 		for (int i = 0; i < 9; i++) Sprite("stage_ui_fromation_" + i, formation, "StageUIFormation");
-		Sprite("stage_ui_fromation_stay", bottom).Add<StageUIStatusController>();
+		Sprite("stage_ui_fromation_stay", bottom, null, 0f).Add<StageUIStatusController>();
 
 		var area = Kit.Obj("MessageArea", ui);
 		var messages = area.Add<PopupMessageAreaController>();
@@ -300,15 +310,15 @@ public static partial class Scenes
 	static void TalkPart(GameObject ui)
 	{
 		var area = Sliding("Textarea", ui, -6f).At(0f, -6f, 0f);
-		Kit.Quad(Kit.Obj("TextBody", area)).gameObject.Add<TextMesh>();
-		Kit.Quad(Kit.Obj("SpeakerName", area).At(-3f, 1f, 0f)).gameObject.Add<TextMesh>();
+		Shown(Kit.Obj("TextBody", area)).Add<TextMesh>();
+		Shown(Kit.Obj("SpeakerName", area).At(-3f, 1f, 0f)).Add<TextMesh>();
 		foreach (string side in new[] { "TalkCharacterLeft", "TalkCharacterRight" }) {
 			var portrait = Kit.Obj(side, ui).At(side.EndsWith("Left") ? -5f : 5f, 0f, 0f);
-			Kit.Quad(portrait).sharedMaterial.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0f));
+			Shown(portrait).renderer.sharedMaterial.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0f));
 			portrait.Add<TweenColorJs>();
 		}
 		var saving = Kit.Obj("NowSaving", ui).At(6f, -3.5f, 0f);
-		Kit.Quad(saving);
+		Shown(saving);
 		saving.Add<TextMesh>().text = "Now Saving...";
 		var slide = saving.Add<TweenPosition>();
 		slide.from = new Vector3(9f, -3.5f, 0f);
@@ -322,7 +332,7 @@ public static partial class Scenes
 	static GameObject CutInGraph(string name, GameObject parent, string tag = "CutIn")
 	{
 		var go = Kit.Obj(name, parent, tag);
-		Kit.Quad(go);
+		Shown(go);
 		go.Add<CutInGraphController>();
 		go.Add<StageUIStatusController>();
 		return go;
@@ -364,13 +374,13 @@ public static partial class Scenes
 	static void PausePart(GameObject ui, GameObject player)
 	{
 		var pause = Kit.Obj("Pause", ui);
-		Kit.Quad(Kit.Obj("PauseTitle", pause).At(0f, 2f, 0f));
+		Shown(Kit.Obj("PauseTitle", pause).At(0f, 2f, 0f));
 		var names = new[] { "BackButton", "ControllerExplanationButton", "PauseImageButton", "TitleBackButton" };
 		var calls = new[] { "EndPause", "StartGameExplanation", "ShowImageOnPause", "TitleBack" };
 		UIButtonKeys last = null;
 		for (int i = 0; i < names.Length; i++) {
 			var go = Kit.Obj(names[i], pause, "UIButton").At(0f, 1f - i, 0f);
-			Kit.Quad(go);
+			Shown(go);
 			var keys = Button(go, player, calls[i]);
 			if (last != null) Link(last, keys, false);
 			last = keys;
@@ -386,7 +396,7 @@ public static partial class Scenes
 		UIButtonKeys last = null;
 		for (int i = 0; i < pages.Length; i++) {
 			var go = Kit.Obj(pages[i], help).At(-3f + 3f * i, 2f, 0f);
-			Kit.Quad(go);
+			Shown(go);
 			var keys = go.Add<UIButtonKeys>();
 			if (last != null) Link(last, keys, true);
 			else selection.defaultObject = go;

@@ -21,14 +21,18 @@ public static partial class Scenes
 	{
 		all.Clear();
 		RegisterGlobal();
+		RegisterSlot();
 		RegisterConfig();
 		RegisterStage();
 		RegisterSelect();
+		RegisterEnding();
 	}
 
 	// Each group of scenes lives in a file of its own (Scenes.<Group>.cs).
-	static partial void RegisterGlobal();   // GlobalSettings prefab, TitleMenu, LoadSlot
+	static partial void RegisterGlobal();   // GlobalSettings prefab, TitleMenu
+	static partial void RegisterSlot();     // LoadSlot
 	static partial void RegisterConfig();   // Config, KeyConfig
 	static partial void RegisterStage();    // StageCommon prefab, Stage<n>_<sub> battle scenes
-	static partial void RegisterSelect();   // SelectStage, EndCreditRoll
+	static partial void RegisterSelect();   // SelectStage
+	static partial void RegisterEnding();   // EndCreditRoll
 }

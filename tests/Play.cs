@@ -1,6 +1,8 @@
 // Runs the game as the example does: a fresh engine, the example's scenes, an input script, its dump.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +17,24 @@ public static class Play
 		if (prefs != null) File.WriteAllText(path, prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", path);
 		Host.Reset();
+		cInput.Init();
+		RestoreGameStatics();
 		Scenes.RegisterAll();
 		Host.LoadScene(scene);
+	}
+
+	// The game's static fields as the program starts them (a real run starts in a fresh process).
+	static List<KeyValuePair<FieldInfo, object>> statics;
+
+	static void RestoreGameStatics()
+	{
+		if (statics == null) {
+			statics = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(SceneController).Assembly.GetTypes())
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+		}
+		foreach (var s in statics) s.Key.SetValue(null, s.Value);
 	}
 
 	// Runs script lines; returns what the run printed (dumps included).

@@ -11,6 +11,7 @@ public class BootLoaderController : MonoBehaviour {
 	private bool lastFullscState;
 
 	public virtual void  Awake (){
+		KeyconfigController.initInputSettings();
 		var StageCommonObj = GameObject.Find("StageCommon");
 		if(type == BootType.BATTLE){
 			if(!StageCommonObj){

@@ -43,6 +43,7 @@ public class GlobalBootLoader : MonoBehaviour {
             initialAwaked = false;
             ConfigUnity.changeUnityStatusFromDefaultConfigSettings();
             ConfigUnity.changeParametersAccordingToFullscMode();
+            KeyconfigController.initInputSettings();
         }
         
         lastFullscState = Screen.fullScreen;

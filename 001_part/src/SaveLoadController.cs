@@ -295,7 +295,7 @@ public class SaveLoadController : MonoBehaviour {
   public void SavePlayerPrefs( System.Collections.Hashtable args ){
     string key = args["key"].ToString();
     System.Collections.Hashtable record = JSONParse.bu( PlayerPrefs.GetString( key ) ) as System.Collections.Hashtable;
-    if( record == null ) record = new System.Collections.Hashtable();
+    record = new System.Collections.Hashtable();
     foreach( System.Collections.DictionaryEntry entry in args ){
       if( entry.Key.ToString() != "key" ) record[ entry.Key ] = entry.Value;
     }

@@ -13,4 +13,8 @@ public class TextareaFontController : MonoBehaviour {
     public void setAlpha(float a) {
         color1.a = a;
     }
+
+    public void setText(string text) {
+        ((TextMesh)GetComponent(typeof(TextMesh))).text = text;
+    }
 }

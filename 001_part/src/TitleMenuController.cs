@@ -239,7 +239,7 @@ public class TitleMenuController : MonoBehaviour {
             }
             else {
                 foreach(GameObject gameObj in (IEnumerable)fadeinObjects) {
-                    gameObj.SendMessage("setAlpha",(float)0);
+                    gameObj.SendMessage("setAlpha",(object)(float)0);
                 }
                 bool isMovieFocus = false;
                 if(mv != null) {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 // The player's screen and sound settings (volumes 0..100), kept in PlayerPrefs. The current
-// settings are loaded on first use; what was never saved is the screen and quality Unity runs
-// with and full volumes.
+// settings are the saved ones; what was never saved is the screen and quality Unity runs with
+// and full volumes.
 public class ConfigSettings
 {
 	public int resolutionIndex;
@@ -12,7 +12,6 @@ public class ConfigSettings
 	public int seVolume;
 
 	static string KEY = "Config.";
-	static ConfigSettings current;
 
 	public ConfigSettings()
 	{
@@ -31,8 +30,7 @@ public class ConfigSettings
 
 	public static ConfigSettings getCurrentSettings()
 	{
-		if (current == null) current = loadFromPlayerPrefs();
-		return current;
+		return loadFromPlayerPrefs();
 	}
 
 	public static ConfigSettings loadFromPlayerPrefs()
@@ -46,7 +44,6 @@ public class ConfigSettings
 		return s;
 	}
 
-	// Saved settings become the current ones.
 	public void saveToPlayerPrefs()
 	{
 		PlayerPrefs.SetInt(KEY + "resolutionIndex", resolutionIndex);
@@ -55,7 +52,6 @@ public class ConfigSettings
 		PlayerPrefs.SetInt(KEY + "volume", volume);
 		PlayerPrefs.SetInt(KEY + "seVolume", seVolume);
 		PlayerPrefs.Save();
-		if (current != null && current != this) current.copyFrom(this);
 	}
 
 	public void copyFrom(ConfigSettings other)

@@ -21,16 +21,17 @@ public static class ConfigUnity
 		}
 	}
 
-	// The full-screen state can change outside the config screen (Alt+Enter): the current settings
-	// follow it, and in full screen their resolution follows the screen's.
+	// The full-screen state can change outside the config screen (Alt+Enter): in full screen the
+	// saved resolution follows the screen's.
 	public static void changeParametersAccordingToFullscMode()
 	{
-		ConfigSettings s = ConfigSettings.getCurrentSettings();
-		s.isFullscreenIndex = Screen.fullScreen ? 1 : 0;
 		if (!Screen.fullScreen) return;
+		ConfigSettings s = ConfigSettings.getCurrentSettings();
 		for (int i = 0; i < SelectableSettings.resolutions.Length; i++) {
-			if (SelectableSettings.resolutions[i].width == Screen.width && SelectableSettings.resolutions[i].height == Screen.height) {
+			Resolution r = SelectableSettings.resolutions[i];
+			if (r.width == Screen.width && r.height == Screen.height && s.resolutionIndex != i) {
 				s.resolutionIndex = i;
+				s.saveToPlayerPrefs();
 			}
 		}
 	}

@@ -147,7 +147,7 @@ public partial class EndingController : MonoBehaviour {
 				bgmPlayer.audio.loop = false;
 				bgmPlayer.SendMessage("ChangeAudioClip", current.fadeinBgm);
 				bgmPlayer.SendMessage("ChangeMaxVolume", ConfigUnity.getCurrentSEVolume() * current.fadeinBgmVolume);
-				bgmPlayer.SendMessage("SetFadeinTime", current.fadeoutBgmInfo.spanTime);
+				bgmPlayer.SendMessage("SetFadeinTime", current.fadeinInfo.spanTime);
 				bgmPlayer.SendMessage("CustomFadeIn");
 			}
 			current.fadeinInfo.alreadyFade = true;

@@ -230,7 +230,7 @@ public class KeyconfigController : MonoBehaviour {
 			}
 			else
 			{
-				settingMenus[i].SendMessage("setAlpha", 0.5 * menuAlpha);
+				settingMenus[i].SendMessage("setAlpha", 0.5f * menuAlpha);
 				settingMenus[i].SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
 			}
 		}

@@ -41,7 +41,7 @@ public class UICamera : MonoBehaviour
 		mLastFrame = Time.frameCount;
 
 		GameObject sel = mSelected;
-		if (sel == null) return;
+		if (sel == null || !sel.activeInHierarchy) return;
 		foreach (KeyCode key in arrows)
 			if (Input.GetKeyDown(key)) Notify(sel, "OnKey", key);
 

@@ -5,14 +5,12 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
 
 	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public float duration = 1f;
 	// UI tweens run on real time, so they go on while the game is paused (timeScale 0).
 	public bool ignoreTimeScale = true;
-	// When a Once tween ends, callWhenFinished is sent to eventReceiver with the tween as argument.
+	// When the tween ends, callWhenFinished is sent to eventReceiver with the tween as argument.
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
@@ -29,14 +27,7 @@ public abstract class UITweener : MonoBehaviour
 		mLastReal = now;
 		mFactor += (duration > 0f ? delta / duration : 1000f) * mDirection;
 
-		if (style == Style.Loop) {
-			if (mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-		} else if (style == Style.PingPong) {
-			if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
-		}
-
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f)) {
+		if (mDirection > 0f ? mFactor >= 1f : mFactor <= 0f) {
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
@@ -74,14 +65,13 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	// Reuses the object's tween of this type (restarted from 0, forward, once), or adds one.
+	// Reuses the object's tween of this type (restarted from 0, forward), or adds one.
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;
-		comp.style = Style.Once;
 		comp.duration = duration;
 		comp.enabled = true;
 		return comp;

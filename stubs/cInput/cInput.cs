@@ -11,6 +11,8 @@ public static class cInput
 	static readonly Dictionary<string, string[]> axes = new Dictionary<string, string[]>();
 	// Keys made from joystick axes: the last frame each was read and its state then and before.
 	static readonly Dictionary<string, int[]> axisKeyStates = new Dictionary<string, int[]>();
+	// An action asked for with no key defined is reported once, not every frame.
+	static readonly HashSet<string> reported = new HashSet<string>();
 
 	public static void Init() { bindings.Clear(); }
 
@@ -28,6 +30,11 @@ public static class cInput
 		bindings[action] = new[] { primary, secondary };
 		PlayerPrefs.SetString(Prefix + action, primary + "|" + secondary);
 		PlayerPrefs.Save();
+	}
+
+	static void Missing(string action)
+	{
+		if (reported.Add(action)) Debug.LogError("cInput: no key is defined for " + action);
 	}
 
 	public static bool IsKeyDefined(string action) { return Binding(action) != null; }
@@ -52,7 +59,7 @@ public static class cInput
 	{
 		if (index == 0) return action;
 		string[] keys = Binding(action);
-		if (keys == null) { Debug.LogError("cInput: no key is defined for " + action); return string.Empty; }
+		if (keys == null) { Missing(action); return string.Empty; }
 		return keys[index == 2 ? 1 : 0];
 	}
 
@@ -61,7 +68,7 @@ public static class cInput
 	static bool Check(string action, Query q)
 	{
 		string[] keys = Binding(action);
-		if (keys == null) { Debug.LogError("cInput: no key is defined for " + action); return false; }
+		if (keys == null) { Missing(action); return false; }
 		return CheckKey(keys[0], q) || CheckKey(keys[1], q);
 	}
 
@@ -85,7 +92,6 @@ public static class cInput
 	public static bool GetKey(string action) { return Check(action, Query.Held); }
 	public static bool GetKeyDown(string action) { return Check(action, Query.Down); }
 	public static bool GetKeyUp(string action) { return Check(action, Query.Up); }
-	public static bool GetButton(string action) { return Check(action, Query.Held); }
 	public static bool GetButtonDown(string action) { return Check(action, Query.Down); }
 	public static bool GetButtonUp(string action) { return Check(action, Query.Up); }
 }

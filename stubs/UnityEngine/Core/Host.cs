@@ -67,6 +67,7 @@ namespace UnityEngine
 			Scheduler.ResumeCoroutines();
 			Scheduler.RunInvokes();
 			Each("LateUpdate");
+			GUI.HostBeginFrame();
 			Each("OnGUI");
 			ProcessDestroys();
 			if (pendingLoad != null) {
