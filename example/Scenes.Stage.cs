@@ -141,7 +141,10 @@ public static partial class Scenes
 		h.isDamageInterval = true;
 		player.Add<team>().teamnumber = 1;
 		player.Add<PlayerStatusBridge>();
-		player.Add<Footstep>();
+		var steps = player.Add<Footstep>();
+		steps.otherClips = new[] { new AudioClip("step_other", 0.2f) };
+		steps.woodClips = new[] { new AudioClip("step_wood", 0.2f) };
+		steps.dirtClips = new[] { new AudioClip("step_dirt", 0.2f) };
 		player.Add<Pusher>();
 
 		Shown(Kit.Obj("Body", player).At(0f, 1f, 0f));
@@ -404,12 +407,21 @@ public static partial class Scenes
 		}
 	}
 
-	// The formation ring (FormationLogoController); its logos are the formation part's.
+	// The formation ring (FormationLogoController): a logo per formation and the cancel logo in the centre
+	// (the key links between logos and their explanations are the formation part's).
 	static void FormationChangerPart(GameObject ui)
 	{
 		var changer = Kit.Obj("FormationChanger", ui);
 		var flc = changer.Add<FormationLogoController>();
-		flc.selectingFrame = Kit.Obj("SelectingFrame", changer);
+		flc.selectingFrame = Sprite("SelectingFrame", changer);
 		flc.LOGO_CIRCLE_RADIUS = 3f;
+		flc.enableCancelLogo = true;
+		flc.cancelLogoIndex = 9;
+		flc.logoInformation = new FormationLogoInformation[10];
+		for (int i = 0; i < 10; i++) {
+			var info = flc.logoInformation[i] = new FormationLogoInformation();
+			info.status = FormationController.FormationIndexToStatus(i);
+			info.targetLogo = Sprite("formation_logo_" + i, changer);
+		}
 	}
 }

@@ -16,6 +16,8 @@ public static class Play
 		string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 		if (prefs != null) File.WriteAllText(path, prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", path);
+		if (Environment.GetEnvironmentVariable("VERSION_CHECK_URL") == null)   // the title's version check stays on this machine
+			Environment.SetEnvironmentVariable("VERSION_CHECK_URL", "http://127.0.0.1:9/current_version.txt");
 		Host.Reset();
 		cInput.Init();
 		RestoreGameStatics();

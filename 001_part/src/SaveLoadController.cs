@@ -156,7 +156,7 @@ public class SaveLoadController : MonoBehaviour {
       if( this.mode == SaveLoadController.MODE_SAISHOKARA ){
 	System.Collections.Hashtable hash = new System.Collections.Hashtable();
 	hash["saveSlotIndex"] = this.saveSlotIndex;
-	hash["play_level"] = slotSaveData.ContainsKey("play_level") ? slotSaveData["play_level"] : 0;
+	hash["play_level"] = slotSaveData != null && slotSaveData.ContainsKey("play_level") ? slotSaveData["play_level"] : 0;
 	this.SetSaveSlotIndex(hash);
 
 	this.mode = SaveLoadController.MODE_LOAD;
@@ -295,7 +295,7 @@ public class SaveLoadController : MonoBehaviour {
   public void SavePlayerPrefs( System.Collections.Hashtable args ){
     string key = args["key"].ToString();
     System.Collections.Hashtable record = JSONParse.bu( PlayerPrefs.GetString( key ) ) as System.Collections.Hashtable;
-    record = new System.Collections.Hashtable();
+    if( record == null ) record = new System.Collections.Hashtable();
     foreach( System.Collections.DictionaryEntry entry in args ){
       if( entry.Key.ToString() != "key" ) record[ entry.Key ] = entry.Value;
     }
