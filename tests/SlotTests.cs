@@ -184,13 +184,23 @@ public class SlotTests
 		dump = Play.Script("press DownArrow", "dump");
 		Assert.Contains("selected", Line(dump, "Slot3"));   // the empty slot is skipped
 
-		string printed = Printed(() => Play.Script("press Return", "wait 100"));
+		Play.Script("press Return", "wait 100");
 		SaveLoadController s = Save();
 		SaveData d = s.saveData;
 		Assert.Equal(new object[] { 3, 900, 9, 4, "4", "0", 400, 5, 12, 2, 1, SaveLoadController.LEVEL_NORMAL },
 			new object[] { s.saveSlotIndex, s.exp, s.lv, s.nextStageIndex, d.stageIndex, d.subStageName, d.hp, d.sp, d.slaves, d.formation, d.view, d.play_level });
-		// the stage select is another part's scene: loaded once it is there, asked for by name until then
-		Assert.True(Application.loadedLevelName == "SelectStage" || printed.Contains("Level 'SelectStage'"));
+		Assert.Equal("SelectStage", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SelectStagePicksAnUnlockedStageAndStartsIt()
+	{
+		Play.Start("SelectStage", Prefs(Slot1.Replace("\"stageIndex\":\"2\"", "\"stageIndex\":\"1\"")));
+		Save().SetSaveSlotIndex(Record(1));   // as the picked slot does
+		string dump = Play.Script("wait 70", "press RightArrow", "press RightArrow", "wait 20", "dump", "press Z", "wait 100");
+		Assert.Contains("alpha=1.00", Line(dump, "stage_name_2"));   // no further than the last unlocked
+		Assert.Equal("Stage2_0", Application.loadedLevelName);   // not the saved stage: a fresh start
+		Assert.Equal(new object[] { "2", "0" }, new[] { Record(1)["stageIndex"], Record(1)["subStageName"] });
 	}
 
 	[Fact]
