@@ -39,6 +39,9 @@ public static class Play
 		foreach (var s in statics) s.Key.SetValue(null, s.Value);
 	}
 
+	// The prefix of a save slot's PlayerPrefs key, as SaveLoadController writes it.
+	public static readonly string SlotKey = (string)typeof(SaveLoadController).GetField("keyPrefix", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
 	// Runs script lines; returns what the run printed (dumps included).
 	public static string Script(params string[] lines)
 	{

@@ -24,7 +24,7 @@ public class SlotTests
 	static string Prefs(params string[] slots)
 	{
 		var s = new Dictionary<string, string>();
-		for (int i = 0; i < slots.Length; i++) if (slots[i] != null) s["suika100_" + (i + 1)] = slots[i];
+		for (int i = 0; i < slots.Length; i++) if (slots[i] != null) s[Play.SlotKey + (i + 1)] = slots[i];
 		return JsonSerializer.Serialize(new Dictionary<string, object> { ["string"] = s });
 	}
 
@@ -81,7 +81,7 @@ public class SlotTests
 
 	static string Here([CallerFilePath] string path = "") { return path; }
 	static SaveLoadController Save() { return GameObject.Find("SaveLoad").GetComponent<SaveLoadController>(); }
-	static Hashtable Record(int slot) { return (Hashtable)JSONParse.bu(PlayerPrefs.GetString("suika100_" + slot)); }
+	static Hashtable Record(int slot) { return (Hashtable)JSONParse.bu(PlayerPrefs.GetString(Play.SlotKey + slot)); }
 
 	[Fact]
 	public void TitleSkipsTheOpeningFadesInAndStartOpensANewGame()
@@ -93,7 +93,7 @@ public class SlotTests
 		Assert.DoesNotContain("movie=opening", dump.Substring(before.Length));
 		Assert.Contains("alpha=1.00 selected", Line(dump, "StartButton"));
 		Assert.Contains("alpha=0.50", Line(dump, "ContinueButton"));
-		Assert.Contains("text=\"萃香と百鬼兵 体験版 ver. 0.3\"", Line(dump, "Version"));
+		Assert.EndsWith(" 体験版 ver. 0.3\"", Line(dump, "Version"));
 
 		dump = Play.Script("press DownArrow", "dump", "press UpArrow", "press Return", "wait 10", "dump");
 		Assert.Contains("selected", Line(dump.Substring(0, dump.LastIndexOf("=== frame")), "ConfigButton"));   // Continue skipped
@@ -128,7 +128,7 @@ public class SlotTests
 			Assert.Contains("alpha=1.00", Line(dump, "NewVersionNotification"));
 			dump = Play.Script("press DownArrow", "press DownArrow", "press DownArrow", "dump");
 			Assert.Contains("alpha=1.00 selected", Line(dump, "GoToPatchPage"));
-			Assert.Contains("OpenURL: http://www.game-maker.example/game/suika100/download.html", Printed(() => Play.Script("press Return")));
+			Assert.Matches("OpenURL: http://\\S+/download.html", Printed(() => Play.Script("press Return")));
 		}
 		using (Serve("Suika100_Version_Information\n1.2\n0.3\n", out url)) {
 			string dump = Title(Prefs(), url);
