@@ -3,7 +3,7 @@
 //   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), color.a=A (UIWidget), tween.a=FROM->TO (TweenColor),
 //   alpha=A (renderer's material colour), movie=NAME playing|stopped (its MovieTexture),
 //   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
-//   selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
+//   hp=CUR/MAX (health), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
 // Numbers with two decimals, invariant culture; OnGUI labels on a last "gui:" line.
 using System;
 using System.Collections.Generic;
@@ -42,6 +42,7 @@ public static class Dump
 			case GUIText gt: sb.Append(" text=\"").Append(Esc(gt.text)).Append('"'); break;
 			case UISprite sp: sb.Append(" sprite=").Append(sp.spriteName).Append(" color.a=").Append(F(sp.color.a)); break;
 			case UIWidget w: sb.Append(" color.a=").Append(F(w.color.a)); break;
+			case health h: sb.Append(" hp=").Append(h.GetCurrenthealth()).Append('/').Append(h.GetMaxhealth()); break;
 			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.from.a)).Append("->").Append(F(tc.to.a)); break;
 			case Renderer r:
 				if (!r.enabled) off.Add(c.GetType().Name);

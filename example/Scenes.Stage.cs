@@ -27,9 +27,29 @@ public static partial class Scenes
 		boot.stageCommon = StageCommonPrefab();
 		boot.globalSettings = GlobalSettingsPrefab();
 		Kit.Sound(Kit.Obj("BgmResouce"), "bgm_" + scene, 180f, 0.8f);
-		StageObjects(scene);
-		Kit.Obj("EnemyRoot");
+		var objects = StageObjects(scene);
+		var enemies = Kit.Obj("EnemyRoot");
+		AddEnemies(scene, objects, enemies);
+		AddBoss(scene, objects, enemies);
+		AddGimmicks(scene, objects);
+		AddEvents(scene, objects);
+		AddClear(scene, objects);
+		AddMap(scene, objects);
+		AddProps(scene, objects);
 	}
+
+	// What each area puts into a stage scene, in a file of its own (Scenes.<Area>.cs).
+	static partial void AddEnemies(string scene, GameObject objects, GameObject enemyRoot);   // Scenes.Enemies.cs
+	static partial void AddBoss(string scene, GameObject objects, GameObject enemyRoot);      // Scenes.Bosses.cs
+	static partial void AddGimmicks(string scene, GameObject objects);                        // Scenes.Gimmicks.cs
+	static partial void AddEvents(string scene, GameObject objects);                          // Scenes.Events.cs
+	static partial void AddClear(string scene, GameObject objects);                           // Scenes.Clear.cs
+	static partial void AddMap(string scene, GameObject objects);                             // Scenes.Map.cs
+	static partial void AddProps(string scene, GameObject objects);                           // Scenes.Effects.cs
+	// What each area adds to StageCommon (root, the player, the UI camera).
+	static partial void CommonFormation(GameObject root, GameObject player, GameObject ui);   // Scenes.Formation.cs
+	static partial void CommonMap(GameObject root, GameObject player, GameObject ui);         // Scenes.Map.cs
+	static partial void CommonEffects(GameObject root, GameObject player, GameObject ui);     // Scenes.Effects.cs
 
 	// The level: a floor tagged Field and the start point UnitlistManager puts the player on.
 	static GameObject StageObjects(string scene)
@@ -60,6 +80,9 @@ public static partial class Scenes
 			ExplanationPart(ui);
 			FormationChangerPart(ui);
 			foreach (string side in new[] { "AnchorTopLeft", "AnchorBottomRight" }) Kit.Obj(side, ui, "Anchor").Add<UIAnchor>();
+			CommonFormation(root, player, ui);
+			CommonMap(root, player, ui);
+			CommonEffects(root, player, ui);
 			return root;
 		});
 	}

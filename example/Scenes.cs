@@ -26,6 +26,7 @@ public static partial class Scenes
 		RegisterStage();
 		RegisterSelect();
 		RegisterEnding();
+		RegisterSamples();
 	}
 
 	// Each group of scenes lives in a file of its own (Scenes.<Group>.cs).
@@ -35,4 +36,5 @@ public static partial class Scenes
 	static partial void RegisterStage();    // StageCommon prefab, Stage<n>_<sub> battle scenes
 	static partial void RegisterSelect();   // SelectStage
 	static partial void RegisterEnding();   // EndCreditRoll
+	static partial void RegisterSamples();  // the sample scripts' scenes (Scenes.Effects.cs)
 }
