@@ -1,9 +1,9 @@
 // The dump: a header (frame, scene, time, screen size and mode, quality level), then one line an active
-// object in hierarchy order: path @position, then what would show:
+// object in hierarchy order: path @position [rot=euler angles unless none], then what would show:
 //   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), color.a=A (UIWidget), tween.a=FROM->TO (TweenColor),
-//   alpha=A (renderer's material colour), movie=NAME playing|stopped (its MovieTexture),
+//   alpha=A (renderer's material colour), uv=(X, Y) (its texture offset), movie=NAME playing|stopped (its MovieTexture),
 //   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
-//   hp=CUR/MAX (health), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
+//   anim=CLIP (each playing animation state), hp=CUR/MAX (health), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
 // Numbers with two decimals, invariant culture; OnGUI labels on a last "gui:" line.
 using System;
 using System.Collections.Generic;
@@ -34,6 +34,7 @@ public static class Dump
 	public static string Line(GameObject go, string path)
 	{
 		var sb = new StringBuilder(path).Append(" @").Append(go.transform.position);
+		if (go.transform.rotation != Quaternion.identity) sb.Append(" rot=").Append(go.transform.eulerAngles);
 		var off = new List<string>();
 		foreach (Component c in go.GetComponents(typeof(Component))) {
 			if (c is Behaviour b && !b.enabled) off.Add(c.GetType().Name);
@@ -42,6 +43,7 @@ public static class Dump
 			case GUIText gt: sb.Append(" text=\"").Append(Esc(gt.text)).Append('"'); break;
 			case UISprite sp: sb.Append(" sprite=").Append(sp.spriteName).Append(" color.a=").Append(F(sp.color.a)); break;
 			case UIWidget w: sb.Append(" color.a=").Append(F(w.color.a)); break;
+			case Animation an: foreach (AnimationState st in an) if (st.enabled) sb.Append(" anim=").Append(st.name); break;
 			case health h: sb.Append(" hp=").Append(h.GetCurrenthealth()).Append('/').Append(h.GetMaxhealth()); break;
 			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.from.a)).Append("->").Append(F(tc.to.a)); break;
 			case Renderer r:
@@ -49,6 +51,7 @@ public static class Dump
 				Material m = r.sharedMaterial;
 				if (m == null) break;
 				sb.Append(" alpha=").Append(F(m.color.a));
+				if (m.HostProperty("_MainTex.offset") is Vector2 uv) sb.Append(" uv=(").Append(F(uv.x)).Append(", ").Append(F(uv.y)).Append(')');
 				if (m.mainTexture is MovieTexture mv) sb.Append(" movie=").Append(mv.name).Append(mv.isPlaying ? " playing" : " stopped");
 				break;
 			case AudioSource a:

@@ -56,6 +56,8 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture texture) { m_Props[propertyName] = texture; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + ".offset"] = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Props[propertyName + ".scale"] = scale; }
+		// Host: a property as last set (a texture's offset and scale under "<name>.offset", "<name>.scale"), or null.
+		public object HostProperty(string key) { object v; return m_Props.TryGetValue(key, out v) ? v : null; }
 	}
 
 	public class Texture : Object
