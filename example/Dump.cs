@@ -3,7 +3,8 @@
 //   text="..." (TextMesh/GUIText), sprite=NAME (UISprite), color.a=A (UIWidget), tween.a=FROM->TO (TweenColor),
 //   alpha=A (renderer's material colour), uv=(X, Y) (its texture offset), movie=NAME playing|stopped (its MovieTexture),
 //   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
-//   anim=CLIP (each playing animation state), hp=CUR/MAX (health), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
+//   scale=(X, Y, Z) (unless one), tint.a=A (the material's _TintColor alpha, when set),
+//   anim=CLIP (each playing animation state), hp=CUR/MAX (health), tex=NAME (a TweenColorJs portrait's texture), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
 // Numbers with two decimals, invariant culture; OnGUI labels on a last "gui:" line.
 using System;
 using System.Collections.Generic;
@@ -44,7 +45,9 @@ public static class Dump
 			case UISprite sp: sb.Append(" sprite=").Append(sp.spriteName).Append(" color.a=").Append(F(sp.color.a)); break;
 			case UIWidget w: sb.Append(" color.a=").Append(F(w.color.a)); break;
 			case Animation an: foreach (AnimationState st in an) if (st.enabled) sb.Append(" anim=").Append(st.name); break;
+			case Transform t: if (t.localScale != Vector3.one) sb.Append(" scale=").Append(t.localScale); if (go.renderer != null && go.renderer.sharedMaterial?.HostProperty("_TintColor") is Color tint) sb.Append(" tint.a=").Append(F(tint.a)); break;
 			case health h: sb.Append(" hp=").Append(h.GetCurrenthealth()).Append('/').Append(h.GetMaxhealth()); break;
+			case TweenColorJs tj: sb.Append(" tex=").Append(go.renderer.sharedMaterial.mainTexture?.name); break;
 			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.from.a)).Append("->").Append(F(tc.to.a)); break;
 			case Renderer r:
 				if (!r.enabled) off.Add(c.GetType().Name);

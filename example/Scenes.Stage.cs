@@ -175,6 +175,7 @@ public static partial class Scenes
 		slaves.rightHand = Kit.Obj("RightHand", player).At(0.5f, 1.2f, 0.5f);
 		Kit.Obj("ThrowPoint", player).At(0f, 1.5f, 1f);
 		slaves.landingPoint = Kit.Obj("LandingPoint", root);
+		slaves.putSpeed = 0;   // no push: the stand-in's bodies have no ground friction that would stop it
 		var hand = Kit.Obj("RightHandCollider", player).At(0.5f, 1f, 1f);
 		var hit = hand.Add<SphereCollider>();
 		hit.isTrigger = true;
@@ -184,8 +185,23 @@ public static partial class Scenes
 		ap.attaker = player;
 		ap.team = 1;
 		hand.Add<RightHandController>();
+		Kit.Obj("PlayerCameraTarget", player);
+		PlayerEffects(player);
 		PlayerPrefabs(player, slaves);
 		return player;
+	}
+
+	// The effects FxEffectController switches on the player: the one-shots go after a second, the landing
+	// cursor traces the landing point that SlaveController moves.
+	static void PlayerEffects(GameObject player)
+	{
+		var names = new[] { "spell_circle", "vacuum", "fire", "SpRevival", "SlavesUp", "SlavesDown", "lvup", "exp", "throwPoint" };
+		player.Add<FxEffectController>().fxEffects = Array.ConvertAll(names, name => Host.Prefab(() => {
+			var fx = Shown(Kit.Obj(name));
+			if (name == "throwPoint") fx.Add<TraceObjectController>().TargetObjectName = "LandingPoint";
+			else if (name != "vacuum") fx.Add<TimedObjectDestructor>().timeOut = 1f;
+			return fx;
+		}));
 	}
 
 	// What the player's code spawns: the slave (with its bomb), and the named effects and spells of
@@ -193,20 +209,31 @@ public static partial class Scenes
 	static void PlayerPrefabs(GameObject player, SlaveController slaves)
 	{
 		var bomb = Host.Prefab(() => {
-			var go = Kit.Obj("Bomb");
+			var go = Kit.Obj("Bomb", null, "Shot");
 			go.Add<SphereCollider>().isTrigger = true;
 			Kit.Sound(go, "se_bomb", 1.5f).playOnAwake = true;
 			go.Add<bomb>().team = 1;
 			return go;
 		});
 		var preBomb = Host.Prefab(() => Kit.Obj("PreBomb"));
+		var slaveMove = Host.Prefab(() => {
+			var go = Kit.Obj("SlaveMove");
+			var body = go.Add<CharacterController>();
+			body.center = new Vector3(0f, 0.5f, 0f);
+			body.height = 1f;
+			var anim = go.Add<Animation>();
+			foreach (string clip in new[] { "idle", "run" }) Clip(anim, clip, 1f);
+			go.Add<SpellSlaveMoveController>();
+			go.Add<SpellActivateController>().activateObject = bomb;
+			return go;
+		});
 		slaves.slavePrefab = Host.Prefab(() => {
 			var go = Kit.Obj("Slave", null, "character");
 			go.layer = LayerMask.NameToLayer("Slave");
 			var anim = go.Add<Animation>();
 			foreach (string clip in new[] { "idle", "idle2" }) Clip(anim, clip, 1f);
 			go.Add<Rigidbody>();
-			go.Add<BoxCollider>();
+			go.Add<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
 			Kit.Sound(go, null, 0f);
 			go.Add<health>().maxhealth = 30;
 			go.Add<team>().teamnumber = 1;
@@ -228,7 +255,11 @@ public static partial class Scenes
 		var objects = new GameObject[names.Length];
 		for (int i = 0; i < names.Length; i++) {
 			string name = names[i];
-			objects[i] = Host.Prefab(() => Kit.Obj(name));
+			objects[i] = name == "SlaveMove" ? slaveMove : Host.Prefab(() => {
+				var go = Kit.Obj(name);
+				if (name != "RunEffect") go.Add<TimedObjectDestructor>().timeOut = name == "PiyoEffect" ? 5f : 2f;   // the stun, a spell's cast
+				return go;
+			});
 		}
 		player.Add<CustomObjectController>().customObjects = objects;
 	}
@@ -256,17 +287,19 @@ public static partial class Scenes
 		persona.Add<VacuumController>().isPersona = true;
 	}
 
-	// The camera rig following the player, and the Main Camera with its image effects (the pause turns on
+	// The camera rig following CameraTarget (which traces the player's camera target, or the slave of the
+	// slave-move spell), and the Main Camera with its image effects (the pause turns on
 	// the grey and blur ones, the vacuum the motion blur, the quality level the antialiasing).
 	static void CameraPart(GameObject root, GameObject player)
 	{
+		var target = Kit.Obj("CameraTarget", root).At(0f, 0f, -5f);
+		target.Add<CameraTargetController>().target = player.transform.Find("PlayerCameraTarget").gameObject;
 		var rig = Kit.Obj("PlayerCamera", root);
 		var pc = rig.Add<PlayerCamera>();
-		pc.target = player;
+		pc.target = target;
 		pc.inputRotOffset = Kit.Obj("RotOffset", rig);
 		pc.cameraPosTarget = Kit.Obj("CameraPos", pc.inputRotOffset);
 		pc.viewPoint = Kit.Obj("ViewPoint", pc.inputRotOffset);
-		Kit.Obj("PlayerCameraTarget", pc.inputRotOffset);
 		var cam = Kit.Obj("Main Camera", root, "MainCamera");
 		cam.Add<Camera>();
 		cam.Add<PostEffectManager>();
@@ -312,10 +345,11 @@ public static partial class Scenes
 		Counter("ui_slave_num", upper, "UISlaveNum", 10);
 		Counter("ui_sp_num", upper, "UISpNum", 10);
 		Counter("Level", upper, "UILevelNum", 1);
-		Sprite("hyotan_exp", upper);
+		Sprite("hyotan_exp", upper).Add<StageUIExpController>();
 		for (int i = 0; i < 5; i++) Sprite("stage_ui_status" + i, upper, null, 0f).Add<StageUIStatusController>();
 		var popUp = Kit.Obj("PopUp", upper).Add<StageUIPopUpController>();
 		popUp.sprites = Array.ConvertAll(new[] { "LvUp", "sp_up", "atk_up", "atk_down", "def_up", "def_down" }, n => Sprite(n, popUp.gameObject));
+		foreach (var sprite in popUp.sprites) if (sprite.name != "LvUp") sprite.Add<StageUIObjectEffectController>();
 
 		var bottom = Kit.Obj("BattleBottomUI", ui).At(0f, -3f, 0f);
 		var formation = Kit.Obj("UIFormation", bottom);
@@ -323,12 +357,13 @@ public static partial class Scenes
 		for (int i = 0; i < 9; i++) Sprite("stage_ui_fromation_" + i, formation, "StageUIFormation");
 		Sprite("stage_ui_fromation_stay", bottom, null, 0f).Add<StageUIStatusController>();
 
-		var area = Kit.Obj("MessageArea", ui);
+		var area = Sliding("MessageArea", ui, -6f).At(0f, -6f, 0f);
 		var messages = area.Add<PopupMessageAreaController>();
-		messages.messageAreaObject = Sliding("MessageFrame", area, -6f).At(0f, -6f, 0f);
+		messages.messageAreaObject = area;
 		messages.messageBodyObject = Kit.Obj("MessageBody", messages.messageAreaObject);
 		messages.messageBodyObject.Add<TextMesh>();
 		messages.onAppearSE = new AudioClip("se_message", 0.5f);
+		Kit.Sound(area, null, 0f);
 	}
 
 	// The talk area of story events (text, speaker, portraits) and the "now saving" sign: it slides in

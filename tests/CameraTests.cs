@@ -95,8 +95,15 @@ public class CameraTests
 		Near(arrow + new Vector3(0.7f, 0f, 0f), Clone(pinned).position);
 
 		UnityEngine.Object.Destroy(near.gameObject);   // a marker goes with its unit
+		GameObject player = GameObject.Find("Player");   // a slave's marker, removed when the slave is
+		player.GetComponent<PlayerController>().AddSp(30);
+		Play.Script("press C", "wait 60");
+		var slave = ((SlaveExistController)UnityEngine.Object.FindObjectOfType(typeof(SlaveExistController))).GetComponent<MapOtherController>();
+		GameObject slaveMarker = Clone(slave).gameObject;
+		Assert.Equal("Map/stage_ui_map_slave(Clone)", slaveMarker.transform.parent.name + "/" + slaveMarker.name);
+		slave.GetComponent<SlaveExistController>().SetDead(true);
 		Play.Script("wait 2");
-		Assert.True(Clone(near) == null);
+		Assert.True(slaveMarker == null && Clone(near) == null && slave == null);
 	}
 
 	static MapOtherController Marker(Vector3 at, bool clamp)

@@ -47,7 +47,7 @@ public class SlaveController : MonoBehaviour {
         if(scene==null) return;
         if((bool)((SceneController)scene).isPause) return;
         
-        if(!playerController.CheckCreateSlave() && inputCreateSlave && playerController.CheckAddSlave())  AddSlave(true);
+        if(playerController.CheckCreateSlave() && inputCreateSlave && playerController.CheckAddSlave())  AddSlave(true);
         UpdateHoldSlave();
     }
     
@@ -58,7 +58,7 @@ public class SlaveController : MonoBehaviour {
         vecForwardDown+= this.transform.rotation*Vector3.forward;
         GameObject newPlayer=(GameObject)GameObject.Instantiate(slavePrefab,vecForwardDown,this.transform.rotation);
         ((AI)newPlayer.GetComponent("AI")).companionleader=this.transform;
-        slavePrefab.rigidbody.velocity=this.transform.rotation*Vector3.forward*putSpeed;
+        newPlayer.rigidbody.velocity=this.transform.rotation*Vector3.forward*putSpeed;
         if(doWithEffect) this.SendMessage("SetFxEffect","exp");
         this.SendMessage("AddAllUnits",SendMessageOptions.DontRequireReceiver);
         newPlayer.transform.parent = SlaveRoot.transform;

@@ -315,6 +315,7 @@ public class AiBossBaseController : MonoBehaviour {
 			// フェイズが変わったときにリセット処理 
 			ResetPhase();
 		}
+		if (phases.Count - 1 < phase) return false;
 		return true;
 	}
 

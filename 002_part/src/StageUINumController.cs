@@ -1,7 +1,7 @@
 /*
  * Shows a two-digit number by fading in the tagged sprites named for its ones and tens digits and
- * fading out every other sprite with the same tag. The sprites are found by tag the first time a
- * number is set. Later calls only act when the truncated value differs from the last one.
+ * fading out every other sprite with the same tag. The sprites are found by tag when it wakes.
+ * Later calls only act when the truncated value differs from the last one.
  */
 using UnityEngine;
 
@@ -11,9 +11,9 @@ public class StageUINumController : MonoBehaviour {
 	private int prev_num=0;
 	public string Tag;
 
-	private string prefix = "num";//i.e. num00, num01.. 
+	private string prefix = "num";//i.e. num00, num10.. 
 
-	void awake(){
+	void Awake(){
 		initSprites();
 	}
 
@@ -25,7 +25,7 @@ public class StageUINumController : MonoBehaviour {
 		int num1 = prev_num % 10;
 		int num2 = prev_num / 10;
 		string num1_name = prefix + num1.ToString();
-		string num2_name = prefix + "0" + num2.ToString();
+		string num2_name = prefix + num2.ToString() + "0";
 		
 		foreach(GameObject num_sprite in num_sprites){
 			if(num_sprite.name.CompareTo(num1_name) == 0){
