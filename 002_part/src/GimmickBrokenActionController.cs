@@ -21,6 +21,5 @@ public class GimmickBrokenActionController : MonoBehaviour {
 			                          Random.Range( -randomForce, randomForce ) );
 			
 		}
-		this.gameObject.active=false;
 	}
 }
