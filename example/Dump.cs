@@ -4,7 +4,8 @@
 //   alpha=A (renderer's material colour), uv=(X, Y) (its texture offset), movie=NAME playing|stopped (its MovieTexture),
 //   audio=CLIP playing|stopped vol=V [loop], oneshot=CLIP vol=V (the last PlayOneShot),
 //   scale=(X, Y, Z) (unless one), tint.a=A (the material's _TintColor alpha, when set),
-//   anim=CLIP (each playing animation state), hp=CUR/MAX (health), tex=NAME (a TweenColorJs portrait's texture), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
+//   anim=CLIP (each playing animation state), hp=CUR/MAX (health),
+//   leader=PARENT/NODE atk=A def=D view=V range=R (a slave's AI: the node it follows, its formation stats), tex=NAME (a TweenColorJs portrait's texture), selected (NGUI's key selection), off=Type,... (switched-off Behaviours and renderers).
 // Numbers with two decimals, invariant culture; OnGUI labels on a last "gui:" line.
 using System;
 using System.Collections.Generic;
@@ -47,6 +48,7 @@ public static class Dump
 			case Animation an: foreach (AnimationState st in an) if (st.enabled) sb.Append(" anim=").Append(st.name); break;
 			case Transform t: if (t.localScale != Vector3.one) sb.Append(" scale=").Append(t.localScale); if (go.renderer != null && go.renderer.sharedMaterial?.HostProperty("_TintColor") is Color tint) sb.Append(" tint.a=").Append(F(tint.a)); break;
 			case health h: sb.Append(" hp=").Append(h.GetCurrenthealth()).Append('/').Append(h.GetMaxhealth()); break;
+			case AI ai when ai.aiType == AiType.SLAVE: sb.Append(" leader=").Append(ai.companionleader == null ? "-" : ai.companionleader.parent.name + "/" + ai.companionleader.name).Append(" atk=").Append(go.GetComponent<health>().attack).Append(" def=").Append(go.GetComponent<health>().defense).Append(" view=").Append(F(ai.viewdistance)).Append(" range=").Append(F(ai.attackrange)); break;
 			case TweenColorJs tj: sb.Append(" tex=").Append(go.renderer.sharedMaterial.mainTexture?.name); break;
 			case TweenColor tc: sb.Append(" tween.a=").Append(F(tc.from.a)).Append("->").Append(F(tc.to.a)); break;
 			case Renderer r:

@@ -1,4 +1,4 @@
-// The input script: one command a line (wait N, hold N KEY..., press KEY..., axis NAME VALUE, dump, quit).
+// The input script: one command a line (wait N, hold N KEY..., press KEY..., axis NAME VALUE, click CAPTION, mousedown OBJECT, dump, quit).
 // At the end of the script it dumps once more. The run stops early when the game quits.
 using System;
 using System.Collections.Generic;
@@ -44,6 +44,14 @@ public class Runner
 			break;
 		case "axis":
 			Input.HostSetAxis(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+			break;
+		case "click":   // the OnGUI button with this caption
+			GUI.HostClick(string.Join(" ", words, 1, words.Length - 1));
+			Frames(1);
+			break;
+		case "mousedown":   // the mouse pressed on this object's collider
+			GameObject.Find(string.Join(" ", words, 1, words.Length - 1)).SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+			Frames(1);
 			break;
 		case "dump":
 			Dump.Write(output);

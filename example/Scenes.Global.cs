@@ -10,7 +10,7 @@ public static partial class Scenes
 	}
 
 	// What GlobalBootLoader, BootLoaderController and SlotBootController instantiate once and keep:
-	// the save store, the two BGM players and the loading fade (bg fades to black, then SceneChangeStart).
+	// the save store, the two BGM players (following the camera) and the loading fade (bg fades to black, then SceneChangeStart).
 	public static GameObject GlobalSettingsPrefab()
 	{
 		return Host.Prefab(() => {
@@ -20,6 +20,7 @@ public static partial class Scenes
 				var player = Kit.Obj(name, root);
 				Kit.Sound(player, null, 0f).loop = name == "BgmPlayer";
 				player.Add<BgmPlayer>();
+				player.Add<TraceObjectController>().TargetObjectName = "Main Camera";   // the boot loader sends it InitTracer
 			}
 			var loading = Kit.Obj("UILoading", root);
 			var nlc = loading.Add<NowLoadingController>();
