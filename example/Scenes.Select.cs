@@ -1,5 +1,6 @@
 // The stage select (SelectStage): the stage's name, picture and text, each a row of sprites one of which
-// StageUIChangeController fades in for the picked number, and the arrows either side.
+// StageUIChangeController fades in for the picked number, and the arrows either side. Its boot loader is a
+// SYSTEM one: a cleared stage loads this scene with StageCommon still kept, and the loader drops it.
 using System;
 using UnityEngine;
 
@@ -12,7 +13,9 @@ public static partial class Scenes
 
 	static void BuildSelectStage()
 	{
-		Kit.Obj("GlobalBootLoader").Add<GlobalBootLoader>().globalSettings = GlobalSettingsPrefab();
+		var boot = Kit.Obj("BootLoader").Add<BootLoaderController>();
+		boot.type = BootType.SYSTEM;
+		boot.globalSettings = GlobalSettingsPrefab();
 		Kit.Sound(Kit.Obj("BgmResouce"), "bgm_title", 120f, 1f);
 
 		var camera = Kit.Obj("Camera", Kit.Obj("UI Root (2D)"));

@@ -799,9 +799,9 @@ public class SceneController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// When ConvertStageNameToNumAndIndex returns null for the scene name, the player gets the
-	/// plain game over screen; otherwise the continue prompt is shown. Either one follows a 3
-	/// second wait.
+	/// When ConvertStageNameToNumAndIndex returns null for the scene name, or no continue is left,
+	/// the player gets the plain game over screen; otherwise the continue prompt is shown. Either
+	/// one follows a 3 second wait.
 	/// </summary>
 	public virtual void GameOver()
 	{
@@ -814,7 +814,7 @@ public class SceneController : MonoBehaviour
 		
 		// コンティニュー確認画面を出さないステージの場合
 		// （ステージセレクト画面から来ていないステージの場合）
-		if(stageNumAndIndex == null)
+		if(stageNumAndIndex == null || restContinueCount <= 0)
 		{
 			setCutIn("GameOver");				
 			state = SceneStatus.WAIT;

@@ -157,7 +157,7 @@ public class StageSelectController : MonoBehaviour {
     
     public virtual void audioPlay(AudioClip se) {
         if(audio.clip==null) audio.clip=se;
-        if(audio.clip.name!=se.name || audio.isPlaying) {
+        if(audio.clip.name!=se.name || !audio.isPlaying) {
             audio.clip=se;
             audio.Stop();
             SoundUtility.PlaySoundByCurrentSEVolume(audio);
