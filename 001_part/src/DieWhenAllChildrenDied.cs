@@ -43,7 +43,7 @@ public class DieWhenAllChildrenDied : MonoBehaviour {
                 Destroy(gameObject);
             break;
             case DIE_TYPE.SEND_HEALTH_0:
-                SendMessage("SetCurrenthealth", 0);
+                SendMessage("SetCurrenthealth", (object)0);
                 isAlreadyDie = true;
             break;
         }

@@ -50,9 +50,9 @@ public class MessageTrigger : MonoBehaviour
 		// still clears the touching flag.
 		if(restTimeToActivateTrigger > 0) return;
 		if(other.gameObject.name.Contains("Player")){
+			isTouchingTrigger = true;
 			// Pushes at once on later entries, or when no start delay is set.
 			if(onTriggerCount > 0 || atFirstOffsetTime == 0){
-				isTouchingTrigger = true;
 				PushMessage();
 			}
 			else {

@@ -826,12 +826,12 @@ public class AI : MonoBehaviour
                     Vector3 targetPos = targetlocateto.position;
                     if (doChaseTargetForward)
                     {
-                        // Predicts where a moving target will be. An AI on the target's parent
-                        // reports its runspeed; otherwise speed is read through a
+                        // Predicts where a moving target will be. An AI on the target reports its
+                        // runspeed; otherwise speed is read through a
                         // PlatformCharacterMotionAccessor added once to this object. The aim point
                         // moves speed × chaseForwardRate × 0.5 along the target's forward, e.g. 8
                         // × 0.5 × 0.5 = 2 units ahead.
-                        Component enemyAIComponent = targetlocateto.parent.GetComponent("AI");
+                        Component enemyAIComponent = targetlocateto.GetComponent("AI");
                         float speed = 0;
                         if (enemyAIComponent == null)
                         {

@@ -1,13 +1,15 @@
 using UnityEngine;
 
 // Creates a unit's named objects (spells, effects, "StageClear", ...): the one of customObjects
-// with that name is instantiated at the unit, or on and under a given parent.
+// with that name is instantiated at the unit (its damage objects told their creator), or on and under a given parent.
 public class CustomObjectController : MonoBehaviour {
 	public GameObject[] customObjects;
 
 	public void SetCustomObject(string objName) {
 		GameObject prefab = FindCustomObject(objName);
-		if (prefab != null) Instantiate(prefab, transform.position, transform.rotation);
+		if (prefab == null) return;
+		GameObject go = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
+		go.SendMessage("SetCreater", gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void SetCustomObjectWithParent(string objName, GameObject parent) {

@@ -1,0 +1,172 @@
+// Enemies, slaves and combat (Stage1_0, Stage1_1): enemy AI, slave AI, damage and its rewards, group deaths;
+// the rules they rest on (GetDamage, team checks, Field and barrier cancels, Endless damage, easy level).
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests
+{
+	static GameObject Player { get { return GameObject.Find("Player"); } }
+	static GameObject Find(string name) { return GameObject.Find(name); }
+	static int Hp(GameObject go) { return go.GetComponent<health>().GetCurrenthealth(); }
+	static int Markers(string name) { int n = 0; foreach (Transform t in Find("Map").transform) if (t.name == name + "(Clone)") n++; return n; }
+
+	// The stage resumed from slot 2 with these values (the slaves are created as the save resumes them).
+	static void Start(string scene, int slaves = 0, int level = 0)
+	{
+		string record = "{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":1,\"stageIndex\":\"1\",\"subStageName\":\"" + scene.Substring(7)
+			+ "\",\"hp\":500,\"sp\":5,\"slaves\":" + slaves + ",\"formation\":0,\"play_level\":" + level + "}";
+		var prefs = new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [Play.SlotKey + 2] = record } };
+		Play.Start(scene, JsonSerializer.Serialize(prefs));
+		Play.Script("wait 5");
+	}
+
+	[Fact]
+	public void EnemySeesThePlayerChasesStrikesAndSleepsFarAway()
+	{
+		Start("Stage1_0");
+		GameObject enemy = Find("Enemy1");
+		Play.Script("wait 60");
+		Assert.Equal(8f, enemy.transform.position.z, 1);   // the player is out of its view
+		Assert.True(enemy.animation["stand"].enabled);
+
+		string dump = Play.Script("hold 150 UpArrow", "dump");
+		Assert.True(enemy.transform.position.z < 6f);   // came to meet the player
+		Assert.True(Hp(Player) < 500);
+		Assert.Contains("se_enemy_swing", dump);
+		Assert.NotNull(Find("initAiPosObject"));
+
+		Player.transform.position = new Vector3(0f, 0f, -60f);
+		Play.Script("wait 10");
+		Vector3 at = enemy.transform.position;
+		Play.Script("wait 120");
+		Assert.Equal(at, enemy.transform.position);   // asleep, it neither chases nor goes home
+	}
+
+	[Fact]
+	public void SlavesFollowFightNearbyEnemiesAndGoWithTheirMarkerWhenDead()
+	{
+		Start("Stage1_0", 2);
+		Play.Script("wait 40");
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("character").Length);
+		Assert.Equal(2, Markers("stage_ui_map_slave"));
+		GameObject enemy = Find("Enemy1");
+		enemy.transform.position = GameObject.FindGameObjectsWithTag("character")[0].transform.position + new Vector3(0f, 0f, 3f);
+		Play.Script("wait 200");
+		Assert.True(enemy == null || Hp(enemy) < 40);   // a slave near it fought it
+
+		foreach (GameObject slave in GameObject.FindGameObjectsWithTag("character")) slave.GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 3");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("character"));
+		Assert.Equal(0, Markers("stage_ui_map_slave"));
+		Assert.Equal(0, Player.GetComponent<PlayerController>().slave_num);
+	}
+
+	[Fact]
+	public void SlavesInTheAreaRushAtItsTarget()
+	{
+		Start("Stage1_1", 1);
+		Play.Script("wait 300");
+		GameObject totem = Find("Totem");
+		Assert.True(totem == null || Hp(totem) < 50);
+	}
+
+	[Fact]
+	public void AHitTakesAttackAgainstDefenseBlinksAndAKillPaysExpDropsAndOrbs()
+	{
+		Start("Stage1_0");
+		GameObject enemy = Find("Enemy1");
+		enemy.GetComponent<AI>().SetPersonalActive(false);
+		Play.Script("press Z");
+		enemy.transform.position = Find("RightHandCollider").transform.position - new Vector3(0f, 1f, 0f);
+		Play.Script("wait 2");
+		int attack = Player.GetComponent<health>().attack;
+		Assert.Equal(40 - DamageLogic.GetDamage(attack, 5), Hp(enemy));
+		Renderer body = enemy.transform.Find("Body").renderer;
+		var seen = new HashSet<bool>();
+		for (int i = 0; i < 20; i++) { Play.Script("wait 1"); seen.Add(body.enabled); }
+		Assert.Equal(2, seen.Count);   // blinking
+		Play.Script("wait 40");
+		Assert.True(body.enabled);
+
+		enemy.GetComponent<AI>().SetPersonalActive(true);
+		enemy.GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 1");
+		Animation anim = enemy.animation;
+		Play.Script("wait 1");
+		Assert.True(anim["death"].enabled);
+		Play.Script("wait 1");
+		Assert.True(enemy == null);
+		Assert.NotNull(Find("death"));
+		Assert.NotNull(Find("Drop(Clone)"));
+		Assert.Equal(3, Find("ExpOrbs(Clone)").transform.childCount);
+		Assert.Equal(1, Markers("stage_ui_map_enemy"));
+		Play.Script("wait 180");
+		Assert.Null(Find("Drop(Clone)"));   // flew to the player
+		Assert.Null(Find("ExpOrbs(Clone)"));
+		Assert.Equal(30, Player.GetComponent<PlayerController>().exp);
+	}
+
+	[Fact]
+	public void KillingTheGroupRemovesTheGateAndPaysTheReward()
+	{
+		Start("Stage1_0");
+		Find("Enemy1").GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 30");
+		Assert.NotNull(Find("EnemyGate"));
+		Find("Enemy2").GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 3");
+		Assert.Null(Find("EnemyGate"));
+		GameObject reward = Find("Reward(Clone)");
+		Assert.Equal(3, reward.transform.childCount);
+		Play.Script("wait 20");
+		Assert.True(reward.transform.Find("ExpOrb").position.y > 1.5f);   // scattered up
+		Play.Script("wait 240");
+		Assert.Null(Find("Reward(Clone)"));
+		Assert.Equal(110, Player.GetComponent<PlayerController>().exp);
+		Assert.Null(Find("StageCommon").GetComponent<UnitlistManager>().GetEnemyRandom(1) is Transform t && t.name.StartsWith("Enemy") ? t : null);
+	}
+
+	[Fact]
+	public void DamageRules()
+	{
+		Assert.Equal(new[] { 5, 0, 1, 10 }, new[] { DamageLogic.GetDamage(10, 10), DamageLogic.GetDamage(0, 5), DamageLogic.GetDamage(1, 1000), DamageLogic.GetDamage(10, 0) });
+
+		Start("Stage1_0");
+		GameObject shooter = Find("Shooter");
+		shooter.GetComponent<shooter>().enabled = false;
+		var shot = (GameObject)Object.Instantiate(shooter.GetComponent<shooter>().shootObj, new Vector3(-5f, 1f, 15f), shooter.transform.rotation);
+		shot.GetComponent<shootObject>().team = 2;
+		var barrier = new GameObject("Barrier") { tag = "MagicCancel" };
+		barrier.transform.position = new Vector3(0f, 1f, 15f);
+		barrier.AddComponent<BoxCollider>().isTrigger = true;
+		var own = (GameObject)Object.Instantiate(shot, new Vector3(-5f, 1f, 14.5f), shooter.transform.rotation);
+		own.GetComponent<shootObject>().team = 1;
+		Play.Script("wait 50");
+		Assert.True(shot == null);   // the barrier cancels enemy shots
+		Assert.True(own != null && own.transform.position.x > 0f);
+		Play.Script("wait 90");
+		Assert.True(own == null);    // the Field wall
+
+		Start("Stage1_1");
+		GameObject fire = Find("Fire");
+		Play.Script("wait 30");
+		Player.transform.position = fire.transform.position;
+		Play.Script("wait 20");
+		int once = Hp(Player);
+		Assert.True(once < 500);
+		Play.Script("wait 40");
+		Assert.Equal(once, Hp(Player));   // hit once until the list resets
+		Play.Script("wait 60");
+		Assert.True(Hp(Player) < once);   // Endless: hit again
+
+		Start("Stage1_0", 0, SaveLoadController.LEVEL_EASY);
+		Player.GetComponent<health>().SetDamage(10);
+		Assert.Equal(492, Hp(Player));
+		Find("Enemy1").GetComponent<health>().dropRaido = 65;
+		Find("Enemy1").GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 3");
+		Assert.NotNull(Find("Drop(Clone)"));
+	}
+}
