@@ -27,6 +27,7 @@ public static partial class Scenes
 		RegisterSelect();
 		RegisterEnding();
 		RegisterSamples();
+		RegisterFormation();
 	}
 
 	// Each group of scenes lives in a file of its own (Scenes.<Group>.cs).
@@ -36,5 +37,6 @@ public static partial class Scenes
 	static partial void RegisterStage();    // StageCommon prefab, Stage<n>_<sub> battle scenes
 	static partial void RegisterSelect();   // SelectStage
 	static partial void RegisterEnding();   // EndCreditRoll
+	static partial void RegisterFormation();   // FormationInfo (Scenes.Formation.cs)
 	static partial void RegisterSamples();  // the sample scripts' scenes (Scenes.Effects.cs)
 }

@@ -83,7 +83,7 @@ public class PlayerTests
 	[Fact]
 	public void CatchChargeTurnsTheSlaveIntoABombThatExplodesWhereItLands()
 	{
-		Start(5, 1);
+		Start(5, 1, 7);   // the snake: its first slave stands behind the player, within reach
 		Play.Script("wait 130", "press X", "wait 40");
 		GameObject slave = Slaves.holdSlave;
 		Assert.NotNull(slave);
@@ -113,7 +113,7 @@ public class PlayerTests
 	[Fact]
 	public void ReleasedBeforeTheBombItIsThrownAndHoldingCatchOnNoSlaveVacuums()
 	{
-		Start(5, 1);
+		Start(5, 1, 7);
 		Play.Script("wait 130", "press X", "wait 40", "hold 30 X", "wait 90");
 		GameObject slave = SlaveObjects()[0];
 		Assert.Null(slave.GetComponent<BombController>());

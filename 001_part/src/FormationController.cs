@@ -765,7 +765,7 @@ public class FormationController : MonoBehaviour
         fST = st;
         if (fST == FormationStatus.CIRCLE)
         {
-            GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 0f);
+            GameObject.Find("UIFormation").SendMessage("PreUpdateNum", (object)0f);
             return;
         }
         if (fST == FormationStatus.FISHSKIN)
@@ -820,7 +820,7 @@ public class FormationController : MonoBehaviour
         fST = st;
         if (fST == FormationStatus.CIRCLE)
         {
-            GameObject.Find("UIFormation").SendMessage("UpdateNum", 0f);
+            GameObject.Find("UIFormation").SendMessage("UpdateNum", (object)0f);
         }
         else
         {
