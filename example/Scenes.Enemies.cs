@@ -14,7 +14,6 @@ public static partial class Scenes
 	static partial void AddEnemies(string scene, GameObject objects, GameObject enemyRoot)
 	{
 		if (scene != "Stage1_0" && scene != "Stage1_1") return;
-		SlaveAttacks();
 		if (scene == "Stage1_1") {
 			Enemy("Enemy3", enemyRoot, 0f, 60f);
 			var fire = Hit(Shown(Kit.Obj("Fire", objects)).At(-6f, 0f, 6f), -9999, 5, 1.5f, new Vector3(0f, 1f, 0f));
@@ -161,10 +160,8 @@ public static partial class Scenes
 
 	// Slaves attack with the object named by their leader's tag (the player, a formation node's Formation<n>),
 	// and tell their death to SlaveExistController, which removes them with their map marker.
-	static void SlaveAttacks()
+	static void SlaveAttacks(GameObject slave)
 	{
-		var common = GameObject.Find("BootLoader").GetComponent<BootLoaderController>().stageCommon;
-		var slave = common.transform.Find("Player").GetComponent<SlaveController>().slavePrefab;
 		var swings = new List<GameObject> { Host.Prefab(() => Effect("ImpactEffect")) };
 		foreach (string leader in new[] { "Player", "Formation0", "Formation1", "Formation2", "Formation3", "Formation4", "Formation5", "Formation6", "Formation7", "Formation8" }) {
 			string name = leader;
@@ -175,7 +172,7 @@ public static partial class Scenes
 			}));
 		}
 		slave.GetComponent<CustomObjectController>().customObjects = swings.ToArray();
-		if (slave.GetComponent<SendHealthController>() == null) slave.Add<SendHealthController>();   // its death reaches SlaveExistController
+		slave.Add<SendHealthController>();   // its death reaches SlaveExistController
 	}
 
 	// Something that scatters from where it appears, waits, then flies to the player and goes (drops, orbs).

@@ -13,10 +13,17 @@ public static partial class Scenes
 	static partial void AddEvents(string scene, GameObject objects)
 	{
 		if (scene != "Stage3_0" && scene != "Stage3_1") return;
+		// The stage-start hint, on the StageCommon these scenes boot with (added as an asset, so only its clone runs).
+		var common = GameObject.Find("BootLoader").GetComponent<BootLoaderController>().stageCommon;
+		Host.Prefab(() => {
+			var area = common.transform.Find("UI Root (2D)/Camera/MessageArea").gameObject;
+			var start = area.Add<OnAwakeMessageTrigger>();
+			start.messageAreaController = area.GetComponent<PopupMessageAreaController>();
+			start.messageJson = new TextAsset(Hint + "{\"body\":\"{Attack}: attack\",\"duration\":4}]}");
+			return area;
+		});
 		foreach (string who in new[] { "hero", "guide" })
 			Host.RegisterResource("Talk/" + who, () => new Texture2D(256, 256) { name = "Talk/" + who });
-		var common = GameObject.Find("BootLoader").GetComponent<BootLoaderController>().stageCommon;
-		Host.Prefab(() => EventCommon(common));
 		if (scene == "Stage3_0") {
 			Story(objects, "StoryZone", 0f, 5f, SceneStatus.NONE, true, "{\"story\":["
 				+ "{\"name\":\"Hero\",\"body\":\"The lamp is out.\",\"left\":\"Talk/hero\"},"
@@ -75,22 +82,18 @@ public static partial class Scenes
 		return light;
 	}
 
-	// The StageCommon prefab of these scenes (added as assets, so only its clone runs): the popup area's frame and
-	// two hints; the Main Camera gets a Skybox and the CameraFade overlay ChangeSky looks up.
+	// StageCommon's part: the popup area's frame and the formation keys' hint; the Main Camera gets a Skybox and the CameraFade
+	// overlay ChangeSky looks up.
 	static GameObject EventCommon(GameObject common)
 	{
 		var ui = common.transform.Find("UI Root (2D)/Camera").gameObject;
 		var area = ui.transform.Find("MessageArea").gameObject;
-		var messages = area.GetComponent<PopupMessageAreaController>();
 		var frame = area.Add<SpriteScallingController>();
 		frame.centerSprite = Shown(Kit.Obj("FrameCenter", area));
 		frame.leftSprite = Shown(Kit.Obj("FrameLeft", area));
 		frame.rightSprite = Shown(Kit.Obj("FrameRight", area));
 		frame.upSprite = Shown(Kit.Obj("FrameUp", area));
 		frame.downSprite = Shown(Kit.Obj("FrameDown", area));
-		var start = area.Add<OnAwakeMessageTrigger>();
-		start.messageAreaController = messages;
-		start.messageJson = new TextAsset(Hint + "{\"body\":\"{Attack}: attack\",\"duration\":4}]}");
 		var keys = Kit.Obj("FormationKeyHint", area).Add<KeyboardInputObserverToNotify>();
 		keys.notifyTarget = area;
 		keys.notifyMessage = new TextAsset(Hint + "{\"body\":\"Formation keys!\",\"duration\":1}]}");

@@ -83,6 +83,7 @@ public static partial class Scenes
 			CommonFormation(root, player, ui);
 			CommonMap(root, player, ui);
 			CommonEffects(root, player, ui);
+			EventCommon(root);   // Scenes.Events.cs
 			return root;
 		});
 	}
@@ -262,6 +263,7 @@ public static partial class Scenes
 			});
 		}
 		player.Add<CustomObjectController>().customObjects = objects;
+		SlaveAttacks(slaves.slavePrefab);   // Scenes.Enemies.cs
 	}
 
 	// FormationRoot (FormationController with its sounds and light; the formation nodes are the formation
