@@ -62,6 +62,23 @@ public class FormationTests
 	}
 
 	[Fact]
+	public void CatchFormationAndTheCancelLogoKeepTheFormationCreateSlaveCommits()
+	{
+		foreach (string[] keep in new[] { new[] { "press RightArrow", "press X" }, new[] { "press RightArrow", "press A" }, new[] { "press DownArrow", "press Z" } }) {
+			Start(1);
+			Play.Script("hold 3 A", "wait 3");
+			Assert.Equal(SceneStatus.FORMATION_CHANGE, Scene.state);
+			Play.Script(keep[0], keep[1], "wait 5");
+			Assert.Equal(SceneStatus.NONE, Scene.state);
+			Assert.Equal(FormationStatus.CIRCLE, Formation.state);
+		}
+		Start(1);
+		Play.Script("hold 3 A", "wait 3", "press LeftArrow", "press C", "wait 5");
+		Assert.Equal(FormationStatus.DRAGONSWIRL, Formation.state);
+		Assert.Contains("leader=Formation8/Node0 atk=40 def=10 view=18.00 range=1.00", SlaveLines(Play.Script("dump"))[0]);
+	}
+
+	[Fact]
 	public void StayHoldsTheSlavesPlaceWithItsSoundAndSign()
 	{
 		Start(1);
