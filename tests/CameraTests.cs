@@ -1,8 +1,6 @@
 // The player's camera (follow, view presets, look forward, the right stick, the wall pull-in, the saved view),
 // the older cameras, and the minimap (map scroll, the player's arrow, unit markers in range, hidden, clamped, removed).
 using System;
-using System.Text.Json;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -53,7 +51,7 @@ public class CameraTests
 	public void TheSavedViewIsRestoredOnLoad()
 	{
 		string record = "{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":1,\"stageIndex\":\"0\",\"subStageName\":\"0\",\"hp\":500,\"sp\":0,\"slaves\":0,\"formation\":0,\"view\":3}";
-		Play.Start("Stage0_0", JsonSerializer.Serialize(new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [Play.SlotKey + 2] = record } }));
+		Play.Start("Stage0_0", Play.Slot2Prefs(record));
 		Play.Script("wait 10");
 		Assert.Equal(3, Rig.GetCameraOffsetIndex());
 		Near(new Vector3(0f, 5f, -9f), Find("CameraPos").localPosition);

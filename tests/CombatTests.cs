@@ -1,7 +1,6 @@
 // Enemies, slaves and combat (Stage1_0, Stage1_1): enemy AI, slave AI, damage and its rewards, group deaths;
 // the rules they rest on (GetDamage, team checks, Field and barrier cancels, Endless damage, easy level).
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -17,8 +16,7 @@ public class CombatTests
 	{
 		string record = "{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":1,\"stageIndex\":\"1\",\"subStageName\":\"" + scene.Substring(7)
 			+ "\",\"hp\":500,\"sp\":5,\"slaves\":" + slaves + ",\"formation\":0,\"play_level\":" + level + "}";
-		var prefs = new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [Play.SlotKey + 2] = record } };
-		Play.Start(scene, JsonSerializer.Serialize(prefs));
+		Play.Start(scene, Play.Slot2Prefs(record));
 		Play.Script("wait 5");
 	}
 

@@ -2,7 +2,6 @@
 // stats, the stay toggle, the formation info screen; the rules of status/index conversion, cycle, limiter, ring.
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -18,8 +17,7 @@ public class FormationTests
 	{
 		string record = "{\"saveSlotIndex\":2,\"exp\":" + exp + ",\"lv\":1,\"nextStageIndex\":0,\"stageIndex\":\"0\",\"subStageName\":\"0\",\"hp\":500,\"sp\":10,\"slaves\":"
 			+ slaves + ",\"formation\":0}";
-		var prefs = new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [Play.SlotKey + 2] = record } };
-		Play.Start("Stage0_0", JsonSerializer.Serialize(prefs));
+		Play.Start("Stage0_0", Play.Slot2Prefs(record));
 		Play.Script("wait 5");
 	}
 

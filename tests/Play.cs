@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,12 @@ public static class Play
 
 	// The prefix of a save slot's PlayerPrefs key, as SaveLoadController writes it.
 	public static readonly string SlotKey = (string)typeof(SaveLoadController).GetField("keyPrefix", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+	// PlayerPrefs holding this save record in slot 2, the slot a stage started on its own plays in.
+	public static string Slot2Prefs(string record)
+	{
+		return JsonSerializer.Serialize(new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [SlotKey + 2] = record } });
+	}
 
 	// Runs script lines; returns what the run printed (dumps included).
 	public static string Script(params string[] lines)

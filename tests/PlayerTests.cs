@@ -2,7 +2,6 @@
 // slave-move spell, status and HUD; the rules they rest on (SP cost and refusals, level, buffs, stun, knockback).
 using System.Collections;
 using System.Collections.Generic;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -24,8 +23,7 @@ public class PlayerTests
 	{
 		string record = "{\"saveSlotIndex\":2,\"exp\":" + exp + ",\"lv\":1,\"nextStageIndex\":0,\"stageIndex\":\"0\",\"subStageName\":\"0\",\"hp\":500,\"sp\":"
 			+ sp + ",\"slaves\":" + slaves + ",\"formation\":" + formation + "}";
-		var prefs = new Dictionary<string, object> { ["string"] = new Dictionary<string, string> { [Play.SlotKey + 2] = record } };
-		Play.Start("Stage0_0", JsonSerializer.Serialize(prefs));
+		Play.Start("Stage0_0", Play.Slot2Prefs(record));
 		Play.Script("wait 5");
 	}
 
