@@ -1,7 +1,7 @@
 // What ends or leaves the first stage (Stage0_0), each far from the start point: the goal ahead (its trigger
 // clears the stage), a sub-stage shifter to the right (to the shifter's own default, TrialStage2, a scene
 // without a stage number), and a burning pit to the left whose damage takes the player's HP to 0; TrialStage2
-// has the same pit (a game over there has no continue).
+// has the same pit (a game over there has no continue) and a shifter to the formation info screen.
 using System;
 using UnityEngine;
 
@@ -13,7 +13,7 @@ public static partial class Scenes
 		if (scene == "Stage0_0") {
 			ClearZone("GoalZone", objects, 0f, 45f, 6f).Add<GoalZoneController>();
 			ClearZone("SubStageShifter", objects, 40f, -5f, 6f).Add<SubStageShifter>();
-		}
+		} else ClearZone("SubStageShifter", objects, 40f, -5f, 6f).Add<SubStageShifter>().shiftScene = "FormationInfo";
 		var pit = ClearZone("Pit", objects, -45f, -5f, 20f);
 		Kit.Sound(pit, "se_burn", 0.5f);
 		var burn = pit.Add<DamageArea>();

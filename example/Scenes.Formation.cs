@@ -29,7 +29,7 @@ public static partial class Scenes
 		}
 	}
 
-	// The formation info screen, a scene of its own (nothing in the game loads it): FormationInfoController
+	// The formation info screen, a scene of its own (TrialStage2's shifter loads it): FormationInfoController
 	// keeps the panels of the formations the kept StageCommon's player has reached and selects the first.
 	// (Inside StageCommon it would wake at the boot's SetActiveRecursively(true), before the player has a level.)
 	static partial void RegisterFormation() { Add("FormationInfo", BuildFormationInfo); }

@@ -33,7 +33,9 @@ public class FormationTests
 	{
 		Start(3);
 		Input.HostSetAxis("Horizontal2", 1f);   // the stick right previews the crane wing
+		Vector3 start = Player.transform.position;
 		Play.Script("hold 20 A");
+		Assert.Equal(start, Player.transform.position);   // A is Formation, not a move
 		Assert.Equal(0.5f, Alpha("stage_ui_fromation_2"), 2);
 		Play.Script("wait 2");
 		Input.HostSetAxis("Horizontal2", 0f);
@@ -62,15 +64,14 @@ public class FormationTests
 	[Fact]
 	public void CatchFormationAndTheCancelLogoKeepTheFormationCreateSlaveCommits()
 	{
+		Start(1);   // the ring opens again and again in one battle
 		foreach (string[] keep in new[] { new[] { "press RightArrow", "press X" }, new[] { "press RightArrow", "press A" }, new[] { "press DownArrow", "press Z" } }) {
-			Start(1);
 			Play.Script("hold 3 A", "wait 3");
 			Assert.Equal(SceneStatus.FORMATION_CHANGE, Scene.state);
 			Play.Script(keep[0], keep[1], "wait 5");
 			Assert.Equal(SceneStatus.NONE, Scene.state);
 			Assert.Equal(FormationStatus.CIRCLE, Formation.state);
 		}
-		Start(1);
 		Play.Script("hold 3 A", "wait 3", "press LeftArrow", "press C", "wait 5");
 		Assert.Equal(FormationStatus.DRAGONSWIRL, Formation.state);
 		Assert.Contains("leader=Formation8/Node0 atk=40 def=10 view=18.00 range=1.00", SlaveLines(Play.Script("dump"))[0]);
@@ -102,8 +103,10 @@ public class FormationTests
 	{
 		Start(0, 6000);   // level 3
 		Assert.Equal(3, Player.GetComponent<PlayerController>().level);
-		Application.LoadLevel("FormationInfo");   // the player stays with StageCommon
-		Play.Script("wait 2");
+		Play.Script("wait 200", "hold 420 RightArrow", "wait 200");   // Stage0_0's shifter to TrialStage2
+		Assert.Equal("TrialStage2", Application.loadedLevelName);
+		Play.Script("hold 420 RightArrow", "wait 300");   // and its shifter on, the player staying with StageCommon
+		Assert.Equal("FormationInfo", Application.loadedLevelName);
 		Assert.Equal(3, GameObject.Find("FormationInfo").transform.childCount);
 		Assert.Equal("formation_info_0", UICamera.selectedObject.name);
 		Play.Script("press Space");

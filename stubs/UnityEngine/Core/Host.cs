@@ -242,10 +242,11 @@ namespace UnityEngine
 			}
 		}
 
+		// Those enabled when the pass begins and still enabled: one switched on during the pass waits for the next frame.
 		static void Each(string callback)
 		{
-			foreach (Component c in components.ToArray())
-				if (c.started && c.onEnableDone && !c.destroyed) Call(c, callback);
+			foreach (Component c in components.Where(c => c.started && c.onEnableDone && !c.destroyed).ToArray())
+				if (c.onEnableDone && !c.destroyed) Call(c, callback);
 		}
 
 		internal static void Call(Component c, string callback)

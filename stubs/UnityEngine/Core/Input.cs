@@ -12,8 +12,8 @@ namespace UnityEngine
 
 		// The project's input settings: axes on keys (negative, positive); the others are joystick axes only.
 		static readonly Dictionary<string, KeyCode[][]> keyAxes = new Dictionary<string, KeyCode[][]> {
-			{ "Horizontal", new[] { new[] { KeyCode.LeftArrow, KeyCode.A }, new[] { KeyCode.RightArrow, KeyCode.D } } },
-			{ "Vertical", new[] { new[] { KeyCode.DownArrow, KeyCode.S }, new[] { KeyCode.UpArrow, KeyCode.W } } },
+			{ "Horizontal", new[] { new[] { KeyCode.LeftArrow }, new[] { KeyCode.RightArrow } } },
+			{ "Vertical", new[] { new[] { KeyCode.DownArrow }, new[] { KeyCode.UpArrow } } },
 			{ "Horizontal_Keyboard_for_FormationChange", new[] { new[] { KeyCode.LeftArrow }, new[] { KeyCode.RightArrow } } },
 			{ "Vertical_Keyboard_for_FormationChange", new[] { new[] { KeyCode.DownArrow }, new[] { KeyCode.UpArrow } } },
 		};
