@@ -1,7 +1,8 @@
 // The boss sub-stages: a boss ahead of the start with the action points it walks between, the spell name sprite
 // (SpellSprite) its spells show, and what its CustomObjectController makes: spells (tagged Shot or PhaseEndDestroy),
 // the phase end effect and "StageClear", a goal zone over the whole floor, so the stage clears as at a goal.
-//   Stage2_boss   AiBossCustomController: static phases ended by total damage, time limit, trial count.
+//   Stage2_boss   AiBossCustomController: static phases ended by total damage, time limit, trial count; its BGM
+//                 has an intro (BgmIntroResouce) that the loop follows.
 //   Stage3_boss2  AiBossController with AiBossWriggleController: an invincible Custom phase that ends when its
 //                 BossChild units are gone (hint popup by continue count, protect effect), then a damage phase.
 //   Stage5_boss2  AiBossBaseController: static phases (damage, trial), a dynamic phase (time limit), a last one.
@@ -15,7 +16,7 @@ public static partial class Scenes
 	static partial void AddBoss(string scene, GameObject objects, GameObject enemyRoot)
 	{
 		switch (scene) {
-		case "Stage2_boss": CustomBoss(objects, enemyRoot); break;
+		case "Stage2_boss": CustomBoss(objects, enemyRoot); Kit.Sound(Kit.Obj("BgmIntroResouce"), "bgm_Stage2_boss_intro", 2f, 0.8f); break;
 		case "Stage3_boss2": WriggleBoss(objects, enemyRoot); break;
 		case "Stage5_boss2": BaseBoss(objects, enemyRoot, false); break;
 		case "Stage5_boss4": BaseBoss(objects, enemyRoot, true); break;

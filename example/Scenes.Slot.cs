@@ -13,6 +13,7 @@ public static partial class Scenes
 	static void BuildLoadSlot()
 	{
 		Kit.Obj("SlotBoot").Add<SlotBootController>().globalSettings = GlobalSettingsPrefab();
+		Kit.Obj("TitleBack").Add<TitleBackController>();   // Catch or Run goes back to the title
 		Kit.Sound(Kit.Obj("BgmResouce"), "bgm_title", 120f, 1f);
 
 		var camera = Kit.Obj("Camera", Kit.Obj("UI Root (2D)"));

@@ -369,7 +369,7 @@ public static partial class Scenes
 	}
 
 	// The talk area of story events (text, speaker, portraits) and the "now saving" sign: it slides in
-	// when a save starts, its text colour is TextareaFontController's.
+	// when a save starts, its text colour is TextareaFontController's but while its hold runs.
 	static void TalkPart(GameObject ui)
 	{
 		var area = Sliding("Textarea", ui, -6f).At(0f, -6f, 0f);
@@ -389,6 +389,11 @@ public static partial class Scenes
 		slide.duration = 0.5f;
 		slide.enabled = false;
 		saving.Add<TextareaFontController>().color1 = Color.white;
+		// A save's Reset and Play(true) also rewind and run this hold: while it runs (the 4 s the sign stays up),
+		// it sets the colour after TextareaFontController, so a sign hidden by setAlpha(0) shows again.
+		var hold = saving.Add<TweenColor>();
+		hold.duration = 4f;
+		hold.enabled = false;
 	}
 
 	// A cut-in graphic: CutInGraphController fades it through StageUIStatusController's colour tweens.

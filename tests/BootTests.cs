@@ -23,30 +23,22 @@ public class BootTests
 		Assert.Single(dump.Split('\n'), l => l.StartsWith("GlobalSettings @"));
 		Assert.Contains("Panel/StartButton @(0.0, -0.5, 0.0) alpha=1.00", dump);   // no opening the second time
 
-		Screen.fullScreen = false;   // Alt+Enter
-		Play.Script("wait 1");
+		Play.Script("press LeftAlt Return");   // the player's Alt+Enter
+		Assert.False(Screen.fullScreen);
 		Assert.Equal(0, PlayerPrefs.GetInt("Config.isFullscreenIndex", -1));
 	}
 
 	[Fact]
-	public void SystemBootPlaysTheIntroThenTheLoop()
+	public void BossStagePlaysTheIntroThenTheLoop()
 	{
-		Play.Start("TitleMenu", Saved);
-		Host.RegisterScene("Probe", () => {
-			var boot = Kit.Obj("Boot").Add<BootLoaderController>();
-			boot.type = BootType.SYSTEM;
-			boot.globalSettings = Scenes.GlobalSettingsPrefab();
-			Kit.Sound(Kit.Obj("BgmIntroResouce"), "intro", 2f, 0.5f);
-			Kit.Sound(Kit.Obj("BgmResouce"), "loop", 60f, 0.5f);
-		});
-		Application.LoadLevel("Probe");
+		Play.Start("Stage2_boss", Saved);
 		string dump = Play.Script("wait 60", "dump");
 		AudioSource main = GameObject.Find("BgmPlayer").audio;
-		Assert.Contains("BgmIntroPlayer @(0.0, 0.0, 0.0) audio=intro playing vol=0.20", dump);
-		Assert.Contains("BgmPlayer @(0.0, 0.0, 0.0) audio=loop playing vol=0.20 loop", dump);
+		Assert.Contains("BgmIntroPlayer @(0.0, 3.0, -12.5) audio=bgm_Stage2_boss_intro playing vol=0.32", dump);
+		Assert.Contains("BgmPlayer @(0.0, 3.0, -12.5) audio=bgm_Stage2_boss playing vol=0.32 loop", dump);
 		Assert.Equal(0f, main.time);   // waits for the intro's samples
 		dump = Play.Script("wait 70", "dump");
-		Assert.Contains("BgmIntroPlayer @(0.0, 0.0, 0.0) audio=intro stopped vol=0.20", dump);
+		Assert.Contains("BgmIntroPlayer @(0.0, 3.0, -12.5) audio=bgm_Stage2_boss_intro stopped vol=0.32", dump);
 		Assert.InRange(main.time, 0.1f, 0.2f);
 	}
 

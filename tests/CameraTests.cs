@@ -14,7 +14,7 @@ public class CameraTests
 	public void CameraFollowsCyclesViewsLooksAroundAndSnapsForward()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 10", "hold 60 LeftArrow", "wait 5");
+		Play.Script("wait 190", "hold 60 LeftArrow", "wait 5");
 		Vector3 player = Find("Player").position;
 		Assert.True(player.x < -3f);
 		Near(player + new Vector3(0f, 3f, -7.5f), Find("CameraPos").position);
@@ -36,7 +36,7 @@ public class CameraTests
 	public void OnlyAWallUnderA_CAARootPullsTheCameraIn()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 10", "hold 90 RightArrow", "wait 30");   // the wall stands between the player and the camera
+		Play.Script("wait 190", "hold 90 RightArrow", "wait 30");   // the wall stands between the player and the camera
 		Vector3 pulled = Find("CameraPos").localPosition;
 		Assert.InRange(pulled.y, 0.1f, 2.9f);
 		Assert.Equal(-2.5f, pulled.z / pulled.y, 2);
@@ -61,7 +61,7 @@ public class CameraTests
 	public void OlderCamerasFollowThePlayer()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 10", "hold 120 UpArrow", "wait 120");
+		Play.Script("wait 190", "hold 120 UpArrow", "wait 120");
 		Vector3 player = Find("Player").position;
 		foreach (string camera in new[] { "OldCamera", "FollowCamera" }) {
 			Transform t = Find(camera);
@@ -74,7 +74,7 @@ public class CameraTests
 	public void MapScrollsTurnsAndPlacesMarkers()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 10");
+		Play.Script("wait 190");
 		Renderer map = GameObject.Find("stage_ui_map").renderer;
 		Assert.Equal(new Vector2(-0.25f, -0.275f), map.sharedMaterial.HostProperty("_MainTex.offset"));
 		Assert.Equal("map_Stage0_0", map.sharedMaterial.mainTexture.name);

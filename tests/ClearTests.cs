@@ -32,6 +32,7 @@ public class ClearTests
 		string dump = Play.Script("wait 200", "hold 600 UpArrow", "dump");
 		Assert.Contains("alpha=1.00", Line(dump, "CutInGraphStageEnd"));
 		Assert.Contains("alpha=1.00", Line(dump, "CutInBG"));   // the black-out
+		Assert.Contains("alpha=1.00", Line(dump, "NowSaving"));   // the clear save's sign, after the start save's was hidden
 		Assert.Equal(new object[] { 1, "1", "0" }, Fields(2, "nextStageIndex", "stageIndex", "subStageName"));
 		Play.Script("wait 150");
 		Assert.Equal("SelectStage", Application.loadedLevelName);
@@ -122,12 +123,13 @@ public class ClearTests
 	{
 		Play.Start("Stage0_0");
 		for (int i = 0; i < 3; i++) {
-			Play.Script("wait 5");
+			Play.Script("wait 185");   // each load shows the start banner
 			Player.GetComponent<health>().SetDamage(1000);
 			Play.Script("wait 200");
 			Assert.Equal(SceneStatus.CONTINUE_CHECK, Scene.state);
 			Play.Script("press Return", "wait 200");
 		}
+		Play.Script("wait 185");
 		Player.GetComponent<health>().SetDamage(1000);
 		Play.Script("wait 200");
 		Assert.Equal(SceneStatus.GAME_OVER, Scene.state);

@@ -17,7 +17,7 @@ public class CombatTests
 		string record = "{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":1,\"stageIndex\":\"1\",\"subStageName\":\"" + scene.Substring(7)
 			+ "\",\"hp\":500,\"sp\":5,\"slaves\":" + slaves + ",\"formation\":0,\"play_level\":" + level + "}";
 		Play.Start(scene, Play.Slot2Prefs(record));
-		Play.Script("wait 5");
+		Play.Script("wait 185");   // past the stage-start banner's 3 s
 	}
 
 	[Fact]

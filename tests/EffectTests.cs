@@ -50,7 +50,7 @@ public class EffectTests
 	public void PlayerPushesTheCrateAndWalksIntoMovieCutInsAndTheWaiter()
 	{
 		Play.Start("Stage4_0");
-		Play.Script("wait 30");
+		Play.Script("wait 210");
 		Assert.Equal(Pos("Main Camera"), Pos("BgmPlayer"));
 		Vector3 firefly = Pos("Firefly");
 		Play.Script("hold 60 UpArrow");
@@ -86,24 +86,24 @@ public class EffectTests
 	public void CameraEffectsReadoutsBannersMoviesAndTheTrialSign()
 	{
 		Play.Start("Stage4_1");
-		Play.Script("wait 70");
+		string dump = Play.Script("wait 70", "dump");
 		var effects = Go("Main Camera").GetComponent<PostEffectManager>();
 		Assert.NotNull(effects.GetPostEffectComponentIfEnabled(typeof(AntialiasingAsPostEffect)));
 		Assert.Null(effects.GetPostEffectComponentIfEnabled(typeof(GrayscaleEffect)));
-		Play.Script("press Escape", "wait 2");
-		Assert.NotNull(effects.GetPostEffectComponentIfEnabled(typeof(GrayscaleEffect)));
-		Assert.NotNull(effects.GetPostEffectComponentIfEnabled(typeof(BlurEffect)));
-		string dump = Play.Script("press Escape", "wait 2", "dump");
-		Assert.Null(effects.GetPostEffectComponentIfEnabled(typeof(BlurEffect)));
-		Assert.Matches(@"^1\d\.\dms 6\d\.\d\dFPS$", Go("FPS Display").GetComponent<GUIText>().text);
-		Assert.Contains("gui: FPS:60", dump);
-		Assert.Equal(60, Application.targetFrameRate);
-
 		var fit = Go("MovieFit").GetComponent<GUITexture>();
 		Assert.Equal(new Rect(640f, -360f, 0f, 0f), fit.pixelInset);
 		Assert.Equal("stage4_fit", fit.texture.name);
 		Assert.True(((MovieTexture)fit.texture).isPlaying);
 		Assert.Contains("MovieLetterbox @(0.0, 0.0, 0.0) audio=stage4_letterbox playing", dump);
+
+		Play.Script("wait 180", "press Escape", "wait 2");   // past the start banner
+		Assert.NotNull(effects.GetPostEffectComponentIfEnabled(typeof(GrayscaleEffect)));
+		Assert.NotNull(effects.GetPostEffectComponentIfEnabled(typeof(BlurEffect)));
+		dump = Play.Script("press Escape", "wait 2", "dump");
+		Assert.Null(effects.GetPostEffectComponentIfEnabled(typeof(BlurEffect)));
+		Assert.Matches(@"^1\d\.\dms 6\d\.\d\dFPS$", Go("FPS Display").GetComponent<GUIText>().text);
+		Assert.Contains("gui: FPS:60", dump);
+		Assert.Equal(60, Application.targetFrameRate);
 		Assert.NotNull(Go("TrialBarrier(Clone)"));
 		Assert.Null(Go("SecretPath(Clone)"));
 		Assert.Same(Go("Player").GetComponent<SlaveController>(), Go("RightHandCollider").GetComponent<RightHandController>().slaveController);

@@ -18,7 +18,7 @@ public class FormationTests
 		string record = "{\"saveSlotIndex\":2,\"exp\":" + exp + ",\"lv\":1,\"nextStageIndex\":0,\"stageIndex\":\"0\",\"subStageName\":\"0\",\"hp\":500,\"sp\":10,\"slaves\":"
 			+ slaves + ",\"formation\":0}";
 		Play.Start("Stage0_0", Play.Slot2Prefs(record));
-		Play.Script("wait 5");
+		Play.Script("wait 185");   // past the stage-start banner's 3 s
 	}
 
 	static List<string> SlaveLines(string dump)

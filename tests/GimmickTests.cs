@@ -60,7 +60,7 @@ public class GimmickTests
 	public void LeverPulledByThePlayerOpensTheGateAndRearmsButNotUnderEnmu()
 	{
 		Play.Start("Stage2_0");
-		Play.Script("wait 5");
+		Play.Script("wait 185");
 		var lever = Go("Lever").GetComponent<GimmickLeverController>();
 		var enmu = new GameObject("SpellEnmu(Clone)");
 		Put(Go("Player"), -8f, 0f, -5f);

@@ -24,7 +24,7 @@ public class PlayerTests
 		string record = "{\"saveSlotIndex\":2,\"exp\":" + exp + ",\"lv\":1,\"nextStageIndex\":0,\"stageIndex\":\"0\",\"subStageName\":\"0\",\"hp\":500,\"sp\":"
 			+ sp + ",\"slaves\":" + slaves + ",\"formation\":" + formation + "}";
 		Play.Start("Stage0_0", Play.Slot2Prefs(record));
-		Play.Script("wait 5");
+		Play.Script("wait 185");   // past the stage-start banner's 3 s
 	}
 
 	[Fact]

@@ -103,6 +103,8 @@ public class SlotTests
 		Assert.Contains("scene LoadSlot", dump);
 		Assert.Contains("reset_title", dump);
 		Assert.DoesNotContain("load_title", dump);
+		Play.Script("press X", "wait 100");   // Catch goes back
+		Assert.Equal("TitleMenu", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -20,21 +20,24 @@ public class StageTests
 	}
 
 	[Fact]
-	public void FirstLoadAwakesTheSceneAndSavesTheStageStart()
+	public void FirstLoadShowsTheStartBannerAndSavesTheStageStart()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 5");
-		Assert.Equal(SceneStatus.NONE, Scene.state);
+		string dump = Play.Script("wait 5", "press Escape", "dump");
+		Assert.Equal(SceneStatus.WAIT, Scene.state);   // the banner's 3 s: no pause
+		Assert.Contains("tween.a=0.00->1.00", Line(dump, "CutInGraphStageStart"));
 		Assert.False(GameObject.Find("SaveLoad").GetComponent<SaveLoadController>().isFirstLoad);
 		Hashtable r = Record();
 		Assert.Equal(new object[] { "0", "0", 500, 0, 0 }, new[] { r["stageIndex"], r["subStageName"], r["hp"], r["slaves"], r["formation"] });
 		Assert.Equal(1f, SavingAlpha());
+		Play.Script("wait 180");
+		Assert.Equal(SceneStatus.NONE, Scene.state);
 
-		Play.Script("press Escape", "wait 230");   // the sign goes on real time, the pause stops game time
+		Play.Script("press Escape", "wait 40");   // the sign goes on real time, the pause stops game time
 		Assert.Equal(1f, SavingAlpha());
-		Play.Script("wait 10");
+		Play.Script("wait 20");
 		Assert.Equal(0f, SavingAlpha());
-		Assert.InRange(Time.time, 0.1f, 0.15f);
+		Assert.InRange(Time.time, 3.1f, 3.2f);
 	}
 
 	[Fact]
@@ -58,7 +61,7 @@ public class StageTests
 		AudioSource se = Player.audio;
 		se.clip = new AudioClip("se_charge", 5f);
 		se.Play();
-		string dump = Play.Script("wait 5", "press Escape", "wait 2", "dump");
+		string dump = Play.Script("wait 185", "press Escape", "wait 2", "dump");
 		Assert.Equal(SceneStatus.PAUSE, Scene.state);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(se.isPlaying);
@@ -77,7 +80,7 @@ public class StageTests
 	public void HelpAndImageScreensOpenFromThePauseMenuAndCloseBack()
 	{
 		Play.Start("Stage0_0");
-		string dump = Play.Script("wait 5", "press Escape", "press DownArrow", "press Return", "wait 2", "dump");
+		string dump = Play.Script("wait 185", "press Escape", "press DownArrow", "press Return", "wait 2", "dump");
 		Assert.Equal(SceneStatus.GAME_EXPLANATION, Scene.state);
 		Assert.Contains("selected", Line(dump, "ExplanationMove"));
 		Assert.Null(Line(dump, "BackButton"));
@@ -107,7 +110,7 @@ public class StageTests
 	public void BackToTitleFadesOutAndDropsStageCommon()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 5", "press Escape", "press DownArrow", "press DownArrow", "press DownArrow", "press Return", "wait 20");
+		Play.Script("wait 185", "press Escape", "press DownArrow", "press DownArrow", "press DownArrow", "press Return", "wait 20");
 		Assert.Equal(SceneStatus.TITLE_BACKING, Scene.state);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.InRange(GameObject.Find("bg").renderer.material.color.a, 0.1f, 0.9f);
@@ -120,7 +123,7 @@ public class StageTests
 	public void TimedTransitionSwitchesAfterItsLimitAndZeroCancels()
 	{
 		Play.Start("Stage0_0");
-		Play.Script("wait 5");
+		Play.Script("wait 185");
 		SceneController scene = Scene;
 		scene.SetSceneWait(0.5f);
 		Play.Script("wait 29");

@@ -145,7 +145,6 @@ public class SaveLoadController : MonoBehaviour {
     playerController = GameObject.Find( "Player" ).GetComponent("PlayerController") as PlayerController;
 
     if(playerController){
-      this.isFirstLoad=false;
       string prefsValue = PlayerPrefs.GetString( this.GetKeyName() );
       var slotSaveData = JSONParse.bu( prefsValue ) as System.Collections.Hashtable;
 
@@ -165,6 +164,7 @@ public class SaveLoadController : MonoBehaviour {
       }
       
       playerController.PlayerAwake( this );
+      this.isFirstLoad=false;
     }
   }
 

@@ -27,6 +27,7 @@ namespace UnityEngine
 		{
 			before.Clear(); before.UnionWith(now);
 			now.Clear(); now.UnionWith(held);
+			if (GetKeyDown(KeyCode.Return) && (GetKey(KeyCode.LeftAlt) || GetKey(KeyCode.RightAlt))) Screen.fullScreen = !Screen.fullScreen;   // the player's Alt+Enter
 			// Keyboard axes move toward their key value at 3 units a second (sensitivity and gravity 3, snap on reversal).
 			foreach (string axis in keyAxes.Keys) {
 				float target = KeyValue(axis);
