@@ -1,5 +1,6 @@
 // The boss sub-stages: a boss ahead of the start with the action points it walks between, the spell name sprite
-// (SpellSprite) its spells show, and what its CustomObjectController makes: spells (tagged Shot or PhaseEndDestroy),
+// (SpellSprite) its spells show, and what its CustomObjectController makes: spells (tagged Shot or PhaseEndDestroy,
+// hurting the player's team),
 // the phase end effect and "StageClear", a goal zone over the whole floor, so the stage clears as at a goal.
 //   Stage2_boss   AiBossCustomController: static phases ended by total damage, time limit, trial count; its BGM
 //                 has an intro (BgmIntroResouce) that the loop follows.
@@ -44,8 +45,20 @@ public static partial class Scenes
 		return Host.Prefab(() => {
 			var go = Shown(Kit.Obj(name, null, tag));
 			if (life > 0f) go.Add<SelfDestroyController>().destroyTime = life;
+			if (tag != null) BossHit(go, name, life);
 			return go;
 		});
+	}
+
+	// A boss spell hurts the player's team: the close ones (Slash and Counter at the boss, Blast on the player)
+	// where they appear, the others flying ahead until a Field wall.
+	static void BossHit(GameObject go, string name, float life)
+	{
+		bool close = name == "Slash" || name == "Counter" || name == "Blast";
+		var hit = Hit(go, 2, 100, close ? 2f : 0.8f, new Vector3(0f, 1f, 0f));   // Scenes.Enemies.cs
+		hit.phases[0].time = life;
+		hit.phases[0].flyspeed = close ? 0f : 6f;
+		hit.isFieldCancel = !close;
 	}
 
 	// The boss with its AI (type BOSS), sound, clips, HP gauge and named objects; the spell sprite starts hidden.

@@ -4,7 +4,7 @@
 //   Stage1_0  Enemy1 and Enemy2 ahead, a Shooter firing along z 15 into a Field wall, a thorn DamageArea,
 //             EnemyGate (goes when both enemies die) and a reward of exp orbs (DieWithEnemiesDead calls
 //             RewardSpot's SetCustomObject).
-//   Stage1_1  Enemy3 far away (asleep), a swinging fire (Endless PingPong damage object) hurting every team, a
+//   Stage1_1  Enemy3 far away (asleep, its marker pinned to the map's rim), a swinging fire (Endless PingPong damage object) hurting every team, a
 //             ForceRetargetAiArea round the start sending slaves at the Totem.
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +15,7 @@ public static partial class Scenes
 	{
 		if (scene != "Stage1_0" && scene != "Stage1_1") return;
 		if (scene == "Stage1_1") {
-			Enemy("Enemy3", enemyRoot, 0f, 60f);
+			Enemy("Enemy3", enemyRoot, 0f, 60f).GetComponent<MapOtherController>().always_show_with_clamp = true;   // kept on the map's rim
 			var fire = Hit(Shown(Kit.Obj("Fire", objects)).At(-6f, 0f, 6f), -9999, 5, 1.5f, new Vector3(0f, 1f, 0f));
 			fire.shootType = ShootType.PingPong;
 			fire.damageType = DamageType.Endless;

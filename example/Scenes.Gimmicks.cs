@@ -1,6 +1,6 @@
 // The gimmicks of the stage scenes, wired as a level would: Stage2_0 holds the switches a player works (a floor
 // button five slaves hold down to raise an elevator, a lever that opens a gate, a wall a bomb breaks and the fence
-// it held falling), Stage2_1 the movers and obstacles (water a counter floods and a waiter drains, a lift, a float
+// it held falling, and a shifter to Stage2_1), Stage2_1 the movers and obstacles (water a counter floods and a waiter drains, a lift, a float
 // a guard's death starts, jump pad, wind, height limit, rocks, a breakable crate, a start point that clears a barrier).
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +13,7 @@ public static partial class Scenes
 			ButtonElevator(objects);
 			LeverGate(objects);
 			WallAndFence(objects);
+			ClearZone("ToStage2_1", objects, 0f, 20f, 4f).Add<SubStageShifter>().shiftScene = "Stage2_1";
 		} else if (scene == "Stage2_1") {
 			WaterWorks(objects);
 			Rocks(objects, LiftAndFloat(objects));
@@ -173,6 +174,7 @@ public static partial class Scenes
 
 		var guard = Shown(Kit.Obj("Guard", objects).At(-20f, 0f, 30f));
 		guard.Add<BoxCollider>();
+		guard.Add<Rigidbody>().isKinematic = true;   // the player's hand (a trigger on a body without one) meets it
 		guard.Add<health>().maxhealth = 10;
 		guard.Add<team>().teamnumber = 2;
 
@@ -226,6 +228,7 @@ public static partial class Scenes
 
 		var crate = Shown(Kit.Obj("Crate", objects).At(20f, 0.5f, 30f));
 		crate.Add<BoxCollider>();
+		crate.Add<Rigidbody>().isKinematic = true;
 		var h = crate.Add<health>();
 		h.maxhealth = 10;
 		h.destroySelfWhenDead = true;

@@ -155,7 +155,9 @@ public static partial class Scenes
 		foreach (var spell in new[] { motor.spell1, motor.spell2, motor.spell3, motor.spell4, motor.spell5, motor.spell6, motor.spell7, motor.spell8 })
 			Se(spell, "se_spell", 1f);
 		player.Add<PlatformInputController2>();
-		player.Add<PlayerController>();
+		var pc = player.Add<PlayerController>();
+		pc.spRevivalNotifyMessage = new TextAsset("{\"messages\":[{\"body\":\"No SP and no slaves: SP comes back soon.\",\"duration\":4}]}");
+		pc.lvupNotifyMessage = new TextAsset("{\"messages\":[{\"body\":\"Level up! Your HP rises.\",\"duration\":4}]}");
 		var scene = player.Add<SceneController>();
 		scene.pauseMenuClickAudioSource = Kit.Sound(Kit.Obj("PauseMenuClick", player), "se_click", 0.3f);
 		player.Add<UISelectController>();
@@ -213,7 +215,9 @@ public static partial class Scenes
 			var go = Kit.Obj("Bomb", null, "Shot");
 			go.Add<SphereCollider>().isTrigger = true;
 			Kit.Sound(go, "se_bomb", 1.5f).playOnAwake = true;
-			go.Add<bomb>().team = 1;
+			var blast = go.Add<bomb>();
+			blast.team = 1;
+			blast.addScaler = 10f;   // the blast's radius grows 10 a second (to MAX_SCALE)
 			return go;
 		});
 		var preBomb = Host.Prefab(() => Kit.Obj("PreBomb"));
@@ -236,7 +240,9 @@ public static partial class Scenes
 			go.Add<Rigidbody>();
 			go.Add<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
 			Kit.Sound(go, null, 0f);
-			go.Add<health>().maxhealth = 30;
+			var h = go.Add<health>();
+			h.maxhealth = 30;
+			h.xptogive = 0;   // a slave's death pays no exp
 			go.Add<team>().teamnumber = 1;
 			var ai = go.Add<AI>();
 			ai.aiType = AiType.SLAVE;
@@ -259,11 +265,69 @@ public static partial class Scenes
 			objects[i] = name == "SlaveMove" ? slaveMove : Host.Prefab(() => {
 				var go = Kit.Obj(name);
 				if (name != "RunEffect") go.Add<TimedObjectDestructor>().timeOut = name == "PiyoEffect" ? 5f : 2f;   // the stun, a spell's cast
+				SpellParts(go, name);
 				return go;
 			});
 		}
 		player.Add<CustomObjectController>().customObjects = objects;
 		SlaveAttacks(slaves.slavePrefab);   // Scenes.Enemies.cs
+	}
+
+	// The spells' parts (TakeInSlave's result nothing reads): the damage spells hurt other teams round the player
+	// or ahead of it; UnsyuMusan puts up the MagicCancel barrier SpellUnsyuMusanChild2 that stops enemy shots,
+	// Enmu the SpellEnmu the lever ignores the player under, each made by the spell's shooter.
+	static void SpellParts(GameObject go, string name)
+	{
+		switch (name) {
+		case "AmanoIwato": SpellArea(go, 80, 6f, Vector3.zero, 1f); break;   // a wide blast round the player
+		case "Tatara": SpellArea(go, 30, 3f, Vector3.zero, 2f).damageType = DamageType.Endless; break;   // a fire that burns on
+		case "Meteor": SpellArea(go, 50, 2.5f, new Vector3(0f, 0f, 4f), 1f); break;   // a strike ahead
+		case "GenkiDama":   // a ball flying ahead
+			var ball = Hit(go, 1, 40, 0.9f, new Vector3(0f, 1.2f, 0f));
+			ball.phases[0].time = 1.5f;
+			break;
+		case "UnsyuMusan":
+			SpellMaker(go, "SpellUnsyuMusanChild2", 6f, made => {
+				made.tag = "MagicCancel";
+				var sphere = made.Add<SphereCollider>();
+				sphere.isTrigger = true;
+				sphere.radius = 3f;
+				made.Add<Rigidbody>().isKinematic = true;
+			});
+			break;
+		case "Enmu": SpellMaker(go, "SpellEnmu", 10f, made => { }); break;
+		}
+	}
+
+	static damageObjectController SpellArea(GameObject go, int attack, float radius, Vector3 at, float time)
+	{
+		var hit = Hit(go, 1, attack, radius, at + new Vector3(0f, 1f, 0f));   // Scenes.Enemies.cs
+		hit.phases[0].flyspeed = 0f;
+		hit.phases[0].time = time;
+		hit.isFieldCancel = false;   // it stands on the floor
+		return hit;
+	}
+
+	// The spell's shooter makes the named object once, of the player's team, lasting its time.
+	static void SpellMaker(GameObject go, string made, float time, Action<GameObject> parts)
+	{
+		go.Add<team>().teamnumber = 1;
+		var h = go.Add<health>();
+		h.addToUnit = false;
+		h.attack = 0;
+		var maker = go.Add<shooter>();
+		maker.projecttilestartpos = go.transform;
+		maker.timebeforeappears = 0f;
+		maker.cooldownTime = 100f;
+		maker.shootObj = Host.Prefab(() => {
+			var obj = Kit.Obj(made);
+			parts(obj);
+			var so = obj.Add<shootObject>();
+			so.flyspeed = new[] { 0f };
+			so.phaseTime = new[] { time };
+			so.isFieldCancel = false;
+			return obj;
+		});
 	}
 
 	// FormationRoot (FormationController with its sounds and light; the formation nodes are the formation

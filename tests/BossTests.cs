@@ -63,10 +63,10 @@ public class BossTests
 	public void WriggleBossShowsTheHintForTheContinueCountAndShiftsWhenItsChildrenAreGone()
 	{
 		Play.Start("Stage3_boss2");
-		typeof(SceneController).GetField("continueCountOnCurrentScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1);
+		Until(() => Go("Player").GetComponent<SceneController>().state == SceneStatus.CONTINUE_CHECK, 3000);   // its spells wear the player down
+		Play.Script("press Return", "wait 250");   // continue: the count reaches the boss
 		Func<string> hint = () => Go("MessageBody").GetComponent<TextMesh>().text;
-		Until(() => hint() != "");
-		Assert.Equal("Break the guards to break its shield!", hint());
+		Until(() => hint() == "Break the guards to break its shield!");
 
 		Assert.True(Has("ProtectEffect(Clone)"));
 		Damage("Boss", 5);

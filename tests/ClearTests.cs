@@ -102,16 +102,6 @@ public class ClearTests
 		Assert.Equal(1, Scene.GetContinueCountOnCurrentScene());
 		Assert.Equal(new object[] { "0", "0", 500 }, Fields(2, "stageIndex", "subStageName", "hp"));
 
-		// the count reaches the boss: its hint for one continue shows
-		var wriggle = new GameObject("Wriggle");
-		wriggle.SetActive(false);
-		var boss = wriggle.AddComponent<AiBossWriggleController>();
-		foreach (MonoBehaviour b in wriggle.GetComponents(typeof(MonoBehaviour))) b.enabled = false;   // a boss without its fight
-		wriggle.SetActive(true);
-		boss.hintMessagesForPhase1_withContinueCount = new[] { null, new TextAsset("{\"messages\":[{\"body\":\"Hint after a continue\",\"duration\":5}]}") };
-		Player.SendMessage("PassContinueCountOnCurrentSceneToCallback", boss);
-		Assert.Contains("Hint after a continue", Line(Play.Script("wait 2", "dump"), "MessageBody"));
-
 		Lose();
 		Play.Script("press RightArrow", "press Return", "wait 200");
 		Assert.Equal("TitleMenu", Application.loadedLevelName);

@@ -13,6 +13,12 @@ public class EventTests
 	static string Hint { get { var b = GameObject.Find("MessageBody"); return b == null ? null : b.GetComponent<TextMesh>().text; } }
 	static void To(float x, float z) { Player.transform.position = new Vector3(x, 0f, z); }
 
+	// The stage from a save with SP, so no SP revival notice queues before the hints.
+	static void WithSp(string scene)
+	{
+		Play.Start(scene, Play.Slot2Prefs("{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":3,\"stageIndex\":\"3\",\"subStageName\":\"" + scene.Substring(7) + "\",\"hp\":500,\"sp\":5,\"slaves\":0,\"formation\":0}"));
+	}
+
 	[Fact]
 	public void StoryShowsEachEntryThenGivesBattleBack()
 	{
@@ -53,7 +59,7 @@ public class EventTests
 	[Fact]
 	public void HintsQueueAndHoldWhileThePlayerStaysInside()
 	{
-		Play.Start("Stage3_0");
+		WithSp("Stage3_0");
 		Play.Script("wait 200");
 		Assert.Equal("Z: attack", Hint);   // the stage-start hint, the key setting named by its key
 		Play.Script("hold 2 DownArrow");   // first use of the formation keys: queued after the shown one
@@ -87,7 +93,7 @@ public class EventTests
 	[Fact]
 	public void OneTimeHintShowsOnceAndIsHiddenOutsideBattle()
 	{
-		Play.Start("Stage3_1");
+		WithSp("Stage3_1");
 		Play.Script("wait 300");
 		To(-6f, -5f);
 		Play.Script("wait 3");
