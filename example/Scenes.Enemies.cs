@@ -114,6 +114,7 @@ public static partial class Scenes
 		go.Add<AiActiveDistController>().activeDistance = 30f;
 		go.Add<MapOtherController>().map_pointer_name = "stage_ui_map_enemy";
 		go.Add<SendHealthController>();
+		go.Add<VacuumController>();   // the player's vacuum draws it in
 		Shown(Kit.Obj("Body", go).At(0f, 1f, 0f));
 		return go;
 	}

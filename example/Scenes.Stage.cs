@@ -126,7 +126,8 @@ public static partial class Scenes
 		pa.jumpPoseAnimation = Clip(anim, "jump", 0.5f);
 		pa.createSlaveAnimation = Clip(anim, "create_slave", 0.5f);
 		pa.catchingAnimation = Clip(anim, "catch", 0.5f);
-		pa.attackAnimation = Clip(anim, "attack", 0.6f);
+		pa.attackAnimation = Clip(anim, "attack", 0.6f);   // the swing: the hand goes from behind the player to its reach and back
+		pa.attackAnimation.SetCurve("RightHandCollider", typeof(Transform), "localPosition.z", new AnimationCurve(new Keyframe(0f, -0.5f), new Keyframe(0.25f, 2f), new Keyframe(0.6f, -0.5f)));
 		pa.fire4Animation = Clip(anim, "fire4", 0.6f);
 		pa.chargeAnimation = Clip(anim, "charge", 1f);
 		pa.throwingAnimation = Clip(anim, "throw", 0.5f);
@@ -178,7 +179,7 @@ public static partial class Scenes
 		slaves.rightHand = Kit.Obj("RightHand", player).At(0.5f, 1.2f, 0.5f);
 		Kit.Obj("ThrowPoint", player).At(0f, 1.5f, 1f);
 		slaves.landingPoint = Kit.Obj("LandingPoint", root);
-		slaves.putSpeed = 0;   // no push: the stand-in's bodies have no ground friction that would stop it
+		slaves.putSpeed = 0;   // no push: at the default 20 a new slave would slide some 30 units on the ground
 		var hand = Kit.Obj("RightHandCollider", player).At(0.5f, 1f, 1f);
 		var hit = hand.Add<SphereCollider>();
 		hit.isTrigger = true;
@@ -238,6 +239,7 @@ public static partial class Scenes
 			var anim = go.Add<Animation>();
 			foreach (string clip in new[] { "idle", "idle2" }) Clip(anim, clip, 1f);
 			go.Add<Rigidbody>();
+			go.Add<VacuumController>();   // the player's vacuum draws it in
 			go.Add<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
 			Kit.Sound(go, null, 0f);
 			var h = go.Add<health>();

@@ -83,14 +83,12 @@ public class CameraTests
 		Assert.Equal(new Vector2((p.x - 50f) / 200f, -0.275f), map.sharedMaterial.HostProperty("_MainTex.offset"));
 		Assert.Equal(270f, Find("stage_ui_map_player").eulerAngles.z, 1);
 
-		var near = Marker(p + new Vector3(0f, 0f, 25f), false);   // in range: half the map radius above the arrow
-		var far = Marker(p + new Vector3(100f, 0f, 0f), false);   // out of range: hidden
-		var pinned = Marker(p + new Vector3(100f, 0f, 0f), true);   // out of range, clamped to the rim
+		var near = Marker(p + new Vector3(0f, 0f, 25f));   // in range: half the map radius above the arrow
+		var far = Marker(p + new Vector3(100f, 0f, 0f));   // out of range: hidden (Stage1_1's Enemy3 is pinned to the rim)
 		Play.Script("wait 2");
 		Vector3 arrow = Find("stage_ui_map_player").position;
 		Near(arrow + new Vector3(0f, 0.35f, 0f), Clone(near).position);
 		Assert.Equal(new Vector3(0f, 0f, 1f), Clone(far).localScale);
-		Near(arrow + new Vector3(0.7f, 0f, 0f), Clone(pinned).position);
 
 		UnityEngine.Object.Destroy(near.gameObject);   // a marker goes with its unit
 		GameObject player = GameObject.Find("Player");   // a slave's marker, removed when the slave is
@@ -104,13 +102,12 @@ public class CameraTests
 		Assert.True(slaveMarker == null && Clone(near) == null && slave == null);
 	}
 
-	static MapOtherController Marker(Vector3 at, bool clamp)
+	static MapOtherController Marker(Vector3 at)
 	{
 		var unit = new GameObject("Unit");
 		unit.transform.position = at;
 		var marker = (MapOtherController)unit.AddComponent(typeof(MapOtherController));
 		marker.map_pointer_name = "stage_ui_map_enemy";
-		marker.always_show_with_clamp = clamp;
 		return marker;
 	}
 

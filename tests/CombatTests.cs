@@ -12,10 +12,10 @@ public class CombatTests
 	static int Markers(string name) { int n = 0; foreach (Transform t in Find("Map").transform) if (t.name == name + "(Clone)") n++; return n; }
 
 	// The stage resumed from slot 2 with these values (the slaves are created as the save resumes them).
-	static void Start(string scene, int slaves = 0, int level = 0)
+	static void Start(string scene, int slaves = 0, int level = 0, int formation = 0)
 	{
 		string record = "{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":1,\"stageIndex\":\"1\",\"subStageName\":\"" + scene.Substring(7)
-			+ "\",\"hp\":500,\"sp\":5,\"slaves\":" + slaves + ",\"formation\":0,\"play_level\":" + level + "}";
+			+ "\",\"hp\":500,\"sp\":5,\"slaves\":" + slaves + ",\"formation\":" + formation + ",\"play_level\":" + level + "}";
 		Play.Start(scene, Play.Slot2Prefs(record));
 		Play.Script("wait 185");   // past the stage-start banner's 3 s
 	}
@@ -54,9 +54,11 @@ public class CombatTests
 		Play.Script("wait 200");
 		Assert.True(enemy == null || Hp(enemy) < 40);   // a slave near it fought it
 
+		int exp = Player.GetComponent<PlayerController>().exp;
 		foreach (GameObject slave in GameObject.FindGameObjectsWithTag("character")) slave.GetComponent<health>().SetDamage(1000);
 		Play.Script("wait 3");
 		Assert.Empty(GameObject.FindGameObjectsWithTag("character"));
+		Assert.Equal(exp, Player.GetComponent<PlayerController>().exp);   // a slave's death pays nothing
 		Assert.Equal(0, Markers("stage_ui_map_slave"));
 		Assert.Equal(0, Player.GetComponent<PlayerController>().slave_num);
 	}
@@ -68,6 +70,16 @@ public class CombatTests
 		Play.Script("wait 300");
 		GameObject totem = Find("Totem");
 		Assert.True(totem == null || Hp(totem) < 50);
+		Vector3 rim = Find("stage_ui_map_player").transform.position + new Vector3(0f, 0.7f, 0f);   // Enemy3, far ahead, pinned
+		Assert.Contains(Find("Map").GetComponentsInChildren<Transform>(), t => t.name == "stage_ui_map_enemy(Clone)" && Vector3.Distance(t.position, rim) < 0.05f);
+	}
+
+	[Fact]
+	public void HoldingCatchOnNoSlaveDrawsTheEnemiesIn()
+	{
+		Start("Stage1_0");
+		Play.Script("hold 90 X");
+		Assert.True(Find("Enemy1").transform.position.z < 7f);   // out of its view, it stands still but for the pull
 	}
 
 	[Fact]
@@ -131,19 +143,21 @@ public class CombatTests
 	{
 		Assert.Equal(new[] { 5, 0, 1, 10 }, new[] { DamageLogic.GetDamage(10, 10), DamageLogic.GetDamage(0, 5), DamageLogic.GetDamage(1, 1000), DamageLogic.GetDamage(10, 0) });
 
-		Start("Stage1_0");
+		Start("Stage1_0", 0, 0, 3);   // echelon: the UnsyuMusan spell
 		GameObject shooter = Find("Shooter");
 		shooter.GetComponent<shooter>().enabled = false;
-		var shot = (GameObject)Object.Instantiate(shooter.GetComponent<shooter>().shootObj, new Vector3(-5f, 1f, 15f), shooter.transform.rotation);
-		shot.GetComponent<shootObject>().team = 2;
-		var barrier = new GameObject("Barrier") { tag = "MagicCancel" };
-		barrier.transform.position = new Vector3(0f, 1f, 15f);
-		barrier.AddComponent<BoxCollider>().isTrigger = true;
-		var own = (GameObject)Object.Instantiate(shot, new Vector3(-5f, 1f, 14.5f), shooter.transform.rotation);
-		own.GetComponent<shootObject>().team = 1;
-		Play.Script("wait 50");
+		Play.Script("hold 3 S Z", "wait 5");
+		Assert.Equal("MagicCancel", Find("SpellUnsyuMusanChild2(Clone)").tag);   // its barrier round the player
+		System.Func<float, int, GameObject> shoot = (z, team) => {
+			var s = (GameObject)Object.Instantiate(shooter.GetComponent<shooter>().shootObj, new Vector3(-8f, 1f, z), shooter.transform.rotation);
+			s.GetComponent<shootObject>().team = team;
+			return s;
+		};
+		GameObject shot = shoot(-5f, 2), through = shoot(-5.5f, 1), own = shoot(15f, 1);
+		Play.Script("wait 70");
 		Assert.True(shot == null);   // the barrier cancels enemy shots
-		Assert.True(own != null && own.transform.position.x > 0f);
+		Assert.True(through != null && through.transform.position.x > 0f);
+		Assert.Equal(500, Hp(Player));
 		Play.Script("wait 90");
 		Assert.True(own == null);    // the Field wall
 

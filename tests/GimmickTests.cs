@@ -59,15 +59,15 @@ public class GimmickTests
 	[Fact]
 	public void LeverPulledByThePlayerOpensTheGateAndRearmsButNotUnderEnmu()
 	{
-		Play.Start("Stage2_0");
-		Play.Script("wait 185");
+		Play.Start("Stage2_0", Play.Slot2Prefs("{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":2,\"stageIndex\":\"2\",\"subStageName\":\"0\",\"hp\":500,\"sp\":6,\"slaves\":0,\"formation\":5}"));
+		Play.Script("wait 185", "hold 3 S Z", "wait 5");   // single line: the Enmu spell hides the player
 		var lever = Go("Lever").GetComponent<GimmickLeverController>();
-		var enmu = new GameObject("SpellEnmu(Clone)");
 		Put(Go("Player"), -8f, 0f, -5f);
 		Play.Script("wait 5");
 		Assert.True(lever.isActive);
-		UnityEngine.Object.Destroy(enmu);
 		Put(Go("Player"), 0f, 0f, -5f);
+		Play.Script("wait 600");
+		Assert.Null(Go("SpellEnmu(Clone)"));
 		string dump = Play.Script("wait 5", "hold 110 LeftArrow", "dump");
 		Assert.Contains("anim=LeverDown", Line(dump, "LeverHandle"));
 		Assert.Contains("audio=se_lever playing", Line(dump, "LeverHandle"));
@@ -171,8 +171,12 @@ public class GimmickTests
 	public void CrateBreaksToDebrisAndTheRollingRockFallsAndFades()
 	{
 		Play.Start("Stage2_1");
-		Play.Script("wait 5");
-		Go("Crate").GetComponent<health>().SetDamage(1000);
+		Play.Script("wait 185");
+		Put(Go("Player"), 20f, 0f, 28f);
+		Play.Script("press Z", "wait 40");
+		health crate = Go("Crate").GetComponent<health>();
+		Assert.True(crate.GetCurrenthealth() < crate.GetMaxhealth());   // the swing reached it
+		crate.SetDamage(1000);
 		Play.Script("wait 60");
 		Transform piece = Go("CrateParts(Clone)").transform.Find("Piece0");
 		Assert.NotNull(piece.rigidbody);
@@ -190,8 +194,8 @@ public class GimmickTests
 	public void SubStageShiftClearsTheStartPointsGimmicksAndCreatesNothingOnUnload()
 	{
 		Play.Start("Stage2_0");
-		Play.Script("wait 5");
-		Go("Player").SendMessage("SetShiftStage", "Stage2_1");
+		Play.Script("wait 185");
+		Put(Go("Player"), 0f, 0f, 20f);   // into the shifter
 		Play.Script("wait 150");
 		Assert.Equal("Stage2_1", Application.loadedLevelName);
 		Assert.Null(Go("Barrier"));

@@ -17,6 +17,18 @@ public class PlayerTests
 		return GameObject.Find(names[0]).transform.Find(names[1]).GetComponent<UISprite>().alpha;
 	}
 	static bool Playing(GameObject go, string clip) { return go.animation[clip].enabled; }
+	static string Notice() { return GameObject.Find("MessageBody").GetComponent<TextMesh>().text; }
+
+	// A unit of the enemies' team standing here.
+	static health Dummy(Vector3 at)
+	{
+		var enemy = new GameObject("Dummy");
+		enemy.transform.position = at;
+		enemy.AddComponent<BoxCollider>();
+		enemy.AddComponent<Rigidbody>().useGravity = false;
+		enemy.AddComponent<team>().teamnumber = 2;
+		return enemy.AddComponent<health>();
+	}
 
 	// Stage0_0 with slot 2 resumed at these values (the slaves are created as the save resumes them).
 	static void Start(int sp, int slaves = 0, int formation = 0, int exp = 0)
@@ -71,7 +83,7 @@ public class PlayerTests
 		Slaves.putSpeed = 4;   // the push goes to the slave just made, not to the prefab
 		Play.Script("press C", "wait 1");
 		Assert.Equal(0, Status.sp);
-		Assert.Contains(SlaveObjects(), s => s.rigidbody.velocity.z == 4f);
+		Assert.Contains(SlaveObjects(), s => s.rigidbody.velocity.z > 3f);   // less the ground's friction
 		Assert.Equal(Vector3.zero, Slaves.slavePrefab.rigidbody.velocity);
 		Play.Script("press C", "wait 30");
 		Assert.Equal(2, SlaveObjects().Length);   // no SP
@@ -97,6 +109,7 @@ public class PlayerTests
 		Assert.NotNull(slave.GetComponent<BombController>());
 		Assert.NotNull(GameObject.Find("PreBomb(Clone)"));
 
+		health hp = Dummy(GameObject.Find("LandingPoint").transform.position + new Vector3(5f, 0f, 0f));
 		Input.HostSetKey(KeyCode.X, false);
 		Play.Script("wait 3");
 		Assert.Null(Slaves.holdSlave);
@@ -105,6 +118,8 @@ public class PlayerTests
 		Play.Script("wait 120");
 		Assert.True(slave == null);
 		Assert.True(GameObject.Find("Bomb(Clone)").transform.position.z > Player.transform.position.z + 3f);
+		Play.Script("wait 40");
+		Assert.True(hp.GetCurrenthealth() < hp.GetMaxhealth());   // the growing blast reached it
 		Assert.Equal(0, Status.slave_num);
 	}
 
@@ -127,30 +142,21 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void AttackSwingsAndTheHandHurtsAnEnemyOncePerSwing()
+	public void AttackSwingsAndTheHandHurtsAnEnemyInReachOncePerSwing()
 	{
 		Start(0);
-		var enemy = new GameObject("Dummy");
-		enemy.transform.position = new Vector3(0f, 0f, 5f);
-		enemy.AddComponent<BoxCollider>();
-		enemy.AddComponent<Rigidbody>().useGravity = false;
-		var hp = enemy.AddComponent<health>();
-		enemy.AddComponent<team>().teamnumber = 2;
+		health hp = Dummy(Player.transform.position + new Vector3(0.5f, 0f, 2.8f));   // beyond the resting hand
 		Play.Script("wait 2");
 		int full = hp.GetCurrenthealth();
 
 		Play.Script("press Z");
 		Assert.True(Playing(Player, "attack"));
 		Assert.NotNull(GameObject.Find("fire(Clone)"));
-		enemy.transform.position = GameObject.Find("RightHandCollider").transform.position;
-		Play.Script("wait 2");
+		Play.Script("wait 40");
 		int hit = hp.GetCurrenthealth();
-		Assert.True(hit < full);
-		enemy.transform.position = new Vector3(0f, 0f, 5f);
-		Play.Script("wait 2");
-		enemy.transform.position = GameObject.Find("RightHandCollider").transform.position;
-		Play.Script("wait 2");
-		Assert.Equal(hit, hp.GetCurrenthealth());
+		Assert.True(hit < full);   // the swing reached it
+		Play.Script("press Z", "wait 40");
+		Assert.Equal(hit - (full - hit), hp.GetCurrenthealth());   // once a swing
 	}
 
 	[Fact]
@@ -162,7 +168,9 @@ public class PlayerTests
 		Assert.Equal("se_cancel", Player.audio.clip.name);
 
 		Start(6, 0, 7);
+		health hp = Dummy(Player.transform.position + new Vector3(4f, 0f, 0f));
 		Play.Script("hold 3 S Z", "wait 10");
+		Assert.True(hp.GetCurrenthealth() < hp.GetMaxhealth());   // within the blast
 		Assert.NotNull(GameObject.Find("AmanoIwato(Clone)"));
 		Assert.NotNull(GameObject.Find("spell_circle(Clone)"));
 		Assert.True(Playing(Player, "spell1"));
@@ -206,12 +214,13 @@ public class PlayerTests
 	[Fact]
 	public void ExpFromAKillLevelsUpWithPopupHpAndGauge()
 	{
-		Start(0, 0, 0, 100);
+		Start(1, 0, 0, 100);   // with SP: no revival notice before its own
 		Assert.Equal(0.5f, GameObject.Find("hyotan_exp").transform.localScale.x, 2);
 		Player.SendMessage("AddExp", 150f);   // as health does when a unit dies
 		Play.Script("wait 20");
 		Assert.Equal(2, Status.level);
 		Assert.Equal(600, Player.GetComponent<health>().GetMaxhealth());
+		Assert.StartsWith("Level up!", Notice());
 		Assert.Equal(1f, Alpha("PopUp/LvUp"));
 		Assert.Equal(1f, Alpha("Level/num2"));
 		Assert.Equal(50f / 4800f, GameObject.Find("hyotan_exp").transform.localScale.x, 3);
@@ -289,6 +298,7 @@ public class PlayerTests
 		Play.Script("wait 660");
 		Assert.Equal(0, Status.sp);   // a slave left
 		Start(0);
+		Assert.Contains("SP comes back", Notice());
 		Play.Script("wait 590");
 		Assert.Equal(0, Status.sp);
 		Play.Script("wait 20");

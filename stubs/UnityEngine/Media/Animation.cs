@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): legacy animation state (Animation, AnimationState, AnimationClip) on scaled time; nothing moves.
+// Stand-in for Unity's engine (UnityEngine): legacy animation state (Animation, AnimationState, AnimationClip) on scaled time;
+// only a clip's localPosition curves move anything.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,38 @@ namespace UnityEngine
 		public AnimationClip(string name, float length) { this.name = name; m_Length = length; }
 		public float length { get { return m_Length; } }
 		public WrapMode wrapMode { get; set; }
+
+		internal readonly List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
+		// A curve of a Transform under the animated object (a path as Transform.Find takes it): localPosition.x, .y or .z.
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
+		}
+	}
+
+	public struct Keyframe
+	{
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public float time { get; set; }
+		public float value { get; set; }
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		// Held outside the keys; between two keys (flat tangents, as Keyframe(time, value) makes them) it eases from one value to the next.
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0f;
+			for (int i = 1; i < keys.Length; i++)
+				if (time < keys[i].time) {
+					float s = Mathf.Clamp01((time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+					return keys[i - 1].value + (keys[i].value - keys[i - 1].value) * s * s * (3f - 2f * s);
+				}
+			return keys[keys.Length - 1].value;
+		}
 	}
 
 	public sealed class AnimationState
@@ -36,7 +69,7 @@ namespace UnityEngine
 
 		static float Now { get { return Time.time; } }
 		float RawTime { get { return m_On ? m_Pos0 + (Now - m_T0) * m_Speed : m_Pos0; } }
-		WrapMode Mode
+		internal WrapMode Mode
 		{
 			get { return m_Wrap != WrapMode.Default ? m_Wrap : clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode; }
 		}
@@ -214,5 +247,23 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { Advance(); return All.ToList().GetEnumerator(); }
 
 		void OnEnable() { if (playAutomatically && m_Default != null) Play(); }
+
+		// The engine samples the playing clips after Update: their curves move the transforms they name.
+		void LateUpdate()
+		{
+			foreach (AnimationState s in All.ToList()) {
+				if (!s.enabled) continue;
+				float time = s.Mode == WrapMode.Loop && s.length > 0f ? s.time % s.length : s.time;
+				foreach (var curve in s.clip.curves) {
+					string[] at = curve.Key.Split(':');
+					Transform t = at[0] == "" ? transform : transform.Find(at[0]);
+					int axis = "xyz".IndexOf(at[1][at[1].Length - 1]);
+					if (t == null || !at[1].StartsWith("localPosition.") || axis < 0) continue;
+					Vector3 p = t.localPosition;
+					p[axis] = curve.Value.Evaluate(time);
+					t.localPosition = p;
+				}
+			}
+		}
 	}
 }

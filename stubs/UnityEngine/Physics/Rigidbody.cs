@@ -29,8 +29,17 @@ namespace UnityEngine
 		// Bodies here never fall asleep, so there is nothing to wake.
 		public void WakeUp() { }
 
+		// Resting on a solid, the default material's friction (0.6) slows the body along the ground.
+		void Friction(float dt)
+		{
+			Vector3 flat = new Vector3(m_Velocity.x, 0f, m_Velocity.z);
+			float slow = 0.6f * Physics.gravity.magnitude * dt;
+			flat = flat.magnitude <= slow ? Vector3.zero : flat - flat.normalized * slow;
+			m_Velocity = new Vector3(flat.x, m_Velocity.y, flat.z);
+		}
+
 		// One fixed step: forces and gravity change the velocity, then the body moves
-		// axis by axis and stops on solid colliders, losing its speed along that axis.
+		// axis by axis and stops on solid colliders, losing its speed along that axis (first down, where friction holds it).
 		internal void Step(float dt, List<Physics.Entry> own, List<Physics.Entry> live)
 		{
 			if (m_Mass > 0f) m_Velocity += m_Force / m_Mass * dt;
@@ -54,6 +63,7 @@ namespace UnityEngine
 				box.center += step;
 				moved += step;
 				if (hit >= 0) m_Velocity[axis] = 0f;
+				if (axis == 1 && want < 0f && hit >= 0) Friction(dt);
 			}
 			if (moved.sqrMagnitude > 0f) transform.position += moved;
 		}
