@@ -1,7 +1,7 @@
 // The boss sub-stages: a boss ahead of the start with the action points it walks between, the spell name sprite
 // (SpellSprite) its spells show, and what its CustomObjectController makes: spells (tagged Shot or PhaseEndDestroy,
-// hurting the player's team),
-// the phase end effect and "StageClear", a goal zone over the whole floor, so the stage clears as at a goal.
+// hurting the player's team), the phase end effect and "StageClear", a goal zone over the whole floor, so the
+// stage clears as at a goal.
 //   Stage2_boss   AiBossCustomController: static phases ended by total damage, time limit, trial count; its BGM
 //                 has an intro (BgmIntroResouce) that the loop follows.
 //   Stage3_boss2  AiBossController with AiBossWriggleController: an invincible Custom phase that ends when its

@@ -4,8 +4,8 @@
 //   Stage1_0  Enemy1 and Enemy2 ahead, a Shooter firing along z 15 into a Field wall, a thorn DamageArea,
 //             EnemyGate (goes when both enemies die) and a reward of exp orbs (DieWithEnemiesDead calls
 //             RewardSpot's SetCustomObject).
-//   Stage1_1  Enemy3 far away (asleep, its marker pinned to the map's rim), a swinging fire (Endless PingPong damage object) hurting every team, a
-//             ForceRetargetAiArea round the start sending slaves at the Totem.
+//   Stage1_1  Enemy3 far away (asleep, its marker pinned to the map's rim), a swinging fire (Endless PingPong
+//             damage object) hurting every team, a ForceRetargetAiArea round the start sending slaves at the Totem.
 using System.Collections.Generic;
 using UnityEngine;
 

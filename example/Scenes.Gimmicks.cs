@@ -1,7 +1,8 @@
 // The gimmicks of the stage scenes, wired as a level would: Stage2_0 holds the switches a player works (a floor
 // button five slaves hold down to raise an elevator, a lever that opens a gate, a wall a bomb breaks and the fence
-// it held falling, and a shifter to Stage2_1), Stage2_1 the movers and obstacles (water a counter floods and a waiter drains, a lift, a float
-// a guard's death starts, jump pad, wind, height limit, rocks, a breakable crate, a start point that clears a barrier).
+// it held falling, and a shifter to Stage2_1), Stage2_1 the movers and obstacles (water a counter floods and a
+// waiter drains, a lift, a float a guard's death starts, jump pad, wind, height limit, rocks, a breakable crate, a
+// start point that clears a barrier).
 using System.Collections.Generic;
 using UnityEngine;
 
