@@ -19,11 +19,12 @@ namespace UnityEngine
 		public float length { get { return m_Length; } }
 		public WrapMode wrapMode { get; set; }
 
-		internal readonly List<KeyValuePair<string, AnimationCurve>> curves = new List<KeyValuePair<string, AnimationCurve>>();
+		internal readonly List<(string path, int axis, AnimationCurve curve)> curves = new List<(string, int, AnimationCurve)>();
 		// A curve of a Transform under the animated object (a path as Transform.Find takes it): localPosition.x, .y or .z.
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
-			curves.Add(new KeyValuePair<string, AnimationCurve>(relativePath + ":" + propertyName, curve));
+			int axis = Array.IndexOf(new[] { "localPosition.x", "localPosition.y", "localPosition.z" }, propertyName);
+			if (axis >= 0) curves.Add((relativePath, axis, curve));
 		}
 	}
 
@@ -254,13 +255,11 @@ namespace UnityEngine
 			foreach (AnimationState s in All.ToList()) {
 				if (!s.enabled) continue;
 				float time = s.Mode == WrapMode.Loop && s.length > 0f ? s.time % s.length : s.time;
-				foreach (var curve in s.clip.curves) {
-					string[] at = curve.Key.Split(':');
-					Transform t = at[0] == "" ? transform : transform.Find(at[0]);
-					int axis = "xyz".IndexOf(at[1][at[1].Length - 1]);
-					if (t == null || !at[1].StartsWith("localPosition.") || axis < 0) continue;
+				foreach (var c in s.clip.curves) {
+					Transform t = c.path == "" ? transform : transform.Find(c.path);
+					if (t == null) continue;
 					Vector3 p = t.localPosition;
-					p[axis] = curve.Value.Evaluate(time);
+					p[c.axis] = c.curve.Evaluate(time);
 					t.localPosition = p;
 				}
 			}
