@@ -1,7 +1,8 @@
 // The bosses of Stage2_boss, Stage3_boss2, Stage5_boss2 and Stage5_boss4: each walks its action points, casts its
 // phase's spell with its sprite, changes phase (damage total, time limit, trial count, key object, forced by its
 // children's end), plays the phase sound, clears shots where set, and on death makes "StageClear", which clears the
-// stage; the dynamic boss's actions by priority; the custom boss's hint and protect effect; the last phase's end.
+// stage; the dynamic boss's actions by priority; the custom boss's hint and protect effect; the last phase, kept
+// until death.
 using System;
 using System.IO;
 using System.Linq;
@@ -133,24 +134,29 @@ public class BossTests
 	}
 
 	[Fact]
-	public void AfterTheLastPhaseEndsTheBossStandsAndStillDies()
+	public void TheLastPhaseGoesOnUntilTheBossDies()
 	{
-		Play.Start("Stage5_boss2");
-		Until(() => Has("Spell1(Clone)"));
-		var boss = Go("Boss").GetComponent<AiBossBaseController>();
-		var saved = Console.Out;
-		var output = new StringWriter();
-		Console.SetOut(output);
-		try {
-			for (int i = 0; i < 4; i++) { boss.SetForcePhaseShift(); Play.Script("wait 2"); }
-			Assert.Equal(4, Phase());
-			Vector3 at = boss.transform.position;
-			Play.Script("wait 120");
-			Assert.Equal(at, boss.transform.position);
-			Assert.DoesNotContain("AiBossBaseController", output.ToString());
-		} finally { Console.SetOut(saved); }
-		Assert.True(Has("hudObject"));
-		DiesAndClears();
+		foreach (string[] boss in new[] { new[] { "Stage2_boss", "Spell4" }, new[] { "Stage5_boss2", "Spell3" } }) {
+			Play.Start(boss[0]);
+			Until(() => Has("Spell1(Clone)"));
+			var saved = Console.Out;
+			var output = new StringWriter();
+			Console.SetOut(output);
+			try {
+				for (int i = 0; i < 4; i++) {   // the fourth shift finds no phase after the last
+					if (Go("Boss").GetComponent<AiBossController>()) Go("Boss").GetComponent<AiBossController>().SetForcePhaseShift();
+					else Go("Boss").GetComponent<AiBossBaseController>().SetForcePhaseShift();
+					Play.Script("wait 2");
+				}
+				Assert.Equal(3, Phase());
+				Play.Script("wait 300");
+				Until(() => Has(boss[1] + "(Clone)"));   // it still casts the last phase's spell
+				Assert.Equal(3, Phase());
+				Assert.DoesNotContain("Exception", output.ToString());
+			} finally { Console.SetOut(saved); }
+			Assert.True(Has("hudObject"));
+			DiesAndClears();
+		}
 		Assert.False(Has("hudObject"));
 	}
 }

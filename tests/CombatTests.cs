@@ -43,6 +43,31 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void AnEnemyLetsItsStandSoundPlayRecoversFromARecoilAndKeepsToItsTerritory()
+	{
+		Start("Stage1_0");
+		GameObject enemy = Find("Enemy1");
+		AI ai = enemy.GetComponent<AI>();
+		ai.standSE.ac = new AudioClip("se_enemy_stand", 2f);
+		Play.Script("wait 60");
+		Assert.Equal("se_enemy_stand", enemy.audio.clip.name);
+		Assert.True(enemy.audio.time > 0.5f);   // standing, its sound plays on
+
+		ai.kickback = null;   // a recoil with no clip of its own still ends
+		enemy.GetComponent<health>().SetDamage(5);
+		Player.transform.position = new Vector3(0f, 0f, 3f);
+		Play.Script("wait 120");
+		Assert.True(enemy.transform.position.z < 7f);
+
+		Start("Stage1_0");
+		enemy = Find("Enemy1");
+		enemy.GetComponent<AI>().activeRange = 3f;
+		Player.transform.position = new Vector3(0f, 0f, 2f);   // in its view, beyond its territory
+		Play.Script("wait 240");
+		Assert.InRange(enemy.transform.position.z, 4f, 8.5f);   // it turns back at the edge
+	}
+
+	[Fact]
 	public void SlavesFollowFightNearbyEnemiesAndGoWithTheirMarkerWhenDead()
 	{
 		Start("Stage1_0", 2);

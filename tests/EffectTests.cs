@@ -17,6 +17,7 @@ public class EffectTests
 	public void PropsSpinScaleScrollFadeAnimateAndDestroyThemselves()
 	{
 		Play.Start("Stage4_0");
+		Go("Vane").transform.rotation = Quaternion.Euler(0f, 0f, 30f);   // set so in the level
 		Play.Script("wait 30");
 		Quaternion mill = Go("Windmill").transform.rotation, witch = Go("Witch").transform.rotation;
 		Assert.NotEqual(Quaternion.identity, Go("Rock").transform.rotation);
@@ -33,7 +34,7 @@ public class EffectTests
 
 		Play.Script("wait 120");
 		Assert.InRange(Off(mill * Quaternion.Euler(180f, 0f, 0f), Go("Windmill").transform.rotation), 0f, 0.01f);
-		Assert.Equal(Quaternion.identity, Go("Vane").transform.rotation);
+		Assert.InRange(Off(Quaternion.Euler(0f, 0f, 30f), Go("Vane").transform.rotation), 0f, 0.01f);   // kept while the mill turns
 		Assert.InRange(Off(Quaternion.Euler(0f, 24f, 0f) * witch, Go("Witch").transform.rotation), 0f, 0.01f);
 		Assert.Equal(Go("Witch").transform.rotation, Go("Turntable").transform.rotation);
 		Assert.Equal(1.25f, ((Vector2)Mat("Waterfall").HostProperty("_MainTex.offset")).y, 2);

@@ -70,6 +70,9 @@ public class EventTests
 		area.PushMessageFromJSON("{\"messages\":[{\"body\":\"{Nope} {Run}\",\"duration\":9}]}");
 		Play.Script("wait 60");
 		Assert.Equal("{Nope} Space", Hint);
+		area.PushMessage("Plain message.", 2f);
+		Play.Script("wait 600");
+		Assert.Equal("Plain message.", Hint);
 		Play.Script("wait 600");
 
 		To(6f, 4f);   // the hint zone: 1 s delay, held while inside, gone on leaving before its 2 s
@@ -111,10 +114,15 @@ public class EventTests
 		Play.Script("wait 200");
 		var sky = GameObject.Find("Main Camera").GetComponent<Skybox>();
 		To(12f, 4f);
-		Play.Script("wait 20");
+		Play.Script("wait 5");
+		To(0f, -5f);
+		Play.Script("wait 10");
+		To(12f, 4f);   // back in before the swap: the fade starts over, once
+		Play.Script("wait 25");
 		Assert.Equal("sky_day", sky.material.name);   // behind the fade
-		Play.Script("wait 20");
+		Play.Script("wait 25");
 		Assert.Equal("sky_night", sky.material.name);
+		Assert.NotNull(GameObject.Find("CameraFade"));   // still fading back
 		Assert.True(GameObject.Find("SkyLight").GetComponent<Light>().enabled);
 		To(24f, 4f);
 		Play.Script("wait 3");

@@ -36,6 +36,7 @@ public class FormationTests
 		Vector3 start = Player.transform.position;
 		Play.Script("hold 20 A");
 		Assert.Equal(start, Player.transform.position);   // A is Formation, not a move
+		Assert.Equal(Quaternion.identity, GameObject.Find("RotOffset").transform.localRotation);   // the stick turns no camera meanwhile
 		Assert.Equal(0.5f, Alpha("stage_ui_fromation_2"), 2);
 		Play.Script("wait 2");
 		Input.HostSetAxis("Horizontal2", 0f);
@@ -59,6 +60,9 @@ public class FormationTests
 		Assert.Equal(1f, Alpha("atk_up"));
 		Assert.Equal(1f, Alpha("def_down"));
 		Assert.Equal(0f, Alpha("atk_down"));
+
+		Play.Script("press C", "wait 2");   // a new slave re-applies the formation: its sign stays, no fade starts again
+		Assert.False(GameObject.Find("stage_ui_fromation_0").GetComponent<TweenColor>().enabled);
 	}
 
 	[Fact]
@@ -141,5 +145,12 @@ public class FormationTests
 		Assert.Equal(0f, ring.CalcPositionOfIndexedStatus(4).x + ring.CalcPositionOfIndexedStatus(5).x, 3);   // the ring's 9 slots, 40 degrees apart
 		Assert.Equal(3, ring.ClampStatusIndex(13));
 		Assert.Equal(9, ring.ClampStatusIndex(-1));
+
+		ring.cancelLogoIndex = -1;   // a ring with no cancel slot
+		ring.enableCancelLogo = false;
+		Play.Script("hold 3 A", "wait 3");
+		Assert.Equal(SceneStatus.FORMATION_CHANGE, Scene.state);
+		Assert.True((new Vector2(0f, 3f) - ring.CalcPositionOfIndexedStatus(0)).magnitude < 0.001f);   // the first logo at 12 o'clock
+		Assert.True(Vector3.Distance(new Vector3(0f, 3f, 1f), GameObject.Find("SelectingFrame").transform.localPosition) < 0.001f);   // on the current one
 	}
 }

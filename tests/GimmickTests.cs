@@ -60,7 +60,13 @@ public class GimmickTests
 	public void LeverPulledByThePlayerOpensTheGateAndRearmsButNotUnderEnmu()
 	{
 		Play.Start("Stage2_0", Play.Slot2Prefs("{\"saveSlotIndex\":2,\"exp\":0,\"lv\":1,\"nextStageIndex\":2,\"stageIndex\":\"2\",\"subStageName\":\"0\",\"hp\":500,\"sp\":6,\"slaves\":0,\"formation\":5}"));
-		Play.Script("wait 185", "hold 3 S Z", "wait 5");   // single line: the Enmu spell hides the player
+		var slide = Go("Gate").GetComponent<GimmickObjectTransformer>();   // a gate that rumbles as it sinks
+		slide.movingSound = new AudioClip("se_gate_rumble", 0.5f);
+		slide.movingSoundIerationCount = 2;
+		slide.movingSoundIterationStep = 0.5f;
+		Play.Script("wait 5");
+		Assert.True(Go("Gate").audio == null || !Go("Gate").audio.isPlaying);   // not before it moves
+		Play.Script("wait 180", "hold 3 S Z", "wait 5");   // single line: the Enmu spell hides the player
 		var lever = Go("Lever").GetComponent<GimmickLeverController>();
 		Put(Go("Player"), -8f, 0f, -5f);
 		Play.Script("wait 5");
@@ -71,6 +77,7 @@ public class GimmickTests
 		string dump = Play.Script("wait 5", "hold 110 LeftArrow", "dump");
 		Assert.Contains("anim=LeverDown", Line(dump, "LeverHandle"));
 		Assert.Contains("audio=se_lever playing", Line(dump, "LeverHandle"));
+		Assert.Contains("audio=se_gate_rumble", Line(dump, "Gate"));
 		Assert.False(lever.isActive);
 		Assert.True(Y("Gate") < 0f);
 		Play.Script("wait 120");

@@ -61,6 +61,12 @@ public class PlayerTests
 		Assert.Null(GameObject.Find("RunEffect(Clone)"));
 		Assert.InRange(Player.transform.eulerAngles.y, 80f, 100f);   // turned to the camera's right
 		Assert.True(Playing(Player, "idle"));
+
+		var copy = Player.GetComponent<PlatformCharacterMotor>();   // values set on the motor stay when it wakes
+		copy.movement.walkSpeed = 1.5f;
+		copy.jump.height = 2.5f;
+		copy = ((GameObject)Object.Instantiate(Player)).GetComponent<PlatformCharacterMotor>();
+		Assert.Equal(new[] { 1.5f, 2.5f }, new[] { copy.movement.walkSpeed, copy.jump.height });
 	}
 
 	[Fact]
@@ -110,6 +116,7 @@ public class PlayerTests
 		Assert.NotNull(GameObject.Find("PreBomb(Clone)"));
 
 		health hp = Dummy(GameObject.Find("LandingPoint").transform.position + new Vector3(5f, 0f, 0f));
+		hp.defense = 150;
 		Input.HostSetKey(KeyCode.X, false);
 		Play.Script("wait 3");
 		Assert.Null(Slaves.holdSlave);
@@ -119,7 +126,7 @@ public class PlayerTests
 		Assert.True(slave == null);
 		Assert.True(GameObject.Find("Bomb(Clone)").transform.position.z > Player.transform.position.z + 3f);
 		Play.Script("wait 40");
-		Assert.True(hp.GetCurrenthealth() < hp.GetMaxhealth());   // the growing blast reached it
+		Assert.Equal(hp.GetMaxhealth() - DamageLogic.GetDamage(100, 150), hp.GetCurrenthealth());   // the growing blast reached it: its attack against the defense
 		Assert.Equal(0, Status.slave_num);
 	}
 
@@ -133,10 +140,15 @@ public class PlayerTests
 		Assert.True(slave.transform.position.z > Player.transform.position.z + 3f);
 		Assert.Equal(0f, slave.rigidbody.velocity.magnitude, 2);   // landed
 
+		health post = Dummy(Player.transform.position + new Vector3(3f, 0f, 0f));   // a fixed body the vacuum cannot draw
+		post.rigidbody.isKinematic = true;
+		post.gameObject.AddComponent(typeof(VacuumController));
+		float away = slave.transform.position.z;
 		Play.Script("hold 40 X");
 		Assert.True(Playing(Player, "vacuum"));
 		Assert.NotNull(GameObject.Find("vacuum(Clone)"));
 		Assert.True(VacuumController.isActive);
+		Assert.True(slave.transform.position.z < away - 0.5f);   // drawn in
 		Play.Script("wait 5");
 		Assert.Null(GameObject.Find("vacuum(Clone)"));
 	}
@@ -209,6 +221,14 @@ public class PlayerTests
 		Play.Script("wait 20");
 		Assert.Null(GameObject.Find("SlaveMove(Clone)"));
 		Assert.NotNull(GameObject.Find("Bomb(Clone)"));
+
+		Start(10, 0, 1);   // no slave to steer: the spell goes at once, without an error
+		var saved = System.Console.Out;
+		var output = new System.IO.StringWriter();
+		System.Console.SetOut(output);
+		try { Play.Script("hold 3 S Z", "wait 2"); } finally { System.Console.SetOut(saved); }
+		Assert.Null(GameObject.Find("SlaveMove(Clone)"));
+		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
 	[Fact]
@@ -226,6 +246,13 @@ public class PlayerTests
 		Assert.Equal(50f / 4800f, GameObject.Find("hyotan_exp").transform.localScale.x, 3);
 		Play.Script("wait 90");
 		Assert.Equal(0f, Alpha("PopUp/LvUp"));
+
+		Start(1, 0, 0, 100);
+		Play.Script("press Escape", "wait 2");   // paused: exp that arrives now still levels up, without the notice
+		Player.SendMessage("AddExp", 100f);   // exactly the next level's total
+		Assert.Equal(2, Status.level);
+		Assert.Equal(600, Player.GetComponent<health>().GetMaxhealth());
+		Assert.Equal(0f, GameObject.Find("hyotan_exp").transform.localScale.x, 3);
 	}
 
 	[Fact]

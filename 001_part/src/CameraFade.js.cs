@@ -32,7 +32,7 @@ public class CameraFade : MonoBehaviour
         // The object must be active before StartCoroutine, since coroutines cannot start on an
         // inactive object.
         gameObject.active = true;
-		StopCoroutine("Fade");
+		StopAllCoroutines();
 		StartCoroutine(this_.Fade(fadeColor, messageReceiver));
 	}
 	

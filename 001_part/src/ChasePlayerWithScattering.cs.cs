@@ -220,9 +220,8 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
             this.scatterSpeed = 0;
         }
         UnityEngine.Vector3 rest = this.targetObject.transform.position + this.targetPositionOffset - this.gameObject.transform.position;
-        // Arrival means being within one unit of the target point, which is the same as a squared
-        // distance below 1.
-        if (rest.sqrMagnitude < 1)
+        // Arrival means a squared distance to the target point below dieSqrDistance.
+        if (rest.sqrMagnitude < this.dieSqrDistance)
         {
             return false;
         }

@@ -10,8 +10,8 @@ public class CutInGraphController : MonoBehaviour {
 	public float fadeTimer = 0;
 
 	private float fadeTime = 1;
-	private int waitEndTime = 1;
-	private int endTime = 1;
+	private float waitEndTime = 1;
+	private float endTime = 1;
 	private string type = "ALPHA";
 	private string step = "FadeIn";
 
@@ -30,8 +30,8 @@ public class CutInGraphController : MonoBehaviour {
 		fadeTimer = 0;
 		step = "FadeIn";
 		fadeTime = float.Parse(hash["fadeTime"].ToString());
-		waitEndTime = (int)(float.Parse(hash["waitTIme"].ToString()) + fadeTime);
-		endTime = (int)(waitEndTime + fadeTime);
+		waitEndTime = float.Parse(hash["waitTIme"].ToString()) + fadeTime;
+		endTime = waitEndTime + fadeTime;
 		type = hash["type"].ToString();
 		switch(type){
 		case "ALPHA_FADEIN":
@@ -231,7 +231,7 @@ public class CutInGraphController : MonoBehaviour {
 					break;
 				case "RIGHT":
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
-					if(w < widthOffset){
+					if(w > 0){
 						var newFightingValueRightFO = widthOffset - w;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
@@ -239,7 +239,7 @@ public class CutInGraphController : MonoBehaviour {
 						Vector3 sRight;
 						gameObject.transform.localPosition = sRight = localPosRight;
 					}else{
-						var lostProgramValueRight = 0;
+						var lostProgramValueRight = widthOffset;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
 						localPosRight.x = xRight = lostProgramValueRight;
@@ -250,7 +250,7 @@ public class CutInGraphController : MonoBehaviour {
 					break;
 				case "LEFT":
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
-					if(w < widthOffset){
+					if(w > 0){
 						var lostProgramValueLeft = w - widthOffset;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
@@ -258,7 +258,7 @@ public class CutInGraphController : MonoBehaviour {
 						Vector3 sLeft;
 						gameObject.transform.localPosition = sLeft = localPosLeft;
 					}else{
-						var newFightValueLeft = 0;
+						var newFightValueLeft = -widthOffset;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
 						localPosLeft.x = xLeft = newFightValueLeft;
@@ -269,7 +269,7 @@ public class CutInGraphController : MonoBehaviour {
 					break;
 				case "TOP":
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
-					if(h < heightOffset){
+					if(h > 0){
 						var linagicyRoundTop = heightOffset - h;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
@@ -277,7 +277,7 @@ public class CutInGraphController : MonoBehaviour {
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var temaValueTop = 0;
+						var temaValueTop = heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
 						localPosTop.y = yTop = temaValueTop;
@@ -288,7 +288,7 @@ public class CutInGraphController : MonoBehaviour {
 					break;
 				case "BOTTOM":
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
-					if(h < heightOffset){
+					if(h > 0){
 						var temaValueBottom = h - heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
@@ -296,7 +296,7 @@ public class CutInGraphController : MonoBehaviour {
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var temaValue = 0;
+						var temaValue = -heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
 						localPosTop.y = yTop = temaValue;

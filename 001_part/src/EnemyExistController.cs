@@ -18,6 +18,7 @@ public class EnemyExistController : MonoBehaviour {
 
 	public virtual void  Update (){
 		if(isDead){
+			isDead = false;
 			RemoveEnemy();
 		}
 	}

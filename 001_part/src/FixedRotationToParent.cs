@@ -11,7 +11,7 @@ public class FixedRotationToParent : MonoBehaviour {
 
 	public virtual void  Update (){
 		if(transform.parent){
-			transform.rotation = transform.parent.rotation * Quaternion.Inverse(transform.parent.rotation);
+			transform.rotation = initRotation;
 		}
 	}
 	

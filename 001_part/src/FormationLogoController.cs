@@ -132,7 +132,7 @@ public class FormationLogoController : MonoBehaviour
 			float indexToRotFactor = -360.0f / ((cancelLogoIndex < 0) ? logoInformation.Length : (logoInformation.Length-1)) * Mathf.Deg2Rad;
 			// Logos after the cancel index move back one slot so the ring has no gap where the
 			// cancel logo would be.
-			float indexedLogoRot = indexToRotFactor * (index <= cancelLogoIndex ? index : index-1) + statusToCenterRot;
+			float indexedLogoRot = indexToRotFactor * (cancelLogoIndex < 0 || index <= cancelLogoIndex ? index : index-1) + statusToCenterRot;
 			direction = new Vector2(Mathf.Cos(indexedLogoRot), Mathf.Sin(indexedLogoRot));
 		}
 		return direction;
@@ -178,7 +178,7 @@ public class FormationLogoController : MonoBehaviour
 			if(selectingIndex == index){
 				if(info.explanationObject != null){
 					info.explanationObject.SetActiveRecursively(true);
-					info.formationNameObject.SetActiveRecursively(true);
+					if(info.formationNameObject != null) info.formationNameObject.SetActiveRecursively(true);
 				}
 				// The frame jumps here directly; later moves ease toward
 				// selectingFrameTargetPosition instead.
@@ -186,13 +186,13 @@ public class FormationLogoController : MonoBehaviour
 			} else {
 				if(info.explanationObject != null){
 					info.explanationObject.SetActiveRecursively(false);
-					info.formationNameObject.SetActiveRecursively(false);
+					if(info.formationNameObject != null) info.formationNameObject.SetActiveRecursively(false);
 				}
 			}
 			index++;
 		}
 		// Hides the cancel logo's own graphic when cancelling is turned off.
-		if(!enableCancelLogo)
+		if(!enableCancelLogo && cancelLogoIndex >= 0)
 			logoInformation[cancelLogoIndex].targetLogo.SetActiveRecursively(false);
 	}
 

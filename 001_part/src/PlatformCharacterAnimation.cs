@@ -138,7 +138,7 @@ public class PlatformCharacterAnimation : MonoBehaviour {
 			return state;
 		} else if (state == PlatformCharacterAnimationState.Vacuum) {
 			return state;
-		} else if (state == PlatformCharacterAnimationState.Throwing) {
+		} else if (state == PlatformCharacterAnimationState.Throwing || state == PlatformCharacterAnimationState.ThrowOut) {
 			return state;
 		} else if (state == PlatformCharacterAnimationState.Spell1) {
 			return state;
@@ -283,7 +283,7 @@ public class PlatformCharacterAnimation : MonoBehaviour {
 				break;
 			
 			case		PlatformCharacterAnimationState.Charge:
-				_Animation[runAnimation.name].speed = Mathf.Clamp(characterController.velocity.magnitude, 0, chargeAnimationSpeed);
+				_Animation[chargeAnimation.name].speed = Mathf.Clamp(characterController.velocity.magnitude, 0, chargeAnimationSpeed);
 				_Animation.CrossFade(chargeAnimation.name, 0.1f);
 				break;
 		

@@ -73,8 +73,8 @@ public class PlatformCharacterMotor : MonoBehaviour {
         slaveController = GetComponent("SlaveController") as SlaveController;
         scene = GetComponent(typeof(SceneController)) as SceneController;
 
-        movement = new PlatformerControllerMovement();
-        jump = new PlatformerControllerJumping();
+        if (movement == null) movement = new PlatformerControllerMovement();
+        if (jump == null) jump = new PlatformerControllerJumping();
 
         var getCreateSlaveTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getCreateSlaveTimeout();
         createSlave.SetTimeout(getCreateSlaveTimeout);

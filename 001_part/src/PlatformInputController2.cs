@@ -91,6 +91,7 @@ public class PlatformInputController2 : MonoBehaviour
 		motor.inputRun = 0;
 		scene.inputPause = false;
 		scene.inputEnter = false;
+		scene.inputCancel = false;
 		scene.inputSkip = false;
         motor.inputJump = false;
 		motor.inputCreateSlave = false;
@@ -122,7 +123,7 @@ public class PlatformInputController2 : MonoBehaviour
 			customCamera.inputLookForward = cInput.GetKeyDown("LookForward");
 
 			//player's move and camera's move, formation's move
-			if( !formation.inputFormationWait )
+			if( !cInput.GetKey( "Formation" ) )
 			{
 				customCamera.inputVector = directionCamera;
 			}

@@ -177,14 +177,11 @@ public class PlayerCamera : MonoBehaviour {
 
             //レイを飛ばして、障害物を検知
             if (Physics.Raycast (this.cameraPosTarget.transform.position, c, out hit )) {        
-                    if(IsWallForAutoAdjust(hit.transform.gameObject)) {
-                            //自分が予期していたカメラ位置より近いか？
-                            if(hit.distance < d) {
-                                    // A wall nearer than the view point pulls the rig in by 3.5%
-                                    // this frame; repeated frames compound, e.g. ten frames give
-                                    // about 0.70.
-                                    viewDistScale *= 0.965f;
-                            }
+                    //自分が予期していたカメラ位置より近いか？
+                    if(IsWallForAutoAdjust(hit.transform.gameObject) && hit.distance < d) {
+                            // A wall nearer than the view point pulls the rig in by 3.5% this
+                            // frame; repeated frames compound, e.g. ten frames give about 0.70.
+                            viewDistScale *= 0.965f;
                     } else {
 
 
@@ -222,6 +219,14 @@ public class PlayerCamera : MonoBehaviour {
                     }
 
 
+            } else {
+                    // Nothing on the ray: the rig may move back out.
+                    if(viewDistScale < 1) {
+                            viewDistScale *= 1.02f;
+                    }
+                    if(viewDistScale > 1)  {
+                            viewDistScale = 1.0f;
+                    }
             }
 
         {

@@ -451,10 +451,9 @@ public class PlayerController : MonoBehaviour {
 	public virtual void AddExp(float add_pt) {
 		if (add_pt<=0) return;
 		exp = (int)(exp + add_pt);
-		while (level<MAX_LEVEL && exp>Convert.ToInt32(nextExp[level])) {
+		while (level<MAX_LEVEL && exp>=Convert.ToInt32(nextExp[level])) {
 			level++;
-			if (level==2 && scene!=null) {
-				if (scene.state != SceneStatus.NONE) return;
+			if (level==2 && scene!=null && scene.state == SceneStatus.NONE) {
 				var messageAreaObj = GameObject.Find("MessageArea");
 				if (messageAreaObj!=null && lvupNotifyMessage!=null){
 					var controller = messageAreaObj.GetComponent(typeof(PopupMessageAreaController)) as PopupMessageAreaController;

@@ -154,7 +154,7 @@ public partial class PopupMessageAreaController : MonoBehaviour {
             messageDataStructure.bodyWidth = Convert.ToSingle(bodyWidth);
             messageDataStructure.bodyHeight = Convert.ToSingle(bodyHeight);
             messageDataStructure.charSize = Convert.ToSingle(charSize);
-            messageDataStructure.offset = (Vector3)offset;
+            messageDataStructure.offset = offset == null ? messageBodyOffsetFromTopLeft : (Vector3)offset;
             messageQueue.Push(messageDataStructure);
         }
     }

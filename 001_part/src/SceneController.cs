@@ -796,6 +796,7 @@ public class SceneController : MonoBehaviour
 	{
 		nextState = _status;
 		statusTimeLimit = timelimit;
+		statusTimer = 0;
 	}
 	
 	/// <summary>

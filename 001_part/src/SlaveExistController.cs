@@ -113,6 +113,7 @@ public class SlaveExistController : MonoBehaviour
 				if (prev_y == ((Component) this).transform.position.y) {
 					if (Time.time - landed > RANDED_TIME) {
 						state = SlaveStatus.AI;
+						landed = -1F;
 						UnityRuntimeServices.Invoke(ai, "SetPersonalActive", new object[]{true}, typeof(MonoBehaviour));
 						anime.Play("idle");
 						if (isBomb == flag) {

@@ -111,11 +111,13 @@ public class SpellSlaveMoveController : MonoBehaviour
     public virtual void Update()
     {
         this.timer += UnityEngine.Time.deltaTime;
-        // Destroy only takes effect after this frame, so the movement below still runs once more.
+        // Destroy only takes effect after this frame, so Update returns here instead of moving once
+        // more.
         if ((UnityEngine.Object)this.slave == (UnityEngine.Object)null || this.inputAttack || this.timer > this.timeLimit)
         {
             this.gameObject.SendMessage("Activate");
             UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            return;
         }
         this.dirRight = this.cameraTrans.right;
         // Camera axes are flattened onto the ground and each scaled by half the input: input (1,

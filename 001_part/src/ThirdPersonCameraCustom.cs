@@ -255,7 +255,7 @@ public class ThirdPersonCameraCustom : MonoBehaviour
 			} else if (height < heightInit[posOffsetIndex] - heightInit[posOffsetIndex] * rootLength) {
 				height = heightInit[posOffsetIndex] - heightInit[posOffsetIndex] * rootLength;
 			}
-			distance = Mathf.Sqrt(length - height * height);
+			distance = Mathf.Sqrt(Mathf.Max(0, length - height * height));
 		}
 	}
 	

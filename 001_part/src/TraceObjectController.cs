@@ -20,8 +20,8 @@ public class TraceObjectController : MonoBehaviour
 	public virtual void  InitTracer (){
 		if (TargetObject == null && TargetObjectName != null) {
 			TargetObject = GameObject.Find(TargetObjectName);
-			defaultTargetObject = TargetObject;
 		}
+		defaultTargetObject = TargetObject;
 	}
 	
 	public virtual void  SetTarget ( GameObject go  ){

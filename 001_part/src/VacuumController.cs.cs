@@ -53,9 +53,7 @@ public class VacuumController : UnityEngine.MonoBehaviour
         }
         if ((UnityEngine.Object)this.gameObject.rigidbody == (UnityEngine.Object)null || this.gameObject.rigidbody.isKinematic)
         {
-            // A single object with no rigidbody, or with a kinematic one, turns the shared switch
-            // off for every instance.
-            VacuumController.isActive = false;
+            // An object with no rigidbody, or with a kinematic one, is not pulled.
             return;
         }
         this.dirX = VacuumController.player.transform.position.x - this.transform.position.x;

@@ -193,6 +193,9 @@ public class AI : MonoBehaviour
         hpres = GetComponent("health") as health;
         myteam = GetComponent("team") as team;
 
+        slaveLayer = LayerMask.NameToLayer("Slave");
+        slaveFlyingLayer = LayerMask.NameToLayer("SlaveFlying");
+
         // Enemies get a home marker at their spawn point under EnemyRoot; targetSelect sends them
         // back to it and measures activeRange from it. The random yaw gives each enemy a different
         // starting facing.
@@ -203,9 +206,6 @@ public class AI : MonoBehaviour
             initPosObject.transform.position = this.transform.position;
 
             this.transform.rotation = Quaternion.AngleAxis(Random.Range(0, 360), Vector3.up);
-
-            slaveLayer = LayerMask.NameToLayer("Slave");
-            slaveFlyingLayer = LayerMask.NameToLayer("SlaveFlying");
         }
     }
 
@@ -424,6 +424,7 @@ public class AI : MonoBehaviour
                     {
                         enemy = null;
                         targetlocateto = initPosObject.transform;
+                        return;
                     }
                 }
                 else //テリトリーから出てターゲットがない場合はターゲット対象を行動根拠のテリトリータイプに変える
@@ -662,10 +663,13 @@ public class AI : MonoBehaviour
         {
             // Recoil plays for kickbackTime seconds; then kback clears and normal behaviour
             // resumes.
-            if (kickback && kickbackTimer < kickbackTime)
+            if (kickbackTimer < kickbackTime)
             {
-                animation[kickback.name].speed = animation[kickback.name].length / kickbackspeed;
-                animation.CrossFade(kickback.name, 0.2f);//ここで仰け反りアニメ
+                if (kickback)
+                {
+                    animation[kickback.name].speed = animation[kickback.name].length / kickbackspeed;
+                    animation.CrossFade(kickback.name, 0.2f);//ここで仰け反りアニメ
+                }
                 kickbackTimer += Time.deltaTime;
                 if (kickbackTimer >= kickbackTime)
                 {
@@ -893,14 +897,16 @@ public class AI : MonoBehaviour
                 }
             }
 
-            // The stand clip and standSE are issued again on every idle frame.
+            // The stand clip is issued again on every idle frame; standSE starts unless it or the
+            // attack clip is still playing.
             if (idle)
             {
                 if (stand)
                 {
                     animation[stand.name].speed = animation[stand.name].length / idleAnimationSpeed;
                     animation.CrossFade(stand.name);//立ってるアニメ
-                    StartSE(standSE);
+                    if (audio != null && (!audio.isPlaying || (audio.clip != standSE.ac && audio.clip != attackSE.ac)))
+                        StartSE(standSE);
                 }
             }
             transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);//キャラクターを立たせる//

@@ -315,12 +315,11 @@ public class AiBossBaseController : MonoBehaviour {
 			// フェイズが変わったときにリセット処理 
 			ResetPhase();
 		}
-		if (phases.Count - 1 < phase) return false;
 		return true;
 	}
 
 	protected bool isShiftFhase() {
-		if (phases.Count - 1 < phase)
+		if (phases.Count - 1 <= phase)
 			return false;
 		// 累積ダメージ 
 		if (health.maxhealth - health.GetCurrenthealth() >= currentDamageLimit)
@@ -461,7 +460,7 @@ public class AiBossBaseController : MonoBehaviour {
 						cooldownTime = dynamicPhase.attack.cooldownTime;
 						break;
 					case DynamicActionPhase.KICKBACK:
-						if (UnityEngine.Random.Range(1, 101) < dynamicPhase.counter.counterProbability) {
+						if (UnityEngine.Random.Range(1, 101) <= dynamicPhase.counter.counterProbability) {
 							isCounterAttack = true;
 						}
 						else {

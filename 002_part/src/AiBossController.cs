@@ -190,7 +190,7 @@ public class AiBossController : MonoBehaviour
 	/// <returns></returns>
 	protected bool isShiftFhase()
 	{		
-		if (phases.Count-1 < phase) {//これ以上変更がない
+		if (phases.Count-1 <= phase) {//これ以上変更がない
 			return false;
 		}
 

@@ -21,7 +21,7 @@ public class AttackPoint : MonoBehaviour {
 		
 		myHealth = attaker.gameObject.GetComponent("health") as health; 
 		
-		master_volume = this.audio.volume;
+		if(this.audio) master_volume = this.audio.volume;
 	}
 	
 	void AttackActive(){

@@ -76,7 +76,7 @@ public class GimmickElevatorHeightController : HeightShiftController
 				}
 			}
 		}else{
-			if( phases[phase].isResetMove )
+			if( phase != 0 && phases[phase].isResetMove )
 			{
 				timer += Time.deltaTime;
 				if( timer > resetTime )

@@ -60,7 +60,7 @@ public class GimmickObjectTransformer : MonoBehaviour
 				_Begin_internal();
 			}
 		}else{
-			if( movingSound != null && movingSoundIterationStep > 0.0f
+			if( isActive && movingSound != null && movingSoundIterationStep > 0.0f
 				&& movingSoundIterationStep*soundPlayedCount <= pastTimeAfterChangeIndex
 				&& soundPlayedCount + 1 <= movingSoundIerationCount){
 

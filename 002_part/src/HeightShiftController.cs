@@ -48,7 +48,7 @@ public class HeightShiftController : MonoBehaviour
 	
 	public void SetHeightShiftByString (string h) // 高さを変化させる
 	{
-		this.height = int.Parse (h);
+		this.height = float.Parse (h);
 		
 		timer = 0.0f;
 		

@@ -52,11 +52,11 @@ public class StageUIChangeController : MonoBehaviour {
 		// The float is truncated, so 2.9 selects the sprite for 2.
 		int num = (int)_num;
 		string formation_name = prefix + num.ToString();
-		// isPreview is set here and in PreUpdateNum and never cleared, so after the first call
-		// every later call repeats the fades even when the number is unchanged.
+		// After a preview (PreUpdateNum) the fades run again even for an unchanged number, which
+		// clears the preview.
 		if(prev_num != num || isPreview){
 			prev_num = num;
-			isPreview = true;
+			isPreview = false;
 
 			foreach(GameObject num_sprite in num_sprites){
 				if(num_sprite.name.CompareTo(formation_name) == 0){

@@ -42,7 +42,7 @@ public class UnitlistManager : MonoBehaviour {
 				for(int i = 0; i<teamUnits.Count;i++){
 					if(teamUnits[i].team == 1){
 						for(int j = 0; j<teamUnits[i].units.Count;j++){
-							if(teamUnits[i].units[j].name == "Slave(Clone)"){
+							if(teamUnits[i].units[j] != null && teamUnits[i].units[j].name == "Slave(Clone)"){
 								teamUnits[i].units[j].rigidbody.velocity = Vector3.zero;
 								teamUnits[i].units[j].position = new Vector3(go.transform.position.x + Random.Range(-RUNDOM_RADIUS,RUNDOM_RADIUS),go.transform.position.y + AWAKE_OFFSET_HEIGHT,go.transform.position.z + Random.Range(-RUNDOM_RADIUS,RUNDOM_RADIUS));
 							}
@@ -81,7 +81,7 @@ public class UnitlistManager : MonoBehaviour {
 				for(int i = 0; i<teamUnits.Count;i++){
 					if(teamUnits[i].team == 1){
 						for(int j = 0; j<teamUnits[i].units.Count;j++){
-							if(teamUnits[i].units[j].name == "Slave(Clone)"){
+							if(teamUnits[i].units[j] != null && teamUnits[i].units[j].name == "Slave(Clone)"){
 								teamUnits[i].units[j].SendMessage("SetPersonalActive", true);
 								teamUnits[i].units[j].rigidbody.velocity = Vector3.zero;
 								teamUnits[i].units[j].position = new Vector3(go.transform.position.x + Random.Range(-RUNDOM_RADIUS,RUNDOM_RADIUS),go.transform.position.y + AWAKE_OFFSET_HEIGHT,go.transform.position.z + Random.Range(-RUNDOM_RADIUS,RUNDOM_RADIUS));
@@ -194,7 +194,7 @@ public class UnitlistManager : MonoBehaviour {
 		for(int i = 0;i < teamUnits.Count;i++){
 			if(teamUnits[i].team == 1){
 				for(int j = 0;j < (teamUnits[i].units.Count);j++){				
-					if(teamUnits [i].units [j].name == "Slave(Clone)") { 
+					if(teamUnits [i].units [j] != null && teamUnits [i].units [j].name == "Slave(Clone)") { 
 						AI ai = teamUnits [i].units [j].GetComponent ("AI") as AI;
 						ai.ResetSlaveTarget ();
 					}

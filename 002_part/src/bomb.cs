@@ -102,8 +102,8 @@ public class bomb : MonoBehaviour
 			}
 			enemys.Add(hl);
 			stopforce = true;
-			// Uses the stored damage value: 100 at start, or the value last computed in
-			// OnCollisionEnter.
+			// Damage from attack against the unit's defense, as in OnCollisionEnter.
+			damage = DamageLogic.GetDamage(attack, hl.defense);
 			hl.SetDamage(damage);
 		}
 		else

@@ -146,7 +146,8 @@ public class health : MonoBehaviour
 		// An object named "Persona" is never registered, so with addToUnit set, Start retries
 		// forever.
 		if(gameObject.name == "Persona") return false;
-		UnitlistManager unitlist = (UnitlistManager)GameObject.Find("StageCommon").GetComponent("UnitlistManager");
+		GameObject stageCommon = GameObject.Find("StageCommon");
+		UnitlistManager unitlist = stageCommon == null ? null : (UnitlistManager)stageCommon.GetComponent("UnitlistManager");
 		if(unitlist != null)
 		{
 			unitlist.AddUnit(transform);

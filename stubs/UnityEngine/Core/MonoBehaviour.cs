@@ -11,6 +11,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
 		// Unity stops by name only the coroutines started by name; the game starts none that way.
 		public void StopCoroutine(string methodName) { }
+		public void StopAllCoroutines() { Scheduler.StopAll(this); }
 		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
 		public static void print(object message) { Debug.Log(message); }
 	}
