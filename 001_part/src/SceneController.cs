@@ -1156,7 +1156,7 @@ public class SceneController : MonoBehaviour
 			args["cutInName"] = "CutsInContinue";
 			cutIn.SetCutIn(args);
 			
-			break;
+			return;
 			
 		case "BlackOut":
 			args["fadeTime"] = "2";

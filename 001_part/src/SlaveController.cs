@@ -101,7 +101,7 @@ public class SlaveController : MonoBehaviour {
                     isLandingCursor = true;
                 }
 
-                ThrowingDirection+= motor.movement.direction * motor.movement.speed * 0.15f;
+                ThrowingDirection+= motor.movement.direction * motor.movement.speed * 9f * Time.deltaTime;
                 
                 float sqrMagnitude = ThrowingDirection.sqrMagnitude;
                 if(sqrMagnitude > MAX_THROWING_POWER*MAX_THROWING_POWER) ThrowingDirection *= MAX_THROWING_POWER / Mathf.Sqrt(sqrMagnitude);

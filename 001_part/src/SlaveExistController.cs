@@ -126,7 +126,7 @@ public class SlaveExistController : MonoBehaviour
 			} else {
 				landed = Time.time;
 			}
-			anime.Play(catched_animation_name);
+			if (state == SlaveStatus.THROWING) anime.Play(catched_animation_name);
 		}
 		if (playerNearestSlave != null) {
 			if (Vector3.Distance(((Component) this).gameObject.transform.position, player.transform.position) < Vector3.Distance(playerNearestSlave.transform.position, player.transform.position)) {

@@ -83,6 +83,8 @@ public class GimmickButtonController : MonoBehaviour {
 					heightCtrl.SetShiftForce( 1 );
 					SendMessageFunc(onCallback);
 				}
+			}else{
+				timer = 0;
 			}
 		}else{
 			if(slaves.Count < activateCount){
@@ -94,6 +96,8 @@ public class GimmickButtonController : MonoBehaviour {
 					heightCtrl.SetShiftForce( 0 );
 					SendMessageFunc(offCallback);
 				}
+			}else{
+				timer = 0;
 			}
 		}
 	}

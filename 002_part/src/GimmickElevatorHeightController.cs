@@ -89,13 +89,7 @@ public class GimmickElevatorHeightController : HeightShiftController
 					
 					isShift = true;
 					timer = 0;
-					StopSettingSound ();
-					if( audio != null && endShiftSound != null)
-					{
-						audio.clip = endShiftSound;
-						audio.loop = endShiftSoundLoop;
-						SoundUtility.PlaySoundByCurrentSEVolume(this.audio, endShiftSoundVolume);
-					}
+					PlaySettingSound();
 				}
 			}
 		}
