@@ -45,7 +45,7 @@ public static partial class Scenes
 		grass.Add<SM_animSpeedRandomizer>();
 		var plant001 = FxProp("plant001", props, 8f, 0f, 2f);
 		Clip(plant001.Add<Animation>(), "loop", 3f);
-		Kit.Obj("PlantSpeed", props).Add<j>().plant001 = plant001;
+		Kit.Obj("PlantSpeed", props).Add<changeANI>().plant001 = plant001;
 		FxProp("Waterfall", props, 0f, 2f, 4f).Add<SM_UVScroller>();
 		FxProp("Flash", props, 2f, 1f, 4f).Add<SM_materialAlphaFader>();
 		FxProp("RimGlow", props, 4f, 1f, 4f).Add<SM_TransRimShaderFader>();

@@ -63,16 +63,16 @@ public class BootTests
 	[Fact]
 	public void JsonRecordsParseAndMalformedOnesAreNull()
 	{
-		var record = (Hashtable)JSONParse.bu("{ \"exp\": 150, \"rate\": 0.5, \"name\": \"a\\\"b\\u3042\", \"slaves\": [1, \"x\", true, null], \"meta\": {} }");
+		var record = (Hashtable)JSONParse.Parse("{ \"exp\": 150, \"rate\": 0.5, \"name\": \"a\\\"b\\u3042\", \"slaves\": [1, \"x\", true, null], \"meta\": {} }");
 		Assert.Equal(150, record["exp"]);
 		Assert.Equal(0.5, record["rate"]);
 		Assert.Equal("a\"bあ", record["name"]);
 		var list = (UnityScript.Lang.Array)record["slaves"];
 		Assert.Equal(new object[] { 1, "x", true, null }, new[] { list[0], list[1], list[2], list[3] });
 		Assert.Empty((Hashtable)record["meta"]);
-		Assert.Equal(record["name"], ((Hashtable)JSONParse.bu(JSONParse.ToJSON(record)))["name"]);
+		Assert.Equal(record["name"], ((Hashtable)JSONParse.Parse(JSONParse.ToJSON(record)))["name"]);
 
 		foreach (string bad in new[] { "", "{\"exp\":1,", "{\"exp\":1,}", "[1 2]", "{exp:1}", "truex" })
-			Assert.Null(JSONParse.bu(bad));
+			Assert.Null(JSONParse.Parse(bad));
 	}
 }

@@ -14,7 +14,7 @@ public class ClearTests
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 	static SceneController Scene { get { return Player.GetComponent<SceneController>(); } }
 	static SaveLoadController Save() { return GameObject.Find("SaveLoad").GetComponent<SaveLoadController>(); }
-	static Hashtable Record(int slot) { return (Hashtable)JSONParse.bu(PlayerPrefs.GetString(Play.SlotKey + slot)); }
+	static Hashtable Record(int slot) { return (Hashtable)JSONParse.Parse(PlayerPrefs.GetString(Play.SlotKey + slot)); }
 	static object[] Fields(int slot, params string[] keys) { return keys.Select(k => Record(slot)[k]).ToArray(); }
 
 	static string Line(string dump, string name)

@@ -81,7 +81,7 @@ public class SlotTests
 
 	static string Here([CallerFilePath] string path = "") { return path; }
 	static SaveLoadController Save() { return GameObject.Find("SaveLoad").GetComponent<SaveLoadController>(); }
-	static Hashtable Record(int slot) { return (Hashtable)JSONParse.bu(PlayerPrefs.GetString(Play.SlotKey + slot)); }
+	static Hashtable Record(int slot) { return (Hashtable)JSONParse.Parse(PlayerPrefs.GetString(Play.SlotKey + slot)); }
 
 	[Fact]
 	public void TitleSkipsTheOpeningFadesInAndStartOpensANewGame()

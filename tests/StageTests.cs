@@ -9,7 +9,7 @@ public class StageTests
 {
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 	static SceneController Scene { get { return Player.GetComponent<SceneController>(); } }
-	static Hashtable Record() { return (Hashtable)JSONParse.bu(PlayerPrefs.GetString(Play.SlotKey + 2)); }
+	static Hashtable Record() { return (Hashtable)JSONParse.Parse(PlayerPrefs.GetString(Play.SlotKey + 2)); }
 	static float SavingAlpha() { return GameObject.Find("NowSaving").renderer.material.color.a; }
 	static string Effects() { return Line(Play.Script("dump"), "Main Camera"); }
 

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Globalization;
 using System.Text;
 
-// JSON for the save records, story and message texts. bu parses: objects become Hashtables,
+// JSON for the save records, story and message texts. Parse reads it: objects become Hashtables,
 // arrays UnityScript.Lang.Arrays, integral numbers ints (longs when larger), other numbers doubles;
 // null for empty or malformed text. ToJSON writes them back.
 public class JSONParse
@@ -12,7 +12,7 @@ public class JSONParse
 	private string text;
 	private int pos;
 
-	public static object bu(object json)
+	public static object Parse(object json)
 	{
 		if (json == null || json.ToString().Trim() == string.Empty) return null;
 		JSONParse parser = new JSONParse();

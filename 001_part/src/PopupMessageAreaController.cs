@@ -164,7 +164,7 @@ public partial class PopupMessageAreaController : MonoBehaviour {
     }
 
     public void PushMessageFromJSON( object jsonStr, MessageTrigger triggerHolder ) {
-        object json = JSONParse.bu(jsonStr);
+        object json = JSONParse.Parse(jsonStr);
 
         if(!RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_Member", "messages", json))) {
             Debug.LogError("The message json data do not include 'messages' section");

@@ -77,7 +77,7 @@ public class SaveLoadController : MonoBehaviour {
 	UnityScript.Lang.Array existSlotIndexes = new UnityScript.Lang.Array();
 
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "1");
-    var sssd1 = !string.IsNullOrEmpty(prefsValue)?(System.Collections.Hashtable)JSONParse.bu(prefsValue):new System.Collections.Hashtable();
+    var sssd1 = !string.IsNullOrEmpty(prefsValue)?(System.Collections.Hashtable)JSONParse.Parse(prefsValue):new System.Collections.Hashtable();
 	if( !string.IsNullOrEmpty( prefsValue ) ){
 	  existSlotIndexes[ existSlotIndexes.length ] = 1;
 	}
@@ -89,7 +89,7 @@ public class SaveLoadController : MonoBehaviour {
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "2");
     System.Collections.Hashtable sssd2=null;
     if( !string.IsNullOrEmpty( prefsValue ) ){
-	  sssd2 = (System.Collections.Hashtable)JSONParse.bu(prefsValue);
+	  sssd2 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
 	  existSlotIndexes[ existSlotIndexes.length ] = 2;
 	}else{
 	  sssd2 = new System.Collections.Hashtable();
@@ -101,7 +101,7 @@ public class SaveLoadController : MonoBehaviour {
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "3");
     System.Collections.Hashtable sssd3=null;
     if( !string.IsNullOrEmpty( prefsValue ) ){
-	  sssd3 = (System.Collections.Hashtable)JSONParse.bu(prefsValue);
+	  sssd3 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
 	  existSlotIndexes[ existSlotIndexes.length ] = 3;
 	}else{
 	  sssd3 = new System.Collections.Hashtable();
@@ -146,7 +146,7 @@ public class SaveLoadController : MonoBehaviour {
 
     if(playerController){
       string prefsValue = PlayerPrefs.GetString( this.GetKeyName() );
-      var slotSaveData = JSONParse.bu( prefsValue ) as System.Collections.Hashtable;
+      var slotSaveData = JSONParse.Parse( prefsValue ) as System.Collections.Hashtable;
 
       if( prefsValue == string.Empty || prefsValue==null || slotSaveData==null ){
 	this.mode = SaveLoadController.MODE_SAISHOKARA;
@@ -294,7 +294,7 @@ public class SaveLoadController : MonoBehaviour {
   // receiver of the two Save_* above: the record is merged into the one stored under args["key"]
   public void SavePlayerPrefs( System.Collections.Hashtable args ){
     string key = args["key"].ToString();
-    System.Collections.Hashtable record = JSONParse.bu( PlayerPrefs.GetString( key ) ) as System.Collections.Hashtable;
+    System.Collections.Hashtable record = JSONParse.Parse( PlayerPrefs.GetString( key ) ) as System.Collections.Hashtable;
     if( record == null ) record = new System.Collections.Hashtable();
     foreach( System.Collections.DictionaryEntry entry in args ){
       if( entry.Key.ToString() != "key" ) record[ entry.Key ] = entry.Value;

@@ -634,7 +634,7 @@ public class SceneController : MonoBehaviour
 		if(storyString != _storyString)
 		{
 			storyString = _storyString;
-			story = JSONParse.bu(storyString);
+			story = JSONParse.Parse(storyString);
 		}
 	
 		shiftScene = sceneName;

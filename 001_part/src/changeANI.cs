@@ -6,12 +6,12 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class j : MonoBehaviour
+public class changeANI : MonoBehaviour
 {
 	public GameObject plant001;
     public float change_speed_1_to4_here;
 
-    public j ()
+    public changeANI ()
     {
 		change_speed_1_to4_here = 1.01f;
     }
