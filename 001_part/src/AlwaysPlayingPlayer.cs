@@ -16,21 +16,21 @@ public class AlwaysPlayingPlayer : MonoBehaviour
 	}
 	
 	public virtual void  Update (){
-		if (sound == null || ((Component) this).audio == null) {
+		if (sound == null || audio == null) {
 			return ;
 		}
 		if (scene == null) {
-			((Component) this).audio.Stop();
+			audio.Stop();
 			return ;
 		}
 		if (scene.state != SceneStatus.NONE) {
-			((Component) this).audio.Stop();
+			audio.Stop();
 			return ;
 		}
-		if (!((Component) this).audio.isPlaying) {
-			((Component) this).audio.clip = sound;
-			((Component) this).audio.loop = true;
-			SoundUtility.PlaySoundByCurrentSEVolume(((Component) this).audio, volume);
+		if (!audio.isPlaying) {
+			audio.clip = sound;
+			audio.loop = true;
+			SoundUtility.PlaySoundByCurrentSEVolume(audio, volume);
 		}
 	}
 	
