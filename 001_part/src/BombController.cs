@@ -12,7 +12,6 @@ public class BombController : MonoBehaviour {
 	}
 	
 	public virtual void OnCollisionEnter(Collision collision) {
-		var isTargetOfCatch=true;
 		if (collision.gameObject.tag == "Field" || collision.gameObject.tag == "character") {
 			if (collision.gameObject.name=="Player" || collision.gameObject.name=="Slave(Clone)") {
 				return;
@@ -20,7 +19,7 @@ public class BombController : MonoBehaviour {
 			
 			slaveExistController=gameObject.GetComponent("SlaveExistController") as SlaveExistController;
 			//bodgy?ボムメッセージが変わらないのでコレで
-			if(slaveExistController.isBomb==isTargetOfCatch && slaveExistController.state!=SlaveStatus.CATCHED) {
+			if(slaveExistController.isBomb && slaveExistController.state!=SlaveStatus.CATCHED) {
 				var obj = Instantiate(slaveExistController.Bomb,transform.position,transform.rotation) as GameObject;
 				var se = obj.GetComponent(typeof(AudioSource)) as AudioSource;
 				//bodgy
