@@ -40,7 +40,7 @@ public class BootLoaderController : MonoBehaviour {
 				}
 			}
 		}
-		var introBgmResouce = GameObject.Find("BgmIntroResouce") as GameObject;
+		var introBgmResouce = GameObject.Find("BgmIntroResouce");
 		if(introBgmResouce){
 			var introBgmPlayerObj = GameObject.Find("BgmIntroPlayer");
 			if(introBgmPlayerObj && introBgmPlayerObj.audio){
@@ -52,7 +52,7 @@ public class BootLoaderController : MonoBehaviour {
 				introBgmPlayerObj.SendMessage("InitTracer",null,SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		var bgmResouce = GameObject.Find("BgmResouce") as GameObject;
+		var bgmResouce = GameObject.Find("BgmResouce");
 		if(bgmResouce){
 			var bgmPlayerObj = GameObject.Find("BgmPlayer");
 			if(bgmPlayerObj && bgmPlayerObj.audio){
