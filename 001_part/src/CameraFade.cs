@@ -28,12 +28,11 @@ public class CameraFade : MonoBehaviour
 
 	public virtual void StartFade (Color fadeColor, GameObject messageReceiver)
     {
-        CameraFade this_ = this;
         // The object must be active before StartCoroutine, since coroutines cannot start on an
         // inactive object.
         gameObject.active = true;
 		StopAllCoroutines();
-		StartCoroutine(this_.Fade(fadeColor, messageReceiver));
+		StartCoroutine(Fade(fadeColor, messageReceiver));
 	}
 	
 	private IEnumerator Fade(Color color1, GameObject messageReceiver)
