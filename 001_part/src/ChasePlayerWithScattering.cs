@@ -100,7 +100,7 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         this.pastTime = 0;
-        if ((UnityEngine.Object)this.customTargetObject_insteadOfPlayer == (UnityEngine.Object)null)
+        if (this.customTargetObject_insteadOfPlayer == null)
         {
             this.targetObject = UnityEngine.GameObject.Find("Player");
         }
@@ -116,12 +116,11 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
         this.scatterSpeedOrig = this.scatterSpeed = initialSpeed;
         // Spherical coordinates with y as the pole: theta 0 gives (0, 1, 0), straight up, and
         // theta 90 with phi 0 gives (1, 0, 0).
-        float s = UnityEngine.Mathf.Cos(scatterThetaRad);
+        float y = UnityEngine.Mathf.Cos(scatterThetaRad);
         float xz = UnityEngine.Mathf.Sin(scatterThetaRad);
         float x = xz * UnityEngine.Mathf.Cos(scatterPhiRad);
         float z = xz * UnityEngine.Mathf.Sin(scatterPhiRad);
-        UnityEngine.Vector3 vec = new UnityEngine.Vector3(x, s, z);
-        this.scatterDir = vec;
+        this.scatterDir = new UnityEngine.Vector3(x, y, z);
         float t = UnityEngine.Random.Range(this.scatterMinTime, this.scatterMaxTime);
         // Example: an initial speed of 2 and t = 1 give a decay of 2 per second, so the scatter
         // lasts about one second.
@@ -144,7 +143,7 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
             return;
         }
         // Without a target nothing moves and the frame delay does not count down.
-        if ((UnityEngine.Object)this.targetObject == (UnityEngine.Object)null)
+        if (this.targetObject == null)
         {
             return;
         }
@@ -158,8 +157,7 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
             if (currentPhase == 0)
             {
                 // Phase 0 ends on the frame the decaying speed drops below zero.
-                bool notend = this.Update_position_test();
-                if (!notend)
+                if (!this.Update_position_test())
                 {
                     this.phase = 1;
                     this.scatterSpeed = 0;
@@ -181,13 +179,12 @@ public class ChasePlayerWithScattering : UnityEngine.MonoBehaviour
             }
             else if (currentPhase == 2)
             {
-                bool notend2 = this.Update_position();
-                if (!notend2)
+                if (!this.Update_position())
                 {
                     END_TYPE type = this.endType;
                     if (type == END_TYPE.DESTROY)
                     {
-                        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+                        UnityEngine.Object.Destroy(this.gameObject);
                     }
                     else if (type == END_TYPE.SEND_HEALTH_0)
                     {
