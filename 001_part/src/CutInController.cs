@@ -14,22 +14,16 @@ public class CutInController : MonoBehaviour {
 	public virtual void  Start (){
 		isActive = false;
 		playTime = 0;
-		float Yval = -offset_y;
-		Vector3 Zval = gameObject.transform.localPosition;
-		float YvalZZ;
-		Zval.y = YvalZZ = Yval;
-		Vector3 ZvalZZ;
-		gameObject.transform.localPosition = ZvalZZ = Zval;
+		Vector3 localPos = gameObject.transform.localPosition;
+		localPos.y = -offset_y;
+		gameObject.transform.localPosition = localPos;
 	}
 
 	public virtual void  SetCutIn ( string name  ){
 		isActive = false;
-		var Yval = -offset_y;
-		Vector3 Zval = gameObject.transform.localPosition;
-		float YvalZZ;
-		Zval.y = YvalZZ = Yval;
-		Vector3 ZvalZZ;
-		gameObject.transform.localPosition = ZvalZZ = Zval;
+		Vector3 localPos = gameObject.transform.localPosition;
+		localPos.y = -offset_y;
+		gameObject.transform.localPosition = localPos;
 
 		playTime = 0;
 		mv = (MovieTexture) Resources.Load(name);
@@ -39,34 +33,27 @@ public class CutInController : MonoBehaviour {
 	}
 
 	public virtual void  LateUpdate (){
-		const bool isPlayCutInActiveVal = true;
 		if(mv != null) if(mv.isPlaying){
 			playTime += Time.deltaTime;
-			if(isActive == isPlayCutInActiveVal){
+			if(isActive){
 				if(playTime > mv.audioClip.length - 0.5f){
 					isActive = false;
 					playTime = 0;
-					var YvalLostArrow = -offset_y;
-					Vector3 ZvalLostArrow = gameObject.transform.localPosition;
-					float YvalZZLostArrow;
-					ZvalLostArrow.y = YvalZZLostArrow = YvalLostArrow;
-					Vector3 ZvalZZLostArrow;
-					gameObject.transform.localPosition = ZvalZZLostArrow = ZvalLostArrow;
+					Vector3 localPos = gameObject.transform.localPosition;
+					localPos.y = -offset_y;
+					gameObject.transform.localPosition = localPos;
 					mv.Stop();
 				}
 			}else{
 				if(playTime > 0.5F){
 					isActive = true;
-					var YvalDiscoverWhelm = 0;
-					Vector3 ZvalDiscoverWhelm = gameObject.transform.localPosition;
-					float YvalZZDiscoverWhelm;
-					ZvalDiscoverWhelm.y = YvalZZDiscoverWhelm = YvalDiscoverWhelm;
-					Vector3 ZvalZZDiscoverWhelm;
-					gameObject.transform.localPosition = ZvalZZDiscoverWhelm = ZvalDiscoverWhelm;
+					Vector3 localPos = gameObject.transform.localPosition;
+					localPos.y = 0;
+					gameObject.transform.localPosition = localPos;
 				}
 			}
 		}else{
-			if(isActive == isPlayCutInActiveVal){
+			if(isActive){
 				isActive = false;
 				playTime = 0;
 				mv.Stop();
