@@ -48,82 +48,70 @@ public class CutInGraphController : MonoBehaviour {
 			SendMessage("SetDuration",fadeTime);
 			break;
 		case "RIGHT":
-			var LinitRightVal = heightOffset;
 			Vector3 localPosRight = gameObject.transform.localPosition;
 			float xRight;
-			localPosRight.x = xRight = LinitRightVal;
+			localPosRight.x = xRight = heightOffset;
 			Vector3 sRight;
 			gameObject.transform.localPosition = sRight = localPosRight;
-			var LinityRightVal = 0;
 			Vector3 localPoySRight = gameObject.transform.localPosition;
 			float yRight;
-			localPoySRight.y = yRight = LinityRightVal;
+			localPoySRight.y = yRight = 0;
 			Vector3 wRight;
 			gameObject.transform.localPosition = wRight = localPoySRight;
-			var colorRight = 255;
 			Color localColorRight = gameObject.renderer.sharedMaterial.color;
 			float localColorARight;
-			localColorRight.a = localColorARight = colorRight;
+			localColorRight.a = localColorARight = 255;
 			Color tRight;
 			gameObject.renderer.sharedMaterial.color = tRight = localColorRight;
 			break;
 		case "LEFT":
-			var continitLeftVal = -heightOffset;
 			Vector3 localPosLeft = gameObject.transform.localPosition;
 			float xLeft;
-			localPosLeft.x = xLeft = continitLeftVal;
+			localPosLeft.x = xLeft = -heightOffset;
 			Vector3 sLeft;
 			gameObject.transform.localPosition = sLeft = localPosLeft;
-			var continityLeftVal = 0;
 			Vector3 localPoySLeft = gameObject.transform.localPosition;
 			float yLeft;
-			localPoySLeft.y = yLeft = continityLeftVal;
+			localPoySLeft.y = yLeft = 0;
 			Vector3 wLeft;
 			gameObject.transform.localPosition = wLeft = localPoySLeft;
-			var colorLeft = 255;
 			Color localColorLeft = gameObject.renderer.sharedMaterial.color;
 			float localColorALeft;
-			localColorLeft.a = localColorALeft = colorLeft;
+			localColorLeft.a = localColorALeft = 255;
 			Color tLeft;
 			gameObject.renderer.sharedMaterial.color = tLeft = localColorLeft;
 			break;
 		case "TOP":
-			var linitTopVal = 0;
 			Vector3 localPosTop = gameObject.transform.localPosition;
 			float xTop;
-			localPosTop.x = xTop = linitTopVal;
+			localPosTop.x = xTop = 0;
 			Vector3 sTop;
 			gameObject.transform.localPosition = sTop = localPosTop;
-			var linityTopVal = heightOffset;
 			Vector3 localPoyTop = gameObject.transform.localPosition;
 			float yTop;
-			localPoyTop.y = yTop = linityTopVal;
+			localPoyTop.y = yTop = heightOffset;
 			Vector3 wTop;
 			gameObject.transform.localPosition = wTop = localPoyTop;
-			var colorTop = 255;
 			Color localColorTop = gameObject.renderer.sharedMaterial.color;
 			float localColorATop;
-			localColorTop.a = localColorATop = colorTop;
+			localColorTop.a = localColorATop = 255;
 			Color tTop;
 			gameObject.renderer.sharedMaterial.color = tTop = localColorTop;
 			break;
 		case "BOTTOM":
-			var contiLinitTopVal = 0;
 			Vector3 contilocalPosTop = gameObject.transform.localPosition;
 			float contixTop;
-			contilocalPosTop.x = contixTop = contiLinitTopVal;
+			contilocalPosTop.x = contixTop = 0;
 			Vector3 contisTop;
 			gameObject.transform.localPosition = contisTop = contilocalPosTop;
-			var contilinityTopVal = -heightOffset;
 			Vector3 contilocalPoyTop = gameObject.transform.localPosition;
 			float contiyTop;
-			contilocalPoyTop.y = contiyTop = contilinityTopVal;
+			contilocalPoyTop.y = contiyTop = -heightOffset;
 			Vector3 contiwTop;
 			gameObject.transform.localPosition = contiwTop = contilocalPoyTop;
-			var continiColorTop = 255;
 			Color contilocalColorTop = gameObject.renderer.sharedMaterial.color;
 			float contilocalColorATop;
-			contilocalColorTop.a = contilocalColorATop = continiColorTop;
+			contilocalColorTop.a = contilocalColorATop = 255;
 			Color contitTop;
 			gameObject.renderer.sharedMaterial.color = contitTop = contilocalColorTop;
 			break;
@@ -143,17 +131,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "RIGHT":
 					w = widthOffset * (fadeTimer / fadeTime);
 					if(w < widthOffset){
-						var linsalamanderRight = widthOffset - w;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
-						localPosRight.x = xRight = linsalamanderRight;
+						localPosRight.x = xRight = widthOffset - w;
 						Vector3 sRight;
 						gameObject.transform.localPosition = sRight = localPosRight;
 					}else{
-						var linicareIsClosedRight = 0;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
-						localPosRight.x = xRight = linicareIsClosedRight;
+						localPosRight.x = xRight = 0;
 						Vector3 sRight;
 						gameObject.transform.localPosition = sRight = localPosRight;
 						step = "Wait";
@@ -162,17 +148,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "LEFT":
 					w = widthOffset * (fadeTimer / fadeTime);
 					if(w < widthOffset){
-						var linicareIsClosedLeft = w - widthOffset;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
-						localPosLeft.x = xLeft = linicareIsClosedLeft;
+						localPosLeft.x = xLeft = w - widthOffset;
 						Vector3 sLeft;
 						gameObject.transform.localPosition = sLeft = localPosLeft;
 					}else{
-						var minicareIsClosedLeft = 0;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
-						localPosLeft.x = xLeft = minicareIsClosedLeft;
+						localPosLeft.x = xLeft = 0;
 						Vector3 sLeft;
 						gameObject.transform.localPosition = sLeft = localPosLeft;
 						step = "Wait";
@@ -181,17 +165,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "TOP":
 					h = heightOffset * (fadeTimer / fadeTime);
 					if(h < heightOffset){
-						var contiicareIsClosedTop = heightOffset - h;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = contiicareIsClosedTop;
+						localPosTop.y = yTop = heightOffset - h;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var newFightingValueTop = 0;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = newFightingValueTop;
+						localPosTop.y = yTop = 0;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 						step = "Wait";
@@ -200,17 +182,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "BOTTOM":
 					h = heightOffset * (fadeTimer / fadeTime);
 					if(h < heightOffset){
-						var newFightingValueBottom = h - heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = newFightingValueBottom;
+						localPosTop.y = yTop = h - heightOffset;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var newFightValueBottom = 0;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = newFightValueBottom;
+						localPosTop.y = yTop = 0;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 						step = "Wait";
@@ -232,17 +212,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "RIGHT":
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
 					if(w > 0){
-						var newFightingValueRightFO = widthOffset - w;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
-						localPosRight.x = xRight = newFightingValueRightFO;
+						localPosRight.x = xRight = widthOffset - w;
 						Vector3 sRight;
 						gameObject.transform.localPosition = sRight = localPosRight;
 					}else{
-						var lostProgramValueRight = widthOffset;
 						Vector3 localPosRight = gameObject.transform.localPosition;
 						float xRight;
-						localPosRight.x = xRight = lostProgramValueRight;
+						localPosRight.x = xRight = widthOffset;
 						Vector3 sRight;
 						gameObject.transform.localPosition = sRight = localPosRight;
 						isActive = false;
@@ -251,17 +229,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "LEFT":
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
 					if(w > 0){
-						var lostProgramValueLeft = w - widthOffset;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
-						localPosLeft.x = xLeft = lostProgramValueLeft;
+						localPosLeft.x = xLeft = w - widthOffset;
 						Vector3 sLeft;
 						gameObject.transform.localPosition = sLeft = localPosLeft;
 					}else{
-						var newFightValueLeft = -widthOffset;
 						Vector3 localPosLeft = gameObject.transform.localPosition;
 						float xLeft;
-						localPosLeft.x = xLeft = newFightValueLeft;
+						localPosLeft.x = xLeft = -widthOffset;
 						Vector3 sLeft;
 						gameObject.transform.localPosition = sLeft = localPosLeft;
 						isActive = false;
@@ -270,17 +246,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "TOP":
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
 					if(h > 0){
-						var linagicyRoundTop = heightOffset - h;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = linagicyRoundTop;
+						localPosTop.y = yTop = heightOffset - h;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var temaValueTop = heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = temaValueTop;
+						localPosTop.y = yTop = heightOffset;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 						isActive = false;
@@ -289,17 +263,15 @@ public class CutInGraphController : MonoBehaviour {
 				case "BOTTOM":
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
 					if(h > 0){
-						var temaValueBottom = h - heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = temaValueBottom;
+						localPosTop.y = yTop = h - heightOffset;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 					}else{
-						var temaValue = -heightOffset;
 						Vector3 localPosTop = gameObject.transform.localPosition;
 						float yTop;
-						localPosTop.y = yTop = temaValue;
+						localPosTop.y = yTop = -heightOffset;
 						Vector3 sTop;
 						gameObject.transform.localPosition = sTop = localPosTop;
 						isActive = false;
