@@ -197,9 +197,7 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public static FormationStatus FormationIndexToStatus(int index)
     {
-        int num;
-        num = index;
-        switch (num)
+        switch (index)
         {
             case 0:
             {
@@ -309,16 +307,11 @@ public class FormationController : MonoBehaviour
         // Stats for the starting formation. param is non-null from here on, so ChangeFormation
         // never takes its build-from-null branch afterwards.
         this.param = new System.Collections.Hashtable();
-        int index = (int)this.state;
-        this.param["attack"] = this.attacks[index];
-        int index2 = (int)this.state;
-        this.param["defense"] = this.defenses[index2];
-        int index3 = (int)this.state;
-        this.param["viewdistance"] = this.viewdistances[index3];
-        int index4 = (int)this.state;
-        this.param["runspeed"] = this.runspeeds[index4];
-        int index5 = (int)this.state;
-        this.param["range"] = this.ranges[index5];
+        this.param["attack"] = this.attacks[(int)this.state];
+        this.param["defense"] = this.defenses[(int)this.state];
+        this.param["viewdistance"] = this.viewdistances[(int)this.state];
+        this.param["runspeed"] = this.runspeeds[(int)this.state];
+        this.param["range"] = this.ranges[(int)this.state];
 
         this.ChangeUIFormation(this.state);
 
