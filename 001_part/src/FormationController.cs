@@ -335,7 +335,7 @@ public class FormationController : MonoBehaviour
 
         this.formation0 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Formation0Obj).Length; i++)
+        for (int i = 0; i < Formation0Obj.Length; i++)
         {
             formationNode = Formation0Obj[i];
             this.formation0[formationNode.name] = formationNode;
@@ -345,7 +345,7 @@ public class FormationController : MonoBehaviour
         Cluster0Obj = GameObject.FindGameObjectsWithTag("Cluster0");
         this.cluster0 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Cluster0Obj).Length; i++)
+        for (int i = 0; i < Cluster0Obj.Length; i++)
         {
             formationNode = Cluster0Obj[i];
             this.cluster0[formationNode.name] = formationNode;
@@ -355,7 +355,7 @@ public class FormationController : MonoBehaviour
         Formation1Obj = GameObject.FindGameObjectsWithTag("Formation1");
         this.formation1 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Formation1Obj).Length; i++)
+        for (int i = 0; i < Formation1Obj.Length; i++)
         {
             formationNode = Formation1Obj[i];
             this.formation1[formationNode.name] = formationNode;
@@ -365,7 +365,7 @@ public class FormationController : MonoBehaviour
         Formation2Obj = GameObject.FindGameObjectsWithTag("Formation2");
         this.formation2 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Formation2Obj).Length; i++)
+        for (int i = 0; i < Formation2Obj.Length; i++)
         {
             formationNode = Formation2Obj[i];
             this.formation2[formationNode.name] = formationNode;
@@ -375,7 +375,7 @@ public class FormationController : MonoBehaviour
         Formation3Obj = GameObject.FindGameObjectsWithTag("Formation3");
         this.formation3 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Formation3Obj).Length; i++)
+        for (int i = 0; i < Formation3Obj.Length; i++)
         {
             formationNode = Formation3Obj[i];
             this.formation3[formationNode.name] = formationNode;
@@ -384,7 +384,7 @@ public class FormationController : MonoBehaviour
         GameObject[] Formation4Obj = null;
         Formation4Obj = GameObject.FindGameObjectsWithTag("Formation4");
         this.formation4 = new System.Collections.Hashtable();
-        for (int i = 0; i < ((System.Array)Formation4Obj).Length; i++)
+        for (int i = 0; i < Formation4Obj.Length; i++)
         {
             formationNode = Formation4Obj[i];
             this.formation4[formationNode.name] = formationNode;
@@ -393,7 +393,7 @@ public class FormationController : MonoBehaviour
         GameObject[] Formation5Obj = null;
         Formation5Obj = GameObject.FindGameObjectsWithTag("Formation5");
         this.formation5 = new System.Collections.Hashtable();
-        for (int i = 0; i < ((System.Array)Formation5Obj).Length; i++)
+        for (int i = 0; i < Formation5Obj.Length; i++)
         {
             formationNode = Formation5Obj[i];
             this.formation5[formationNode.name] = formationNode;
@@ -402,7 +402,7 @@ public class FormationController : MonoBehaviour
         GameObject[] Formation6Obj = null;
         Formation6Obj = GameObject.FindGameObjectsWithTag("Formation6");
         this.formation6 = new System.Collections.Hashtable();
-        for (int i = 0; i < ((System.Array)Formation6Obj).Length; i++)
+        for (int i = 0; i < Formation6Obj.Length; i++)
         {
             formationNode = Formation6Obj[i];
             this.formation6[formationNode.name] = formationNode;
@@ -411,7 +411,7 @@ public class FormationController : MonoBehaviour
         GameObject[] Formation7Obj = null;
         Formation7Obj = GameObject.FindGameObjectsWithTag("Formation7");
         this.formation7 = new System.Collections.Hashtable();
-        for (int i = 0; i < ((System.Array)Formation7Obj).Length; i++)
+        for (int i = 0; i < Formation7Obj.Length; i++)
         {
             formationNode = Formation7Obj[i];
             this.formation7[formationNode.name] = formationNode;
@@ -421,7 +421,7 @@ public class FormationController : MonoBehaviour
         Formation8Obj = GameObject.FindGameObjectsWithTag("Formation8");
         this.formation8 = new System.Collections.Hashtable();
 
-        for (int i = 0; i < ((System.Array)Formation8Obj).Length; i++)
+        for (int i = 0; i < Formation8Obj.Length; i++)
         {
             formationNode = Formation8Obj[i];
             this.formation8[formationNode.name] = formationNode;
@@ -1026,7 +1026,7 @@ public class FormationController : MonoBehaviour
         GameObject[] arrSlaveObj;
         string nodeName;
         arrSlaveObj = slaveObjectList;
-        for (int n = 0; n < ((System.Array)arrSlaveObj).Length; n++)
+        for (int n = 0; n < arrSlaveObj.Length; n++)
         {
             val = arrSlaveObj[n];
             component = val.GetComponent("AI");
