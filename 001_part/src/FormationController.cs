@@ -1023,12 +1023,10 @@ public class FormationController : MonoBehaviour
         // Cleared after the first call, so later changes can show pop-ups.
         this.isInitForm = false;
         num = 0;
-        GameObject[] arrSlaveObj;
         string nodeName;
-        arrSlaveObj = slaveObjectList;
-        for (int n = 0; n < arrSlaveObj.Length; n++)
+        for (int n = 0; n < slaveObjectList.Length; n++)
         {
-            val = arrSlaveObj[n];
+            val = slaveObjectList[n];
             component = val.GetComponent("AI");
             // A unit must have an AI component and a name equal to both "Slave(Clone)" and
             // targetName.
@@ -1103,15 +1101,15 @@ public class FormationController : MonoBehaviour
     /// </summary>
     private void ResetTargetAndStay()
     {
-        GameObject cache;
-        GameObject cache2;
+        GameObject stageCommon;
+        GameObject formationRoot;
 
-        cache = GameObject.Find("StageCommon");
-        cache.SendMessage("ResetSlaveTarget", SendMessageOptions.DontRequireReceiver);
-        cache2 = GameObject.Find("FormationRoot");
-        if (cache2 != null)
+        stageCommon = GameObject.Find("StageCommon");
+        stageCommon.SendMessage("ResetSlaveTarget", SendMessageOptions.DontRequireReceiver);
+        formationRoot = GameObject.Find("FormationRoot");
+        if (formationRoot != null)
         {
-            cache2.SendMessage("ResetStayFromStageShift", SendMessageOptions.DontRequireReceiver);
+            formationRoot.SendMessage("ResetStayFromStageShift", SendMessageOptions.DontRequireReceiver);
         }
     }
 
