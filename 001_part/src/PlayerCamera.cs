@@ -157,12 +157,12 @@ public class PlayerCamera : MonoBehaviour {
 
 
             
-		Vector3 c = this.viewPoint.transform.position - this.cameraPosTarget.transform.position;
-		c = Vector3.Normalize(c);
+		Vector3 toViewPoint = this.viewPoint.transform.position - this.cameraPosTarget.transform.position;
+		toViewPoint = Vector3.Normalize(toViewPoint);
 
 
 		// ターゲットとカメラの正面の光線が接触するか？
-		var d = Vector3.Distance (this.cameraPosTarget.transform.position, this.viewPoint.transform.position);
+		var distToViewPoint = Vector3.Distance (this.cameraPosTarget.transform.position, this.viewPoint.transform.position);
         {
             var tmp = this.viewPoint.transform.localPosition;
             tmp.z = this.viewPointDist;
@@ -170,15 +170,15 @@ public class PlayerCamera : MonoBehaviour {
         }
         // Anything under 1 unit is treated as 1, so a wall hit within 1 unit still counts as
         // closer.
-        if(d<1)d=1;
+        if(distToViewPoint<1)distToViewPoint=1;
 
             
             RaycastHit hit = new RaycastHit ();
 
             //レイを飛ばして、障害物を検知
-            if (Physics.Raycast (this.cameraPosTarget.transform.position, c, out hit )) {        
+            if (Physics.Raycast (this.cameraPosTarget.transform.position, toViewPoint, out hit )) {        
                     //自分が予期していたカメラ位置より近いか？
-                    if(IsWallForAutoAdjust(hit.transform.gameObject) && hit.distance < d) {
+                    if(IsWallForAutoAdjust(hit.transform.gameObject) && hit.distance < distToViewPoint) {
                             // A wall nearer than the view point pulls the rig in by 3.5% this
                             // frame; repeated frames compound, e.g. ten frames give about 0.70.
                             viewDistScale *= 0.965f;
@@ -193,7 +193,7 @@ public class PlayerCamera : MonoBehaviour {
                             // Casts again from maxDist behind the camera toward viewPoint; a first
                             // hit beyond maxDist means no wall lies in that gap, so the rig may
                             // move back out.
-                            if(Physics.Raycast (this.cameraPosTarget.transform.position - c * maxDist, c, out hit)) {
+                            if(Physics.Raycast (this.cameraPosTarget.transform.position - toViewPoint * maxDist, toViewPoint, out hit)) {
                                     if(IsWallForAutoAdjust(hit.transform.gameObject)) {
                                             //自分が予期していたカメラ位置より近いか？
                                             if(hit.distance > maxDist) {
