@@ -231,11 +231,11 @@ public class PlayerCamera : MonoBehaviour {
 
         {
             //高さ
-            var height1 = this.height * viewDistScale;
+            var scaledHeight = this.height * viewDistScale;
             // Height and back distance scale together, e.g. view 0 at scale 0.5 puts the camera at
             // local y 1.5 and z -3.75.
             var tmp = this.cameraPosTarget.transform.localPosition;
-            tmp.y = height1;
+            tmp.y = scaledHeight;
             this.cameraPosTarget.transform.localPosition = tmp;
         }
 
@@ -416,12 +416,12 @@ public class PlayerCamera : MonoBehaviour {
     /// x = 1 at speed 100 and 60 fps adds about 1.67 degrees of yaw per frame.
     /// </summary>
     public virtual void OffsetUpdate() {
-        var old = new Vector3 ();
+        var noInput = new Vector3 ();
 
-        if (this.inputVector != old)
+        if (this.inputVector != noInput)
          {
-            var tmp1 = inputVector * this.offsetChangeSpeed * Time.deltaTime;
-            this.inputRotOffset.transform.Rotate(tmp1.z, tmp1.x, 0);
+            var turn = inputVector * this.offsetChangeSpeed * Time.deltaTime;
+            this.inputRotOffset.transform.Rotate(turn.z, turn.x, 0);
 
         }
     }
