@@ -93,22 +93,22 @@ public class PlatformCharacterMotor : MonoBehaviour {
         var getKickbackTimeout = player.kickbackTime;
         kickback.SetTimeout(getKickbackTimeout);
 
-        var getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell1Timeout();
-        spell1.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell2Timeout();
-        spell2.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell3Timeout();
-        spell3.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell4Timeout();
-        spell4.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell5Timeout();
-        spell5.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell6Timeout();
-        spell6.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell7Timeout();
-        spell7.SetTimeout(getSpell1Timeout);
-        getSpell1Timeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell8Timeout();
-        spell8.SetTimeout(getSpell1Timeout);
+        var spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell1Timeout();
+        spell1.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell2Timeout();
+        spell2.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell3Timeout();
+        spell3.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell4Timeout();
+        spell4.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell5Timeout();
+        spell5.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell6Timeout();
+        spell6.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell7Timeout();
+        spell7.SetTimeout(spellTimeout);
+        spellTimeout = (GetComponent("PlatformCharacterAnimation") as PlatformCharacterAnimation).getSpell8Timeout();
+        spell8.SetTimeout(spellTimeout);
 
         globalSEVolume = ConfigUnity.getCurrentSEVolume();
 
