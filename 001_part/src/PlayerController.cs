@@ -84,7 +84,7 @@ public class PlayerController : MonoBehaviour {
 
 	public TextAsset lvupNotifyMessage;
 	
-	private GameObject _go;
+	private GameObject spellSpBall;
 	private float _timer;
 	private float _time = 5.0f;
 	
@@ -250,8 +250,8 @@ public class PlayerController : MonoBehaviour {
 		if (!isActiveRevivalSp) {
 			_timer += Time.deltaTime;
 			if (_time <= _timer) {
-				_go = GameObject.Find("SpellSpBall(Clone)");
-				if (_go==null) { // SpellSpBall is destoryed
+				spellSpBall = GameObject.Find("SpellSpBall(Clone)");
+				if (spellSpBall==null) { // SpellSpBall is destoryed
 					isActiveRevivalSp = true;
 				}
 			}
