@@ -132,8 +132,8 @@ public class AiBossController : MonoBehaviour
 	protected void InitAiBoss()
 	{
 		player = GameObject.Find("Player");
-		health = GetComponent<health>() as health;
-		ai = GetComponent<AI>() as AI;
+		health = GetComponent<health>();
+		ai = GetComponent<AI>();
 		ResetPhase();	
 		ss = GameObject.Find("SpellSprite");
 		if (ss != null) {
