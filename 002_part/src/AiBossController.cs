@@ -98,7 +98,7 @@ public class AiBossController : MonoBehaviour
 	//Debug
 	private bool isForcePhaseShift;
 
-	private GameObject ss;
+	private GameObject spellSprite;
 	private UISprite uis;
 
 	private void Start()
@@ -135,9 +135,9 @@ public class AiBossController : MonoBehaviour
 		health = GetComponent<health>();
 		ai = GetComponent<AI>();
 		ResetPhase();	
-		ss = GameObject.Find("SpellSprite");
-		if (ss != null) {
-			uis = (UISprite)ss.GetComponent ("UISprite");
+		spellSprite = GameObject.Find("SpellSprite");
+		if (spellSprite != null) {
+			uis = (UISprite)spellSprite.GetComponent ("UISprite");
 		}
 	}
 
@@ -165,10 +165,10 @@ public class AiBossController : MonoBehaviour
 			this.PlaySpell();
 			this.animationStatus = AiBossController.AnimationStatus.SPELL;
 			SendMessage ("SetCustomObject", phases [phase].spellName);
-			if (ss != null) {
+			if (spellSprite != null) {
 				if (phases [phase].spellImageName != string.Empty) {
 					uis.spriteName = phases [phase].spellImageName;
-					TweenColor.Begin (ss, 1f, Color.white);
+					TweenColor.Begin (spellSprite, 1f, Color.white);
 				}
 			}
 		}
