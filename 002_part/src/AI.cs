@@ -451,18 +451,18 @@ public class AI : MonoBehaviour
         this.preEnemy = unitsManager.GetEnemyRandom(myteam.teamnumber);
         if (this.preEnemy)
         {
-            float periodX = preEnemy.position.x - this.transform.position.x;
-            float periodZ = preEnemy.position.z - this.transform.position.z;
-            this.preEnDistSqr = (periodX * periodX) + (periodZ * periodZ);
+            float diffX = preEnemy.position.x - this.transform.position.x;
+            float diffZ = preEnemy.position.z - this.transform.position.z;
+            this.preEnDistSqr = (diffX * diffX) + (diffZ * diffZ);
         }
 
         if (this.companionleader)
         {
             //もし近くに別PtのEnemyがいたらそちらへターゲットを変更する
 
-            float periodX = companionleader.position.x - this.transform.position.x;
-            float periodZ = companionleader.position.z - this.transform.position.z;
-            float distanceLeader_sqr = (periodX * periodX) + (periodZ * periodZ);
+            float diffX = companionleader.position.x - this.transform.position.x;
+            float diffZ = companionleader.position.z - this.transform.position.z;
+            float distanceLeader_sqr = (diffX * diffX) + (diffZ * diffZ);
 
             // A slave with no enemy takes the candidate when its leader is within
             // companionstartdistanceExistEnemy and the candidate is within viewdistance. Failing
@@ -491,9 +491,9 @@ public class AI : MonoBehaviour
         {
             if (enemy && enemy.gameObject.active)
             {
-                float periodX = enemy.position.x - this.transform.position.x;
-                float periodZ = enemy.position.z - this.transform.position.z;
-                float distanceEnemy_sqr = (periodX * periodX) + (periodZ * periodZ);
+                float diffX = enemy.position.x - this.transform.position.x;
+                float diffZ = enemy.position.z - this.transform.position.z;
+                float distanceEnemy_sqr = (diffX * diffX) + (diffZ * diffZ);
 
                 //新しく見つけた方が近かったら変更する
                 if (this.preEnDistSqr < distanceEnemy_sqr && this.preEnDistSqr < this.viewdistance * this.viewdistance)
