@@ -63,8 +63,8 @@ public class AiBossWriggleController : MonoBehaviour
 		if (aiBoss.GetPhase () < aiBoss.phases.Count) {
 			if (aiBoss.phases [aiBoss.GetPhase ()].phaseType == AiBossController.BossPhaseType.Custom) {
 			
-				GameObject obj = GameObject.FindGameObjectWithTag ("BossChild");
-				if (obj == null) {
+				GameObject bossChild = GameObject.FindGameObjectWithTag ("BossChild");
+				if (bossChild == null) {
 					aiBoss.SetForcePhaseShift ();
 				}
 			}
