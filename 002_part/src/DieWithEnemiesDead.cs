@@ -22,17 +22,17 @@ public class DieWithEnemiesDead : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 		if( ! m_isInDeadEffect ){
-			bool isAllEnemiesDead = false;
+			bool isAnyEnemyAlive = false;
 			for( int health_index = 0 ; health_index < m_targetEnemies.Length ; ++health_index ){
 				if( m_targetEnemies[health_index] != null ){
 					if( ! m_targetEnemies[health_index].isDead() ){
-						isAllEnemiesDead = true;
+						isAnyEnemyAlive = true;
 						break;
 					}
 				}
 			}
 
-			if( ! isAllEnemiesDead ){
+			if( ! isAnyEnemyAlive ){
 				m_targetEnemies = new health[0];
 				if( eventReceiver != null && callWhenDead != null && callWhenDead.Length > 0 )	{
 					m_isInDeadEffect = true;
