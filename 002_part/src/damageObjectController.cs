@@ -361,13 +361,13 @@ public class damageObjectController : MonoBehaviour
             else
             {
                 // Without a creator, a temporary object is built just to play the hit sound.
-                GameObject go2 = new GameObject("se_obj");
-                go2.AddComponent("AudioSource");
-                go2.AddComponent("SelfDestroyController");
-                go2.AddComponent("PlaySEOnAwake");
-                go2.audio.rolloffMode = AudioRolloffMode.Linear;
-                go2.audio.clip = hitAudio;
-                SoundUtility.PlaySoundByCurrentSEVolume(go2.audio, hitAudioVolumeRate);
+                GameObject seObject = new GameObject("se_obj");
+                seObject.AddComponent("AudioSource");
+                seObject.AddComponent("SelfDestroyController");
+                seObject.AddComponent("PlaySEOnAwake");
+                seObject.audio.rolloffMode = AudioRolloffMode.Linear;
+                seObject.audio.clip = hitAudio;
+                SoundUtility.PlaySoundByCurrentSEVolume(seObject.audio, hitAudioVolumeRate);
             }
 			// With isFirstHitDestroy, the object is destroyed after its first successful hit,
 			// while SetDamage's hit limit can also destroy it.
