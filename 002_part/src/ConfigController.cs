@@ -60,11 +60,11 @@ public class ConfigController : MonoBehaviour {
         createResolutionTextures();
         createVolumeTextures();
         //バックグラウンド背景の構造変化に伴うBGMプレイヤーのid取得方法変更
-        GameObject ngo = GameObject.Find("BgmPlayer");
-        if(ngo != null){//ボリュームを変更するBGMプレイヤーを取得
-            this._bgmPlayer = ngo;
+        GameObject bgmPlayer = GameObject.Find("BgmPlayer");
+        if(bgmPlayer != null){//ボリュームを変更するBGMプレイヤーを取得
+            this._bgmPlayer = bgmPlayer;
             Debug.Log("Volume = " + this.currentSetting.getBGMVolume() / 100.0f);
-            ngo.SendMessage("ChangeMaxVolume",  this.currentSetting.getBGMVolume() / 100.0f);
+            bgmPlayer.SendMessage("ChangeMaxVolume",  this.currentSetting.getBGMVolume() / 100.0f);
         }
         UpdateUIBySelectionState();
         UpdateVolumeState();
