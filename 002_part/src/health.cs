@@ -100,7 +100,7 @@ public class health : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		renderers = (Renderer)GetComponentInChildren<Renderer>();
+		renderers = GetComponentInChildren<Renderer>();
 		ai = (AI)GetComponent("AI");
 		currenthealth = maxhealth;
 		if( InstantiateEndObjectsInAdvance && EndObjects != null && EndObjects.Count > 0)
