@@ -33,8 +33,7 @@ public class StageUIChangeController : MonoBehaviour {
 			num_sprites = GameObject.FindGameObjectsWithTag(Tag);
 			// Example: prefix "stage_ui_fromation_" and prev_num 3 select the sprite named
 			// stage_ui_fromation_3.
-			int num = prev_num;
-			string formation_name = prefix + num.ToString();
+			string formation_name = prefix + prev_num.ToString();
 				
 			foreach(GameObject num_sprite in num_sprites){
 				if(num_sprite.name.CompareTo(formation_name) == 0){
