@@ -22,15 +22,15 @@ public class StageUINumController : MonoBehaviour {
 		num_sprites = GameObject.FindGameObjectsWithTag(Tag);
 		// Splits the number with remainder and integer division: 47 gives ones digit 7 and tens
 		// digit 4.
-		int num1 = prev_num % 10;
-		int num2 = prev_num / 10;
-		string num1_name = prefix + num1.ToString();
-		string num2_name = prefix + num2.ToString() + "0";
+		int ones = prev_num % 10;
+		int tens = prev_num / 10;
+		string ones_name = prefix + ones.ToString();
+		string tens_name = prefix + tens.ToString() + "0";
 		
 		foreach(GameObject num_sprite in num_sprites){
-			if(num_sprite.name.CompareTo(num1_name) == 0){
+			if(num_sprite.name.CompareTo(ones_name) == 0){
 				TweenColorFadeIn(num_sprite);
-			}else if(num_sprite.name.CompareTo(num2_name) == 0){
+			}else if(num_sprite.name.CompareTo(tens_name) == 0){
 				TweenColorFadeIn(num_sprite);
 			}else{
 				TweenColorInit(num_sprite);
@@ -44,20 +44,20 @@ public class StageUINumController : MonoBehaviour {
 		}
 		
 		int num = (int)_num;
-		int num1 = num % 10;
-		int num2 = num / 10;
+		int ones = num % 10;
+		int tens = num / 10;
 		
-		string num1_name = prefix + num1.ToString();
+		string ones_name = prefix + ones.ToString();
 		// For 47 the names compared are num7 and num40.
-		string num2_name = prefix + num2.ToString() + "0";
+		string tens_name = prefix + tens.ToString() + "0";
 		
 		// An unchanged value starts no tweens, so repeated calls leave the sprites as they are.
 		if(prev_num != num){
 			prev_num = num;
 			foreach(GameObject num_sprite in num_sprites){
-				if(num_sprite.name.CompareTo(num1_name) == 0){
+				if(num_sprite.name.CompareTo(ones_name) == 0){
 					TweenColorFadeIn(num_sprite);
-				}else if(num_sprite.name.CompareTo(num2_name) == 0){
+				}else if(num_sprite.name.CompareTo(tens_name) == 0){
 					TweenColorFadeIn(num_sprite);
 				}else{
 					TweenColorFadeOut(num_sprite);
