@@ -206,11 +206,11 @@ public class KeyconfigController : MonoBehaviour {
 			info.settingShowUILabel.SendMessage("setAlpha", alpha);
 			info.settingShowUILabelForKeyboard.SendMessage ("setAlpha", alpha);
 
-			string text1 = changeKeynameToScreenname(info.primary  );
-			string text2 = changeKeynameToScreenname(info.secondary);
+			string primaryText = changeKeynameToScreenname(info.primary  );
+			string secondaryText = changeKeynameToScreenname(info.secondary);
 			
-			info.settingShowUILabel        .SendMessage("setText", text1);
-			info.settingShowUILabelForKeyboard.SendMessage ("setText", text2);
+			info.settingShowUILabel        .SendMessage("setText", primaryText);
+			info.settingShowUILabelForKeyboard.SendMessage ("setText", secondaryText);
 		
 			++index;
 		}
