@@ -114,12 +114,10 @@ public class NowLoadingController : MonoBehaviour
 
 	void Update()
 	{
-		bool tmp = true; // for bug
-
 		// isLoading is set only in SceneChangeStart, so async is assigned before it is polled
 		// here.
 		if (isLoading) {
-			if (async.isDone == tmp) {
+			if (async.isDone) {
 				NowLoadingEnd ();
 			}
 		}
