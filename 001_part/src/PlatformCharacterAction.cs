@@ -282,7 +282,6 @@ public class PlatformCharacterAction : MonoBehaviour {
   /// 10, it ends at the first step after t = 10.8, or later if repeatTime is longer.
   /// </summary>
   private void ApplyCreateSlave(){
-    var isCreateSlave = true;
 
     // While the action runs, lastTime is its start time, so this gate also delays the timeout
     // check.
@@ -290,7 +289,7 @@ public class PlatformCharacterAction : MonoBehaviour {
 
       if (createSlave.enabled) {  
 
-			if (createSlave.firing==isCreateSlave ){ 
+			if (createSlave.firing ){ 
 			  // If I am firing and my fire time is greater then firingtime I should end the firing mode
 			  if (!(Time.time <= createSlave.lastTime + createSlave.timeout)) {
 				  // The reset sets lastTime to -1, so the gate opens at once and the next press
@@ -299,7 +298,7 @@ public class PlatformCharacterAction : MonoBehaviour {
 				  DidLand();
 			  }
 
-			} else if (createSlave.firing==!isCreateSlave && inputCreateSlave)
+			} else if (!createSlave.firing && inputCreateSlave)
 			{
 			   DidCreateSlave();
 			}
@@ -311,18 +310,17 @@ public class PlatformCharacterAction : MonoBehaviour {
   /// Same start and end cycle as ApplyCreateSlave, for the catch action.
   /// </summary>
   private void ApplyCatch(){
-    var isCatch = true;
       if (catching.lastTime + catching.repeatTime <= Time.time) { 
       if (catching.enabled) {  
 
-      if (catching.firing==isCatch ){ 
+      if (catching.firing ){ 
           // If I am firing and my fire time is greater then firingtime I should end the firing mode
           if (!(Time.time <= catching.lastTime + catching.timeout)) {
               ResetCatch();
               DidLand();
           }
 
-      } else if (catching.firing==!isCatch && inputCatch)
+      } else if (!catching.firing && inputCatch)
       {
         DidCatch();
       }
@@ -335,19 +333,18 @@ public class PlatformCharacterAction : MonoBehaviour {
   /// Same start and end cycle as ApplyCreateSlave, for the attack action.
   /// </summary>
   private void ApplyAttack(){
-    var isAttack = true;
 
       if (attack.lastTime + attack.repeatTime <= Time.time) { 
     if (attack.enabled) {  
 
-      if (attack.firing==isAttack ){ 
+      if (attack.firing ){ 
           // If I am firing and my fire time is greater then firingtime I should end the firing mode
           if (!(Time.time <= attack.lastTime + attack.timeout)) {
               ResetAttack();
               DidLand();
           }
 
-      } else if (attack.firing==!isAttack && inputAttack)
+      } else if (!attack.firing && inputAttack)
       {
         DidAttack();
       }
@@ -358,19 +355,18 @@ public class PlatformCharacterAction : MonoBehaviour {
   /// Same start and end cycle as ApplyCreateSlave, for the fourth action.
   /// </summary>
   private void ApplyFire4(){
-    var isFire4 = true;
 
       if (fire4.lastTime + fire4.repeatTime <= Time.time) { 
     if (fire4.enabled) {  
 
-      if (fire4.firing==isFire4 ){ 
+      if (fire4.firing ){ 
           // If I am firing and my fire time is greater then firingtime I should end the firing mode
           if (!(Time.time <= fire4.lastTime + fire4.timeout)) {
               ResetFire4();
               DidLand();
           }
 
-      } else if (fire4.firing==!isFire4 && inputFire4)
+      } else if (!fire4.firing && inputFire4)
       {
         DidFire4();
       }
