@@ -247,17 +247,17 @@ public class PlatformCharacterAction : MonoBehaviour {
 
       // Capping at 1 keeps an input longer than one from raising the target speed beyond walkSpeed
       // or runSpeed.
-      var temp = Mathf.Min(movement.direction.magnitude, 1.0f);
+      var targetSpeed = Mathf.Min(movement.direction.magnitude, 1.0f);
 
       if (inputRun != 0 && canControl)
-        temp *= movement.runSpeed;
+        targetSpeed *= movement.runSpeed;
       else {
-        temp *= movement.walkSpeed;
+        targetSpeed *= movement.walkSpeed;
       }
 
       // With speedSmoothing 10 and a 0.02 s step, t is 0.2, so speed closes 20 percent of the gap
       // to the target each step.
-      movement.speed = Mathf.Lerp(movement.speed, temp, smoothness);
+      movement.speed = Mathf.Lerp(movement.speed, targetSpeed, smoothness);
 
       // hangTime counts seconds since the character last touched the ground.
       movement.hangTime = 0.0f;
