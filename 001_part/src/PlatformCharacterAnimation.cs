@@ -115,7 +115,6 @@ public class PlatformCharacterAnimation : MonoBehaviour {
 	}
 
 	public virtual	PlatformCharacterAnimationState  CheckState() {
-		bool isSystemRunning = true;
 		float _sqrMagnitude;
 
 		if (state == PlatformCharacterAnimationState.Jumping) {
@@ -160,7 +159,7 @@ public class PlatformCharacterAnimation : MonoBehaviour {
 			return state;
 		}
 
-		if (characterMotor.systemInputRun == isSystemRunning) {
+		if (characterMotor.systemInputRun) {
 			return	PlatformCharacterAnimationState.SystemRunning;
 		}
 
