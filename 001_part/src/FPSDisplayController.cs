@@ -26,9 +26,7 @@ public class FPSDisplayController : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		float num;
-		num = 60f;
-		Application.targetFrameRate = (int)num;
+		Application.targetFrameRate = 60;
 	}
 
 	public virtual void Update()
