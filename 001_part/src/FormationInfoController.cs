@@ -23,19 +23,19 @@ public class FormationInfoController : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		GameObject cGameObject;
-		PlayerController component;
+		GameObject player;
+		PlayerController playerController;
 		int i;
 		GameObject formationObject;
-		cGameObject = GameObject.Find("Player");
-		component = (PlayerController)cGameObject.GetComponent("PlayerController");
+		player = GameObject.Find("Player");
+		playerController = (PlayerController)player.GetComponent("PlayerController");
 		i = 0;
 		GameObject[] formationInfosArr;
 		formationInfosArr = this.formationInfos;
-		for (int j = 0; j < ((System.Array)formationInfosArr).Length; j++)
+		for (int j = 0; j < formationInfosArr.Length; j++)
 		{
             formationObject = formationInfosArr[j];
-            if (i >= component.level)
+            if (i >= playerController.level)
             {
                 GameObject.Destroy(formationObject);
             }
