@@ -20,7 +20,7 @@ public class GlobalBootLoader : MonoBehaviour {
         GameObject saveload = GameObject.Find("SaveLoad");
         SaveLoadController saveLoadController  = saveload.GetComponent("SaveLoadController") as SaveLoadController;
 
-        GameObject objBgmResouce = GameObject.Find("BgmResouce") as GameObject;
+        GameObject objBgmResouce = GameObject.Find("BgmResouce");
         if(objBgmResouce){
             GameObject bgmPlayer = GameObject.Find("BgmPlayer");
             if(bgmPlayer && bgmPlayer.audio){
