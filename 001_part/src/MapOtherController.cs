@@ -75,7 +75,7 @@ public class MapOtherController : MonoBehaviour {
 
 			// Holds the squared distance; it is compared below with MAP_RADIUS squared, so the
 			// range test needs no root.
-			var sqrt = (Mathf.Pow (player_x, 2) + Mathf.Pow (player_z, 2));
+			var sqr_distance = (Mathf.Pow (player_x, 2) + Mathf.Pow (player_z, 2));
 			//ui_map_objectじゃなくてui_map_object_cloneを使って動かす
 
 			float player_angle;
@@ -98,15 +98,15 @@ public class MapOtherController : MonoBehaviour {
 				ui_map_object_clone.transform.position = ui_map_position_y;
 
 
-				if (always_show_on_circle_even_if_near || always_show_with_clamp || MapFieldController.MAP_RADIUS * MapFieldController.MAP_RADIUS > sqrt) {
+				if (always_show_on_circle_even_if_near || always_show_with_clamp || MapFieldController.MAP_RADIUS * MapFieldController.MAP_RADIUS > sqr_distance) {
 					ui_map_object_clone.transform.localScale = init_scale;
 					// Rescales the offset to exactly MAP_RADIUS so the marker sits on the rim:
 					// always with always_show_on_circle_even_if_near, and only when out of range
 					// with always_show_with_clamp.
-					if (always_show_on_circle_even_if_near || (always_show_with_clamp && MapFieldController.MAP_RADIUS * MapFieldController.MAP_RADIUS <= sqrt)) {
-						var root_sqrt = (float)Math.Sqrt (sqrt);
-						player_x = (player_x / root_sqrt) * MapFieldController.MAP_RADIUS;
-						player_z = (player_z / root_sqrt) * MapFieldController.MAP_RADIUS;
+					if (always_show_on_circle_even_if_near || (always_show_with_clamp && MapFieldController.MAP_RADIUS * MapFieldController.MAP_RADIUS <= sqr_distance)) {
+						var distance = (float)Math.Sqrt (sqr_distance);
+						player_x = (player_x / distance) * MapFieldController.MAP_RADIUS;
+						player_z = (player_z / distance) * MapFieldController.MAP_RADIUS;
 
 						float ui_x_1;
 						ui_x_1 = ui_map_player.transform.position.x - player_x / MapFieldController.MAP_RADIUS * MapFieldController.UI_MAP_RADIUS;
