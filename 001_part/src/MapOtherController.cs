@@ -126,15 +126,13 @@ public class MapOtherController : MonoBehaviour {
 				} else { //非表示にする
 					// Hides the marker by shrinking x and y to zero; the next in-range frame
 					// restores init_scale.
-					var x3 = 0;
-					var scale3 = ui_map_object_clone.transform.localScale;
-					scale3.x = x3;
-					ui_map_object_clone.transform.localScale = scale3;
+					var scale_x = ui_map_object_clone.transform.localScale;
+					scale_x.x = 0;
+					ui_map_object_clone.transform.localScale = scale_x;
 
-					var y3 = 0;
-					var scale4 = ui_map_object_clone.transform.localScale;
-					scale4.y = y3;
-					ui_map_object_clone.transform.localScale = scale4;
+					var scale_y = ui_map_object_clone.transform.localScale;
+					scale_y.y = 0;
+					ui_map_object_clone.transform.localScale = scale_y;
 
 
 				}
