@@ -77,37 +77,37 @@ public class SaveLoadController : MonoBehaviour {
 	UnityScript.Lang.Array existSlotIndexes = new UnityScript.Lang.Array();
 
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "1");
-    var sssd1 = !string.IsNullOrEmpty(prefsValue)?(System.Collections.Hashtable)JSONParse.Parse(prefsValue):new System.Collections.Hashtable();
+    var slotSaveData1 = !string.IsNullOrEmpty(prefsValue)?(System.Collections.Hashtable)JSONParse.Parse(prefsValue):new System.Collections.Hashtable();
 	if( !string.IsNullOrEmpty( prefsValue ) ){
 	  existSlotIndexes[ existSlotIndexes.length ] = 1;
 	}
-	sssd1["saveSlotIndex"]=1;
+	slotSaveData1["saveSlotIndex"]=1;
     var slotSaveStatus1 = GameObject.Find("SlotSaveStatus1");
-    slotSaveStatus1.SendMessage("SlotAwake" , sssd1 );
+    slotSaveStatus1.SendMessage("SlotAwake" , slotSaveData1 );
     slotSaveStatus1.SendMessage( this.mode != SaveLoadController.MODE_SAISHOKARA ? "SetAsContinueMode" : "SetAsFromStartMode"  );
     var slotSaveStatus2 = GameObject.Find("SlotSaveStatus2");
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "2");
-    System.Collections.Hashtable sssd2=null;
+    System.Collections.Hashtable slotSaveData2=null;
     if( !string.IsNullOrEmpty( prefsValue ) ){
-	  sssd2 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
+	  slotSaveData2 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
 	  existSlotIndexes[ existSlotIndexes.length ] = 2;
 	}else{
-	  sssd2 = new System.Collections.Hashtable();
+	  slotSaveData2 = new System.Collections.Hashtable();
 	}
-	sssd2["saveSlotIndex"]=2;
-    slotSaveStatus2.SendMessage("SlotAwake" , sssd2 );
+	slotSaveData2["saveSlotIndex"]=2;
+    slotSaveStatus2.SendMessage("SlotAwake" , slotSaveData2 );
     slotSaveStatus2.SendMessage( this.mode != SaveLoadController.MODE_SAISHOKARA ? "SetAsContinueMode" : "SetAsFromStartMode" );
     var slotSaveStatus3 = GameObject.Find("SlotSaveStatus3");
     prefsValue = PlayerPrefs.GetString(SaveLoadController.keyPrefix + "3");
-    System.Collections.Hashtable sssd3=null;
+    System.Collections.Hashtable slotSaveData3=null;
     if( !string.IsNullOrEmpty( prefsValue ) ){
-	  sssd3 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
+	  slotSaveData3 = (System.Collections.Hashtable)JSONParse.Parse(prefsValue);
 	  existSlotIndexes[ existSlotIndexes.length ] = 3;
 	}else{
-	  sssd3 = new System.Collections.Hashtable();
+	  slotSaveData3 = new System.Collections.Hashtable();
 	}
-	sssd3["saveSlotIndex"]=3;
-    slotSaveStatus3.SendMessage("SlotAwake" , sssd3 );
+	slotSaveData3["saveSlotIndex"]=3;
+    slotSaveStatus3.SendMessage("SlotAwake" , slotSaveData3 );
     slotSaveStatus3.SendMessage( this.mode != SaveLoadController.MODE_SAISHOKARA ? "SetAsContinueMode" : "SetAsFromStartMode" );
 
     if( this.mode == SaveLoadController.MODE_SAISHOKARA ){
