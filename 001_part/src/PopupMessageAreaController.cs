@@ -219,7 +219,7 @@ public partial class PopupMessageAreaController : MonoBehaviour {
             messageBodyObject.transform.localPosition = messageBodyOffsetFromTopLeft;
         }else{
             Vector3 topLeftLocalPosition = messageSpriteController.CalcTopLeftLocalPosition();
-            messageBodyObject.transform.localPosition = topLeftLocalPosition + (Vector3)messageBodyOffsetFromTopLeft;
+            messageBodyObject.transform.localPosition = topLeftLocalPosition + messageBodyOffsetFromTopLeft;
         }
     }
 }
