@@ -18,16 +18,16 @@ public class PostEffectManager : MonoBehaviour {
 	
 	}
 
-	public virtual void SetPostEffectEnabled(System.Type name) {
+	public virtual void SetPostEffectEnabled(System.Type effectType) {
 		// The cast succeeds only for a MonoBehaviour; any other type is treated as missing.
-		var image_effect = this.GetComponent(name as System.Type) as MonoBehaviour;
+		var image_effect = this.GetComponent(effectType) as MonoBehaviour;
 		if(image_effect != null) {
 			image_effect.enabled = true;
 		}
 	}
 
-	public virtual void  SetPostEffectDisabled(System.Type name) {
-		var image_effect = this.GetComponent(name) as MonoBehaviour;
+	public virtual void  SetPostEffectDisabled(System.Type effectType) {
+		var image_effect = this.GetComponent(effectType) as MonoBehaviour;
 		if(image_effect != null) {
 			image_effect.enabled = false;
 		}
@@ -35,8 +35,8 @@ public class PostEffectManager : MonoBehaviour {
 
 
 	
-	public virtual MonoBehaviour GetPostEffectComponentIfEnabled(System.Type name) {
-		var image_effect = this.GetComponent(name) as MonoBehaviour;
+	public virtual MonoBehaviour GetPostEffectComponentIfEnabled(System.Type effectType) {
+		var image_effect = this.GetComponent(effectType) as MonoBehaviour;
 		
 		if(image_effect != null && image_effect.enabled) {
 			return image_effect;
