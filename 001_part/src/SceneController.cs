@@ -492,8 +492,8 @@ public class SceneController : MonoBehaviour
 						talkCharacterLeftPath = text["left"].ToString();
 						if(!string.IsNullOrEmpty(talkCharacterLeftPath))
 						{
-							Texture2D l = Resources.Load(talkCharacterLeftPath) as Texture2D;
-							talkCharacterLeft.renderer.material.SetTexture("_MainTex", l);
+							Texture2D leftTexture = Resources.Load(talkCharacterLeftPath) as Texture2D;
+							talkCharacterLeft.renderer.material.SetTexture("_MainTex", leftTexture);
 							tcjsLeft.TweenColorTo(new Color(0.5f, 0.5f, 0.5f, 1), 1);
 						}
 					}
@@ -508,8 +508,8 @@ public class SceneController : MonoBehaviour
 						talkCharacterRightPath = text["right"].ToString();
 						if(!string.IsNullOrEmpty(talkCharacterRightPath))
 						{
-							Texture2D r = Resources.Load(talkCharacterRightPath) as Texture2D;
-							talkCharacterRight.renderer.material.SetTexture("_MainTex", r);
+							Texture2D rightTexture = Resources.Load(talkCharacterRightPath) as Texture2D;
+							talkCharacterRight.renderer.material.SetTexture("_MainTex", rightTexture);
 							tcjsRight.TweenColorTo(new Color(0.5f, 0.5f, 0.5f, 1), 1);
 						}
 					}
@@ -520,16 +520,16 @@ public class SceneController : MonoBehaviour
 					// without one a missing receiver is ignored.
 					if(text["targetName"] != null)
 					{
-						string tn = text["targetName"].ToString();
-						string f = text["function"].ToString();
+						string targetName = text["targetName"].ToString();
+						string functionName = text["function"].ToString();
 						
-						GameObject target = GameObject.Find(tn);
+						GameObject target = GameObject.Find(targetName);
 						if(target != null)
 						{
 							if(text["param"] != null)
-								target.SendMessage(f, text["param"].ToString());
+								target.SendMessage(functionName, text["param"].ToString());
 							else
-								target.SendMessage(f, SendMessageOptions.DontRequireReceiver);
+								target.SendMessage(functionName, SendMessageOptions.DontRequireReceiver);
 						}
 					}
 					
@@ -766,8 +766,8 @@ public class SceneController : MonoBehaviour
 		isChangingFormation = true;
 		
 		rootFormChange.SetActiveRecursively(true);
-		GameObject obj = GameObject.Find("FormationChanger");
-		obj.SendMessage("StartFormationChangeMode");
+		GameObject changer = GameObject.Find("FormationChanger");
+		changer.SendMessage("StartFormationChangeMode");
 		
 		PauseManager.SetPauseState(PauseManager.PAUSE_TYPE.DEFAULT, true);
 		
@@ -806,8 +806,8 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public virtual void GameOver()
 	{
-		GameObject gameOver = GameObject.Find("Player");
-		gameOver.SendMessage("StopSEbyGameOver");
+		GameObject player = GameObject.Find("Player");
+		player.SendMessage("StopSEbyGameOver");
 		
 		persona.SendMessage("SetActive", false);
 		
@@ -1104,8 +1104,8 @@ public class SceneController : MonoBehaviour
 		state = SceneStatus.SHIFT_STAGE;
 		shiftScene = _shiftScene;
 		
-		SaveLoadController s = GameObject.Find("SaveLoad").GetComponent("SaveLoadController") as SaveLoadController;
-		s.SetParams();
+		SaveLoadController slc = GameObject.Find("SaveLoad").GetComponent("SaveLoadController") as SaveLoadController;
+		slc.SetParams();
 	}
 	
 	/// <summary>
@@ -1269,14 +1269,14 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public virtual void DestroyShots()
 	{
-		GameObject[] ar = null;
-		ar = GameObject.FindGameObjectsWithTag("Shot");
+		GameObject[] shots = null;
+		shots = GameObject.FindGameObjectsWithTag("Shot");
 		
-		if(ar != null)
+		if(shots != null)
 		{
-			foreach(GameObject ua in ar)
+			foreach(GameObject shot in shots)
 			{
-				Destroy(ua);
+				Destroy(shot);
 			}
 		}
 	}
