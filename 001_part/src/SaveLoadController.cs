@@ -155,7 +155,7 @@ public class SaveLoadController : MonoBehaviour {
       if( this.mode == SaveLoadController.MODE_SAISHOKARA ){
 	System.Collections.Hashtable hash = new System.Collections.Hashtable();
 	hash["saveSlotIndex"] = this.saveSlotIndex;
-	hash["play_level"] = slotSaveData != null && slotSaveData.ContainsKey("play_level") ? slotSaveData["play_level"] : 0;
+	hash["play_level"] = slotSaveData != null && slotSaveData.ContainsKey("play_level") ? slotSaveData["play_level"] : SaveLoadController.LEVEL_NORMAL;
 	this.SetSaveSlotIndex(hash);
 
 	this.mode = SaveLoadController.MODE_LOAD;
