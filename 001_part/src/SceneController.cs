@@ -1288,12 +1288,12 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public virtual void OnDestroy()
 	{
-		GameObject slc = GameObject.Find("SaveLoad");
-		if(slc != null)
+		GameObject saveLoad = GameObject.Find("SaveLoad");
+		if(saveLoad != null)
 		{
-			SaveLoadController c = slc.GetComponent("SaveLoadController") as SaveLoadController;
-			if(c != null)
-				c.isFirstLoad = true;
+			SaveLoadController slc = saveLoad.GetComponent("SaveLoadController") as SaveLoadController;
+			if(slc != null)
+				slc.isFirstLoad = true;
 		}
 	}
 }
