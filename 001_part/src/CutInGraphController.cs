@@ -49,71 +49,47 @@ public class CutInGraphController : MonoBehaviour {
 			break;
 		case "RIGHT":
 			Vector3 localPosRight = gameObject.transform.localPosition;
-			float xRight;
-			localPosRight.x = xRight = heightOffset;
-			Vector3 sRight;
-			gameObject.transform.localPosition = sRight = localPosRight;
+			localPosRight.x = heightOffset;
+			gameObject.transform.localPosition = localPosRight;
 			Vector3 localPoySRight = gameObject.transform.localPosition;
-			float yRight;
-			localPoySRight.y = yRight = 0;
-			Vector3 wRight;
-			gameObject.transform.localPosition = wRight = localPoySRight;
+			localPoySRight.y = 0;
+			gameObject.transform.localPosition = localPoySRight;
 			Color localColorRight = gameObject.renderer.sharedMaterial.color;
-			float localColorARight;
-			localColorRight.a = localColorARight = 255;
-			Color tRight;
-			gameObject.renderer.sharedMaterial.color = tRight = localColorRight;
+			localColorRight.a = 255;
+			gameObject.renderer.sharedMaterial.color = localColorRight;
 			break;
 		case "LEFT":
 			Vector3 localPosLeft = gameObject.transform.localPosition;
-			float xLeft;
-			localPosLeft.x = xLeft = -heightOffset;
-			Vector3 sLeft;
-			gameObject.transform.localPosition = sLeft = localPosLeft;
+			localPosLeft.x = -heightOffset;
+			gameObject.transform.localPosition = localPosLeft;
 			Vector3 localPoySLeft = gameObject.transform.localPosition;
-			float yLeft;
-			localPoySLeft.y = yLeft = 0;
-			Vector3 wLeft;
-			gameObject.transform.localPosition = wLeft = localPoySLeft;
+			localPoySLeft.y = 0;
+			gameObject.transform.localPosition = localPoySLeft;
 			Color localColorLeft = gameObject.renderer.sharedMaterial.color;
-			float localColorALeft;
-			localColorLeft.a = localColorALeft = 255;
-			Color tLeft;
-			gameObject.renderer.sharedMaterial.color = tLeft = localColorLeft;
+			localColorLeft.a = 255;
+			gameObject.renderer.sharedMaterial.color = localColorLeft;
 			break;
 		case "TOP":
 			Vector3 localPosTop = gameObject.transform.localPosition;
-			float xTop;
-			localPosTop.x = xTop = 0;
-			Vector3 sTop;
-			gameObject.transform.localPosition = sTop = localPosTop;
+			localPosTop.x = 0;
+			gameObject.transform.localPosition = localPosTop;
 			Vector3 localPoyTop = gameObject.transform.localPosition;
-			float yTop;
-			localPoyTop.y = yTop = heightOffset;
-			Vector3 wTop;
-			gameObject.transform.localPosition = wTop = localPoyTop;
+			localPoyTop.y = heightOffset;
+			gameObject.transform.localPosition = localPoyTop;
 			Color localColorTop = gameObject.renderer.sharedMaterial.color;
-			float localColorATop;
-			localColorTop.a = localColorATop = 255;
-			Color tTop;
-			gameObject.renderer.sharedMaterial.color = tTop = localColorTop;
+			localColorTop.a = 255;
+			gameObject.renderer.sharedMaterial.color = localColorTop;
 			break;
 		case "BOTTOM":
 			Vector3 contilocalPosTop = gameObject.transform.localPosition;
-			float contixTop;
-			contilocalPosTop.x = contixTop = 0;
-			Vector3 contisTop;
-			gameObject.transform.localPosition = contisTop = contilocalPosTop;
+			contilocalPosTop.x = 0;
+			gameObject.transform.localPosition = contilocalPosTop;
 			Vector3 contilocalPoyTop = gameObject.transform.localPosition;
-			float contiyTop;
-			contilocalPoyTop.y = contiyTop = -heightOffset;
-			Vector3 contiwTop;
-			gameObject.transform.localPosition = contiwTop = contilocalPoyTop;
+			contilocalPoyTop.y = -heightOffset;
+			gameObject.transform.localPosition = contilocalPoyTop;
 			Color contilocalColorTop = gameObject.renderer.sharedMaterial.color;
-			float contilocalColorATop;
-			contilocalColorTop.a = contilocalColorATop = 255;
-			Color contitTop;
-			gameObject.renderer.sharedMaterial.color = contitTop = contilocalColorTop;
+			contilocalColorTop.a = 255;
+			gameObject.renderer.sharedMaterial.color = contilocalColorTop;
 			break;
 		}
 	}
@@ -132,16 +108,12 @@ public class CutInGraphController : MonoBehaviour {
 					w = widthOffset * (fadeTimer / fadeTime);
 					if(w < widthOffset){
 						Vector3 localPosRight = gameObject.transform.localPosition;
-						float xRight;
-						localPosRight.x = xRight = widthOffset - w;
-						Vector3 sRight;
-						gameObject.transform.localPosition = sRight = localPosRight;
+						localPosRight.x = widthOffset - w;
+						gameObject.transform.localPosition = localPosRight;
 					}else{
 						Vector3 localPosRight = gameObject.transform.localPosition;
-						float xRight;
-						localPosRight.x = xRight = 0;
-						Vector3 sRight;
-						gameObject.transform.localPosition = sRight = localPosRight;
+						localPosRight.x = 0;
+						gameObject.transform.localPosition = localPosRight;
 						step = "Wait";
 					}
 					break;
@@ -149,16 +121,12 @@ public class CutInGraphController : MonoBehaviour {
 					w = widthOffset * (fadeTimer / fadeTime);
 					if(w < widthOffset){
 						Vector3 localPosLeft = gameObject.transform.localPosition;
-						float xLeft;
-						localPosLeft.x = xLeft = w - widthOffset;
-						Vector3 sLeft;
-						gameObject.transform.localPosition = sLeft = localPosLeft;
+						localPosLeft.x = w - widthOffset;
+						gameObject.transform.localPosition = localPosLeft;
 					}else{
 						Vector3 localPosLeft = gameObject.transform.localPosition;
-						float xLeft;
-						localPosLeft.x = xLeft = 0;
-						Vector3 sLeft;
-						gameObject.transform.localPosition = sLeft = localPosLeft;
+						localPosLeft.x = 0;
+						gameObject.transform.localPosition = localPosLeft;
 						step = "Wait";
 					}
 					break;
@@ -166,16 +134,12 @@ public class CutInGraphController : MonoBehaviour {
 					h = heightOffset * (fadeTimer / fadeTime);
 					if(h < heightOffset){
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = heightOffset - h;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = heightOffset - h;
+						gameObject.transform.localPosition = localPosTop;
 					}else{
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = 0;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = 0;
+						gameObject.transform.localPosition = localPosTop;
 						step = "Wait";
 					}
 					break;
@@ -183,16 +147,12 @@ public class CutInGraphController : MonoBehaviour {
 					h = heightOffset * (fadeTimer / fadeTime);
 					if(h < heightOffset){
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = h - heightOffset;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = h - heightOffset;
+						gameObject.transform.localPosition = localPosTop;
 					}else{
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = 0;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = 0;
+						gameObject.transform.localPosition = localPosTop;
 						step = "Wait";
 					}
 					break;
@@ -213,16 +173,12 @@ public class CutInGraphController : MonoBehaviour {
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
 					if(w > 0){
 						Vector3 localPosRight = gameObject.transform.localPosition;
-						float xRight;
-						localPosRight.x = xRight = widthOffset - w;
-						Vector3 sRight;
-						gameObject.transform.localPosition = sRight = localPosRight;
+						localPosRight.x = widthOffset - w;
+						gameObject.transform.localPosition = localPosRight;
 					}else{
 						Vector3 localPosRight = gameObject.transform.localPosition;
-						float xRight;
-						localPosRight.x = xRight = widthOffset;
-						Vector3 sRight;
-						gameObject.transform.localPosition = sRight = localPosRight;
+						localPosRight.x = widthOffset;
+						gameObject.transform.localPosition = localPosRight;
 						isActive = false;
 					}
 					break;
@@ -230,16 +186,12 @@ public class CutInGraphController : MonoBehaviour {
 					w = widthOffset * ((endTime - fadeTimer) / fadeTime);
 					if(w > 0){
 						Vector3 localPosLeft = gameObject.transform.localPosition;
-						float xLeft;
-						localPosLeft.x = xLeft = w - widthOffset;
-						Vector3 sLeft;
-						gameObject.transform.localPosition = sLeft = localPosLeft;
+						localPosLeft.x = w - widthOffset;
+						gameObject.transform.localPosition = localPosLeft;
 					}else{
 						Vector3 localPosLeft = gameObject.transform.localPosition;
-						float xLeft;
-						localPosLeft.x = xLeft = -widthOffset;
-						Vector3 sLeft;
-						gameObject.transform.localPosition = sLeft = localPosLeft;
+						localPosLeft.x = -widthOffset;
+						gameObject.transform.localPosition = localPosLeft;
 						isActive = false;
 					}
 					break;
@@ -247,16 +199,12 @@ public class CutInGraphController : MonoBehaviour {
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
 					if(h > 0){
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = heightOffset - h;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = heightOffset - h;
+						gameObject.transform.localPosition = localPosTop;
 					}else{
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = heightOffset;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = heightOffset;
+						gameObject.transform.localPosition = localPosTop;
 						isActive = false;
 					}
 					break;
@@ -264,16 +212,12 @@ public class CutInGraphController : MonoBehaviour {
 					h = heightOffset * ((endTime - fadeTimer) / fadeTime);
 					if(h > 0){
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = h - heightOffset;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = h - heightOffset;
+						gameObject.transform.localPosition = localPosTop;
 					}else{
 						Vector3 localPosTop = gameObject.transform.localPosition;
-						float yTop;
-						localPosTop.y = yTop = -heightOffset;
-						Vector3 sTop;
-						gameObject.transform.localPosition = sTop = localPosTop;
+						localPosTop.y = -heightOffset;
+						gameObject.transform.localPosition = localPosTop;
 						isActive = false;
 					}
 					break;
