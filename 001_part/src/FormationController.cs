@@ -247,41 +247,39 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public static int FormationStatusToIndex(FormationStatus st)
     {
-        FormationStatus sTA;
-        sTA = st;
-        if (sTA == FormationStatus.CIRCLE)
+        if (st == FormationStatus.CIRCLE)
         {
             return 0;
         }
-        if (sTA == FormationStatus.FISHSKIN)
+        if (st == FormationStatus.FISHSKIN)
         {
             return 1;
         }
-        if (sTA == FormationStatus.CRANEWING)
+        if (st == FormationStatus.CRANEWING)
         {
             return 2;
         }
-        if (sTA == FormationStatus.ECHELON)
+        if (st == FormationStatus.ECHELON)
         {
             return 3;
         }
-        if (sTA == FormationStatus.CRESCENTMOON)
+        if (st == FormationStatus.CRESCENTMOON)
         {
             return 4;
         }
-        if (sTA == FormationStatus.SINGLE_LINE)
+        if (st == FormationStatus.SINGLE_LINE)
         {
             return 5;
         }
-        if (sTA == FormationStatus.DOUBLE_LINE)
+        if (st == FormationStatus.DOUBLE_LINE)
         {
             return 6;
         }
-        if (sTA == FormationStatus.ALLOW)
+        if (st == FormationStatus.ALLOW)
         {
             return 7;
         }
-        if (sTA == FormationStatus.DRAGONSWIRL)
+        if (st == FormationStatus.DRAGONSWIRL)
         {
             return 8;
         }
@@ -564,50 +562,48 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public virtual void SetFormation(FormationStatus st)
     {
-        FormationStatus fST;
-        fST = st;
-        if (fST == FormationStatus.CIRCLE)
+        if (st == FormationStatus.CIRCLE)
         {
             this.ChangeFormation(this.formation0);
             this.ChangeFormationCircle();
             return;
         }
-        if (fST == FormationStatus.FISHSKIN)
+        if (st == FormationStatus.FISHSKIN)
         {
             this.ChangeFormation(this.formation1);
             return;
         }
-        if (fST == FormationStatus.CRANEWING)
+        if (st == FormationStatus.CRANEWING)
         {
             this.ChangeFormation(this.formation2);
             return;
         }
-        if (fST == FormationStatus.ECHELON)
+        if (st == FormationStatus.ECHELON)
         {
             this.ChangeFormation(this.formation3);
             return;
         }
-        if (fST == FormationStatus.CRESCENTMOON)
+        if (st == FormationStatus.CRESCENTMOON)
         {
             this.ChangeFormation(this.formation4);
             return;
         }
-        if (fST == FormationStatus.SINGLE_LINE)
+        if (st == FormationStatus.SINGLE_LINE)
         {
             this.ChangeFormation(this.formation5);
             return;
         }
-        if (fST == FormationStatus.DOUBLE_LINE)
+        if (st == FormationStatus.DOUBLE_LINE)
         {
             this.ChangeFormation(this.formation6);
             return;
         }
-        if (fST == FormationStatus.ALLOW)
+        if (st == FormationStatus.ALLOW)
         {
             this.ChangeFormation(this.formation7);
             return;
         }
-        if (fST == FormationStatus.DRAGONSWIRL)
+        if (st == FormationStatus.DRAGONSWIRL)
         {
             this.ChangeFormation(this.formation8);
             return;
@@ -623,52 +619,42 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public virtual FormationStatus GetAxisFormationStatus()
     {
-        FormationStatus fST;
         if (Mathf.Abs(this.inputVector.x) > 0.3f || !(Mathf.Abs(this.inputVector.z) <= 0.3f))
         {
             if (!(Mathf.Abs(this.inputVector.x) >= 0.3f) && !(this.inputVector.z >= -0.3f))
             {
-                fST = FormationStatus.CIRCLE;
-                return fST;
+                return FormationStatus.CIRCLE;
             }
             if (!(this.inputVector.x <= 0.3f) && !(this.inputVector.z >= -0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.FISHSKIN, 1);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.FISHSKIN, 1);
             }
             if (!(this.inputVector.x <= 0.3f) && !(Mathf.Abs(this.inputVector.z) >= 0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.CRANEWING, 2);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.CRANEWING, 2);
             }
             if (!(this.inputVector.x <= 0.3f) && !(this.inputVector.z <= 0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.ECHELON, 3);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.ECHELON, 3);
             }
             if (!(Mathf.Abs(this.inputVector.x) >= 0.3f) && !(this.inputVector.z <= 0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.CRESCENTMOON, 4);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.CRESCENTMOON, 4);
             }
             if (!(this.inputVector.x >= -0.3f) && !(this.inputVector.z <= 0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.SINGLE_LINE, 5);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.SINGLE_LINE, 5);
             }
             if (!(this.inputVector.x >= -0.3f) && !(Mathf.Abs(this.inputVector.z) >= 0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.DOUBLE_LINE, 6);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.DOUBLE_LINE, 6);
             }
             if (!(this.inputVector.x >= -0.3f) && !(this.inputVector.z >= -0.3f))
             {
-                fST = this.FormationStatusLevelLimitter(FormationStatus.ALLOW, 7);
-                return fST;
+                return this.FormationStatusLevelLimitter(FormationStatus.ALLOW, 7);
             }
         }
-        fST = FormationStatus.NONE;
-        return fST;
+        return FormationStatus.NONE;
     }
 
     /// <summary>
@@ -679,43 +665,41 @@ public class FormationController : MonoBehaviour
     public virtual FormationStatus GetNextFormationStatus(FormationStatus st)
     {
         FormationStatus fST1;
-        FormationStatus fST2;
 
         fST1 = this.GetAxisFormationStatus();
         if (fST1 != FormationStatus.NONE)
         {
             return fST1;
         }
-        fST2 = st;
-        if (fST2 == FormationStatus.CIRCLE)
+        if (st == FormationStatus.CIRCLE)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.FISHSKIN, 1);
         }
-        if (fST2 == FormationStatus.FISHSKIN)
+        if (st == FormationStatus.FISHSKIN)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.CRANEWING, 2);
         }
-        if (fST2 == FormationStatus.CRANEWING)
+        if (st == FormationStatus.CRANEWING)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.ECHELON, 3);
         }
-        if (fST2 == FormationStatus.ECHELON)
+        if (st == FormationStatus.ECHELON)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.CRESCENTMOON, 4);
         }
-        if (fST2 == FormationStatus.CRESCENTMOON)
+        if (st == FormationStatus.CRESCENTMOON)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.SINGLE_LINE, 5);
         }
-        if (fST2 == FormationStatus.SINGLE_LINE)
+        if (st == FormationStatus.SINGLE_LINE)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.DOUBLE_LINE, 6);
         }
-        if (fST2 == FormationStatus.DOUBLE_LINE)
+        if (st == FormationStatus.DOUBLE_LINE)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.ALLOW, 7);
         }
-        if (fST2 == FormationStatus.ALLOW)
+        if (st == FormationStatus.ALLOW)
         {
             return this.FormationStatusLevelLimitter(FormationStatus.CIRCLE, 8);
         }
@@ -754,49 +738,47 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public virtual void PreChangeUIFormation(FormationStatus st)
     {
-        FormationStatus fST;
-        fST = st;
-        if (fST == FormationStatus.CIRCLE)
+        if (st == FormationStatus.CIRCLE)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", (object)0f);
             return;
         }
-        if (fST == FormationStatus.FISHSKIN)
+        if (st == FormationStatus.FISHSKIN)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 1f);
             return;
         }
-        if (fST == FormationStatus.CRANEWING)
+        if (st == FormationStatus.CRANEWING)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 2f);
             return;
         }
-        if (fST == FormationStatus.ECHELON)
+        if (st == FormationStatus.ECHELON)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 3f);
             return;
         }
-        if (fST == FormationStatus.CRESCENTMOON)
+        if (st == FormationStatus.CRESCENTMOON)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 4f);
             return;
         }
-        if (fST == FormationStatus.SINGLE_LINE)
+        if (st == FormationStatus.SINGLE_LINE)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 5f);
             return;
         }
-        if (fST == FormationStatus.DOUBLE_LINE)
+        if (st == FormationStatus.DOUBLE_LINE)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 6f);
             return;
         }
-        if (fST == FormationStatus.ALLOW)
+        if (st == FormationStatus.ALLOW)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 7f);
             return;
         }
-        if (fST == FormationStatus.DRAGONSWIRL)
+        if (st == FormationStatus.DRAGONSWIRL)
         {
             GameObject.Find("UIFormation").SendMessage("PreUpdateNum", 8f);
             return;
@@ -809,57 +791,55 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public virtual void ChangeUIFormation(FormationStatus st)
     {
-        FormationStatus fST;
-        fST = st;
-        if (fST == FormationStatus.CIRCLE)
+        if (st == FormationStatus.CIRCLE)
         {
             GameObject.Find("UIFormation").SendMessage("UpdateNum", (object)0f);
         }
         else
         {
-            if (fST == FormationStatus.FISHSKIN)
+            if (st == FormationStatus.FISHSKIN)
             {
                 GameObject.Find("UIFormation").SendMessage("UpdateNum", 1f);
             }
             else
             {
-                if (fST == FormationStatus.CRANEWING)
+                if (st == FormationStatus.CRANEWING)
                 {
                     GameObject.Find("UIFormation").SendMessage("UpdateNum", 2f);
                 }
                 else
                 {
-                    if (fST == FormationStatus.ECHELON)
+                    if (st == FormationStatus.ECHELON)
                     {
                         GameObject.Find("UIFormation").SendMessage("UpdateNum", 3f);
                     }
                     else
                     {
-                        if (fST == FormationStatus.CRESCENTMOON)
+                        if (st == FormationStatus.CRESCENTMOON)
                         {
                             GameObject.Find("UIFormation").SendMessage("UpdateNum", 4f);
                         }
                         else
                         {
-                            if (fST == FormationStatus.SINGLE_LINE)
+                            if (st == FormationStatus.SINGLE_LINE)
                             {
                                 GameObject.Find("UIFormation").SendMessage("UpdateNum", 5f);
                             }
                             else
                             {
-                                if (fST == FormationStatus.DOUBLE_LINE)
+                                if (st == FormationStatus.DOUBLE_LINE)
                                 {
                                     GameObject.Find("UIFormation").SendMessage("UpdateNum", 6f);
                                 }
                                 else
                                 {
-                                    if (fST == FormationStatus.ALLOW)
+                                    if (st == FormationStatus.ALLOW)
                                     {
                                         GameObject.Find("UIFormation").SendMessage("UpdateNum", 7f);
                                     }
                                     else
                                     {
-                                        if (fST == FormationStatus.DRAGONSWIRL)
+                                        if (st == FormationStatus.DRAGONSWIRL)
                                         {
                                             GameObject.Find("UIFormation").SendMessage("UpdateNum", 8f);
                                         }
@@ -894,8 +874,8 @@ public class FormationController : MonoBehaviour
         {
             return;
         }
-        float num;
-        num = 0;
+        float angleStep;
+        angleStep = 0;
 		object i;
         object clusterName;
         object x;
@@ -907,18 +887,18 @@ public class FormationController : MonoBehaviour
 
         if (slave_num <= this.cluster0_num)
         {
-            num = 360 / (this.slave_num * 1f);
+            angleStep = 360 / (this.slave_num * 1f);
             i = 0;
             while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, this.slave_num)))
             {
                 // Needs Cluster0-tagged objects named ClusterPos0 up to one less than the count
                 // being laid out.
                 clusterName = RuntimeServices.op_Addition("ClusterPos", i.ToString());
-                // The angle num * i is in degrees and is converted to radians before Cos and Sin;
+                // The angle angleStep * i is in degrees and is converted to radians before Cos and Sin;
                 // i is a boxed integer, so the arithmetic goes through late-bound operators.
-                x = (float)(this.scale * Mathf.Cos(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", num, i), (float)(Math.PI / 180f)))) + base.transform.position.x);
+                x = (float)(this.scale * Mathf.Cos(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", angleStep, i), (float)(Math.PI / 180f)))) + base.transform.position.x);
                 y = base.transform.position.y;
-                z = (float)(this.scale * Mathf.Sin(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", num, i), (float)(Math.PI / 180f)))) + base.transform.position.z);
+                z = (float)(this.scale * Mathf.Sin(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", angleStep, i), (float)(Math.PI / 180f)))) + base.transform.position.z);
                 pos = new Vector3(RuntimeServices.UnboxSingle(x), y, RuntimeServices.UnboxSingle(z));
                 clusterObject = this.cluster0[clusterName];
                 transObj = UnityRuntimeServices.GetProperty(clusterObject, "transform");
@@ -932,15 +912,15 @@ public class FormationController : MonoBehaviour
         {
             // With more units than slots, only the 33 slots are laid out, 360 / 33, about 10.9
             // degrees apart.
-            num = 360 / (this.cluster0_num * 1f);
+            angleStep = 360 / (this.cluster0_num * 1f);
             i = 0;
             while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, this.cluster0_num)))
             {
                
                 clusterName = RuntimeServices.op_Addition("ClusterPos", i.ToString());
-                x = (float)(this.scale * Mathf.Cos(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", num, i), (float)(Math.PI / 180f)))) + base.transform.position.x);
+                x = (float)(this.scale * Mathf.Cos(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", angleStep, i), (float)(Math.PI / 180f)))) + base.transform.position.x);
                 y = base.transform.position.y;
-                z = (float)(this.scale * Mathf.Sin(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", num, i), (float)(Math.PI / 180f)))) + base.transform.position.z);
+                z = (float)(this.scale * Mathf.Sin(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Multiply", RuntimeServices.InvokeBinaryOperator("op_Multiply", angleStep, i), (float)(Math.PI / 180f)))) + base.transform.position.z);
                 pos = new Vector3(RuntimeServices.UnboxSingle(x), y, RuntimeServices.UnboxSingle(z));
                 clusterObject = this.cluster0[clusterName];
                 transObj = UnityRuntimeServices.GetProperty(clusterObject, "transform");
@@ -959,10 +939,10 @@ public class FormationController : MonoBehaviour
     /// </summary>
     public virtual void ChangeFormation(System.Collections.Hashtable nodes)
     {
-        int num;
+        int count;
         GameObject[] slaveObjectList;
         Component component;
-        GameObject val;
+        GameObject unit;
 
         // Every object tagged character is a candidate; the filter below keeps only the units.
         slaveObjectList = GameObject.FindGameObjectsWithTag("character");
@@ -1022,29 +1002,29 @@ public class FormationController : MonoBehaviour
         }
         // Cleared after the first call, so later changes can show pop-ups.
         this.isInitForm = false;
-        num = 0;
+        count = 0;
         string nodeName;
         for (int n = 0; n < slaveObjectList.Length; n++)
         {
-            val = slaveObjectList[n];
-            component = val.GetComponent("AI");
+            unit = slaveObjectList[n];
+            component = unit.GetComponent("AI");
             // A unit must have an AI component and a name equal to both "Slave(Clone)" and
             // targetName.
-            if (!(component == null) && !(val.name != "Slave(Clone)") && String.Compare(val.name, this.targetName) == 0)
+            if (!(component == null) && !(unit.name != "Slave(Clone)") && String.Compare(unit.name, this.targetName) == 0)
             {
                 // The nth matched unit gets node Node n. When that node is missing, the unit keeps
                 // its old leader and stats but is still counted. Example: five units with only
                 // Node0 to Node2 leave units 3 and 4 unassigned, while slave_num becomes 5.
-                nodeName = RuntimeServices.op_Addition("Node", num.ToString());
+                nodeName = RuntimeServices.op_Addition("Node", count.ToString());
                 if (!RuntimeServices.EqualityOperator(nodes[nodeName], null))
                 {
-                    RuntimeServices.SetProperty(val.GetComponent("AI"), "companionleader", UnityRuntimeServices.GetProperty(nodes[nodeName], "transform"));
-                    val.SendMessage("SetParams", this.param);
+                    RuntimeServices.SetProperty(unit.GetComponent("AI"), "companionleader", UnityRuntimeServices.GetProperty(nodes[nodeName], "transform"));
+                    unit.SendMessage("SetParams", this.param);
                 }
-                num++;
+                count++;
             }
         }
-        this.slave_num = num;
+        this.slave_num = count;
         this.ChangeUIFormation(this.state);
         // Targets and hold position reset only when the formation actually changed, so re-applying
         // the same one, as AddSlaveFormation does, leaves them alone.
