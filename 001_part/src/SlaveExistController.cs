@@ -46,17 +46,17 @@ public class SlaveExistController : MonoBehaviour
 	
 	public virtual void  Start (){
 		state = SlaveStatus.CREATED_WAIT;
-		ai = ((Component) this).gameObject.GetComponent("AI");
-		anime = (Animation) ((Component) this).gameObject.GetComponent("Animation");
+		ai = gameObject.GetComponent("AI");
+		anime = (Animation) gameObject.GetComponent("Animation");
 		created = Time.time;
-		prev_y = ((Component) this).transform.position.y;
+		prev_y = transform.position.y;
 		AddSlave();
 		GameObject.Find("FormationRoot").SendMessage("AddSlaveFormation", SendMessageOptions.DontRequireReceiver);
 		player = GameObject.Find("Player");
 	}
 	
 	public virtual void  SetMeshActive ( bool flag  ){
-		((Component) mesh.renderer).active = flag;
+		mesh.renderer.active = flag;
 	}
 	
 	public virtual void  SetDead ( bool flag  ){
@@ -64,11 +64,11 @@ public class SlaveExistController : MonoBehaviour
 	}
 	
 	public virtual void  AddSlave (){
-		((Component) this).SendMessage("AddRelation", SendMessageOptions.DontRequireReceiver);
+		SendMessage("AddRelation", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public virtual  IEnumerator  RemoveSlaveAfterCreateCustomObject ( string objName  ){
-		((Component) this).SendMessage("SetCustomObject", objName);
+		SendMessage("SetCustomObject", objName);
 		yield return new WaitForSeconds(0.1F);
 		RemoveSlave();
 	}
@@ -78,16 +78,15 @@ public class SlaveExistController : MonoBehaviour
 			return ;
 		}
 		isRemove = true;
-		((Component) this).SendMessage("RemoveRelation", SendMessageOptions.DontRequireReceiver);
+		SendMessage("RemoveRelation", SendMessageOptions.DontRequireReceiver);
 		Component playerController = GameObject.Find("Player").GetComponent("PlayerController");
 		UnityRuntimeServices.Invoke(playerController, "AddSlaveNum", new object[]{-1}, typeof(MonoBehaviour));
-		Object.Destroy((Object) UnityRuntimeServices.GetProperty(((Component) this).GetComponent("MapOtherController"), "ui_map_object_clone"));
-		Object.Destroy((Object) ((Component) this).gameObject);
+		Object.Destroy((Object) UnityRuntimeServices.GetProperty(GetComponent("MapOtherController"), "ui_map_object_clone"));
+		Object.Destroy(gameObject);
 	}
 	
 	public virtual void  Update (){
-		bool flag = true;
-		if (isDead == flag) {
+		if (isDead) {
 			RemoveSlave();
 			return ;
 		}
@@ -101,8 +100,8 @@ public class SlaveExistController : MonoBehaviour
 				UnityRuntimeServices.Invoke(ai, "SetPersonalActive", new object[]{false}, typeof(MonoBehaviour));
 			}
 			int nonCollision = LayerMask.NameToLayer("nonCollision");
-			if (((Component) this).gameObject.layer != nonCollision) {
-				((Component) this).gameObject.layer = nonCollision;
+			if (gameObject.layer != nonCollision) {
+				gameObject.layer = nonCollision;
 			}
 			anime.Play(catched_animation_name);
 		} else if (state == SlaveStatus.THROWING) {
@@ -110,18 +109,18 @@ public class SlaveExistController : MonoBehaviour
 				UnityRuntimeServices.Invoke(ai, "SetPersonalActive", new object[]{false}, typeof(MonoBehaviour));
 			}
 			if (landed > 0) {
-				if (prev_y == ((Component) this).transform.position.y) {
+				if (prev_y == transform.position.y) {
 					if (Time.time - landed > RANDED_TIME) {
 						state = SlaveStatus.AI;
 						landed = -1F;
 						UnityRuntimeServices.Invoke(ai, "SetPersonalActive", new object[]{true}, typeof(MonoBehaviour));
 						anime.Play("idle");
-						if (isBomb == flag) {
+						if (isBomb) {
 							return ;
 						}
 					}
 				} else {
-					prev_y = ((Component) this).transform.position.y;
+					prev_y = transform.position.y;
 				}
 			} else {
 				landed = Time.time;
@@ -129,11 +128,11 @@ public class SlaveExistController : MonoBehaviour
 			if (state == SlaveStatus.THROWING) anime.Play(catched_animation_name);
 		}
 		if (playerNearestSlave != null) {
-			if (Vector3.Distance(((Component) this).gameObject.transform.position, player.transform.position) < Vector3.Distance(playerNearestSlave.transform.position, player.transform.position)) {
-				playerNearestSlave = ((Component) this).gameObject;
+			if (Vector3.Distance(gameObject.transform.position, player.transform.position) < Vector3.Distance(playerNearestSlave.transform.position, player.transform.position)) {
+				playerNearestSlave = gameObject;
 			}
 		} else {
-			playerNearestSlave = ((Component) this).gameObject;
+			playerNearestSlave = gameObject;
 		}
 	}
 }
