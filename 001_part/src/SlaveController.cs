@@ -45,7 +45,7 @@ public class SlaveController : MonoBehaviour {
 
     public virtual void Update() {
         if(scene==null) return;
-        if((bool)((SceneController)scene).isPause) return;
+        if(((SceneController)scene).isPause) return;
         
         if(playerController.CheckCreateSlave() && inputCreateSlave && playerController.CheckAddSlave())  AddSlave(true);
         UpdateHoldSlave();
@@ -67,7 +67,7 @@ public class SlaveController : MonoBehaviour {
     public virtual bool SetHoldSlave(GameObject target) {
         PlatformCharacterAnimationState stat=playerAnimation.CheckState();
         if(stat==PlatformCharacterAnimationState.Catch) {
-            SlaveStatus statS=(SlaveStatus)((SlaveExistController)target.GetComponent("SlaveExistController")).state;
+            SlaveStatus statS=((SlaveExistController)target.GetComponent("SlaveExistController")).state;
             if(holdSlave==null && statS!=SlaveStatus.CREATED_WAIT) {
                 holdSlave=target;
                 ((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).state=SlaveStatus.CATCHED;
@@ -108,10 +108,10 @@ public class SlaveController : MonoBehaviour {
                 if(sqrMagnitude < MIN_THROWING_POWER*MIN_THROWING_POWER) ThrowingDirection *= MIN_THROWING_POWER / Mathf.Sqrt(sqrMagnitude);
 
                 if(Time.time - chargeSlaveBeginTime >= TIME_TO_BE_MAX_THROWING_POWER) {
-                    if(!(bool)((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).isBomb) {
+                    if(!((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).isBomb) {
                         ((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).isBomb = true;
                         holdSlave.AddComponent("BombController");
-                        UnityEngine.Object addBomb = (UnityEngine.Object)((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).PreBomb;
+                        UnityEngine.Object addBomb = ((SlaveExistController)holdSlave.GetComponent("SlaveExistController")).PreBomb;
                         GameObject TarSmokeEffect = GameObject.Instantiate(addBomb,holdSlave.transform.position,this.transform.rotation) as GameObject;
                         TarSmokeEffect.transform.parent = holdSlave.transform;
                     }
