@@ -56,12 +56,12 @@ public class SlaveController : MonoBehaviour {
         playerController.AddSlaveNum(1);
         Vector3 vecForwardDown=this.transform.position;
         vecForwardDown+= this.transform.rotation*Vector3.forward;
-        GameObject newPlayer=(GameObject)GameObject.Instantiate(slavePrefab,vecForwardDown,this.transform.rotation);
-        ((AI)newPlayer.GetComponent("AI")).companionleader=this.transform;
-        newPlayer.rigidbody.velocity=this.transform.rotation*Vector3.forward*putSpeed;
+        GameObject newSlave=(GameObject)GameObject.Instantiate(slavePrefab,vecForwardDown,this.transform.rotation);
+        ((AI)newSlave.GetComponent("AI")).companionleader=this.transform;
+        newSlave.rigidbody.velocity=this.transform.rotation*Vector3.forward*putSpeed;
         if(doWithEffect) this.SendMessage("SetFxEffect","exp");
         this.SendMessage("AddAllUnits",SendMessageOptions.DontRequireReceiver);
-        newPlayer.transform.parent = SlaveRoot.transform;
+        newSlave.transform.parent = SlaveRoot.transform;
     }
     
     public virtual bool SetHoldSlave(GameObject target) {
