@@ -13,7 +13,7 @@ public class SlotBootController : MonoBehaviour
 		GameObject globalSettingsObj = GameObject.Find("GlobalSettings");
 		if (!globalSettingsObj) {
 			globalSettingsObj = (GameObject) Object.Instantiate(globalSettings);
-			((Object) globalSettingsObj).name = "GlobalSettings";
+			globalSettingsObj.name = "GlobalSettings";
 		}
 		GameObject saveLoad = GameObject.Find("SaveLoad");
 		SaveLoadController ctrl = saveLoad.GetComponent("SaveLoadController") as SaveLoadController;
@@ -25,7 +25,7 @@ public class SlotBootController : MonoBehaviour
 				float bgmVols = (bgmResource.audio.volume * ConfigUnity.getCurrentBGMVolume());
 				bgmPlayer.audio.volume = bgmVols;
 				bgmPlayer.SendMessage("ChangeMaxVolume", bgmVols);
-				if (bgmPlayer.audio.clip == null || ((Object) bgmPlayer.audio.clip).name != ((Object) bgmResource.audio.clip).name) {
+				if (bgmPlayer.audio.clip == null || bgmPlayer.audio.clip.name != bgmResource.audio.clip.name) {
 					bgmPlayer.audio.clip = bgmResource.audio.clip;
 					bgmPlayer.audio.Play();
 				}
