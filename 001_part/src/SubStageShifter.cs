@@ -14,13 +14,13 @@ public class SubStageShifter : MonoBehaviour
 	private SceneController sceneController;
 	
 	public virtual void  OnTriggerEnter ( Collider col  ){
-		if (isActive && ((Object) ((Component) col).gameObject).name == "Player") {
+		if (isActive && col.gameObject.name == "Player") {
 			GameObject formation = GameObject.Find("FormationRoot");
 			if (formation != null) {
 				formation.SendMessage("ResetStayFromStageShift", SendMessageOptions.DontRequireReceiver);
 			}
 			if (sceneController == null) {
-				sceneController = ((Component) col).gameObject.GetComponent("SceneController") as SceneController;
+				sceneController = col.gameObject.GetComponent("SceneController") as SceneController;
 			}
 			if (sceneController.canShiftStage()) {
 				isActive = false;
