@@ -38,9 +38,9 @@ public class TraceObjectController : MonoBehaviour
 	
 	public virtual void  Update (){
 		if (TargetObject != null) {
-			((Component) this).gameObject.transform.position = TargetObject.transform.position;
+			gameObject.transform.position = TargetObject.transform.position;
 			if (isTraceRotation) {
-				((Component) this).gameObject.transform.rotation = TargetObject.transform.rotation;
+				gameObject.transform.rotation = TargetObject.transform.rotation;
 			}
 		}
 	}
