@@ -46,10 +46,10 @@ public class TraceSlowController : MonoBehaviour
 	
 	public virtual void  Update (){
 		if (TargetObject != null) {
-			Vector3 lerpVector = Vector3.Lerp(((Component) this).transform.position, TargetObject.transform.position, speed * Time.deltaTime);
-			((Component) this).gameObject.transform.position = new Vector3(!isTraceX ? ((Component) this).transform.position.x : lerpVector.x, !isTraceY ? ((Component) this).transform.position.y : lerpVector.y, !isTraceZ ? ((Component) this).transform.position.z : lerpVector.z);
+			Vector3 lerpVector = Vector3.Lerp(transform.position, TargetObject.transform.position, speed * Time.deltaTime);
+			gameObject.transform.position = new Vector3(!isTraceX ? transform.position.x : lerpVector.x, !isTraceY ? transform.position.y : lerpVector.y, !isTraceZ ? transform.position.z : lerpVector.z);
 			if (isTraceRotation) {
-				((Component) this).gameObject.transform.rotation = TargetObject.transform.rotation;
+				gameObject.transform.rotation = TargetObject.transform.rotation;
 			}
 		}
 	}
