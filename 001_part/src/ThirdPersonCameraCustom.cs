@@ -82,18 +82,18 @@ public class ThirdPersonCameraCustom : MonoBehaviour
 		scene = GameObject.Find("Player").GetComponent("SceneController") as SceneController;
 		InitPosOffset();
 		if (!cameraTransform && Camera.main) {
-			cameraTransform = ((Component) Camera.main).transform;
+			cameraTransform = Camera.main.transform;
 		}
 		if (!cameraTransform) {
 			Debug.Log("Please assign a camera to the ThirdPersonCamera script.");
-			((Behaviour) this).enabled = false;
+			enabled = false;
 		}
-		_target = ((Component) this).transform;
+		_target = transform;
 		if ((bool) _target) {
-			controller = (CharacterController)((Component) _target).GetComponent(typeof(CharacterController));
+			controller = (CharacterController)_target.GetComponent(typeof(CharacterController));
 		}
 		if ((bool) controller) {
-			CharacterController targetCharacterController = (CharacterController)((Component) _target).collider;
+			CharacterController targetCharacterController = (CharacterController)_target.collider;
 			centerOffset = targetCharacterController.bounds.center - _target.position;
 			headOffset = centerOffset;
 			headOffset.y = targetCharacterController.bounds.max.y - _target.position.y;
@@ -201,7 +201,7 @@ public class ThirdPersonCameraCustom : MonoBehaviour
 	}
 	
 	public virtual void  LateUpdate (){
-		Apply(((Component) this).transform, Vector3.zero);
+		Apply(transform, Vector3.zero);
 	}
 	
 	public virtual void  Cut ( Transform dummyTarget, Vector3 dummyCenter  ){
@@ -212,7 +212,7 @@ public class ThirdPersonCameraCustom : MonoBehaviour
 		snapSmoothLag = 0.001F;
 		heightSmoothLag = 0.001F;
 		snap = true;
-		Apply(((Component) this).transform, Vector3.zero);
+		Apply(transform, Vector3.zero);
 		heightSmoothLag = oldHeightSmooth;
 		snapMaxSpeed = oldSnapMaxSpeed;
 		snapSmoothLag = oldSnapSmooth;
@@ -224,8 +224,8 @@ public class ThirdPersonCameraCustom : MonoBehaviour
 		Quaternion xzRotation = Quaternion.LookRotation(new Vector3(toCenter.x, 0, toCenter.z));
 		Vector3 xzToTopdown = Vector3.forward * distance + Vector3.down * height;
 		cameraTransform.rotation = xzRotation * Quaternion.LookRotation(xzToTopdown);
-		Ray centerRay = ((Component) cameraTransform).camera.ViewportPointToRay(new Vector3(0.5F, 0.5F, 1));
-		Ray topRay = ((Component) cameraTransform).camera.ViewportPointToRay(new Vector3(0.5F, clampHeadPositionScreenSpace, 1));
+		Ray centerRay = cameraTransform.camera.ViewportPointToRay(new Vector3(0.5F, 0.5F, 1));
+		Ray topRay = cameraTransform.camera.ViewportPointToRay(new Vector3(0.5F, clampHeadPositionScreenSpace, 1));
 		Vector3 centerRayPos = centerRay.GetPoint(distance);
 		Vector3 topRayPos = topRay.GetPoint(distance);
 		float centerToTopAngle = Vector3.Angle(centerRay.direction, topRay.direction);
