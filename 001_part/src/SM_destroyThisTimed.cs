@@ -17,7 +17,7 @@ public class SM_destroyThisTimed : UnityEngine.MonoBehaviour
 
     public virtual void Start()
     {
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject, this.destroyTime);
+        UnityEngine.Object.Destroy(this.gameObject, this.destroyTime);
         return;
     }
 
