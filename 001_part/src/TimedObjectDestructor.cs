@@ -28,7 +28,7 @@ public class TimedObjectDestructor : UnityEngine.MonoBehaviour
         {
             this.transform.DetachChildren();
         }
-        UnityEngine.Object.DestroyObject((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.DestroyObject(this.gameObject);
         return;
     }
 }
