@@ -25,7 +25,7 @@ public class Tracer : UnityEngine.MonoBehaviour
     {
         // A destroyed or unassigned target tests false here, which sends control to the Destroy
         // below.
-        if ((bool)(UnityEngine.Object)target)
+        if ((bool)target)
         {
             UnityEngine.Vector3 position = this.transform.position;
             position.x = target.transform.position.x + offset_x;
@@ -38,6 +38,6 @@ public class Tracer : UnityEngine.MonoBehaviour
             this.transform.position = position;
             return;
         }
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
     }
 }
