@@ -37,7 +37,7 @@ public class Waiter : UnityEngine.MonoBehaviour
         {
             // While the receiver or the event name is missing, the countdown is frozen rather than
             // reset.
-            if ((UnityEngine.Object)this.eventReceiver != (UnityEngine.Object)null && this.eventName != (String.Empty))
+            if (this.eventReceiver != null && this.eventName != (String.Empty))
             {
                 this.restTime -= UnityEngine.Time.deltaTime;
                 if (!(this.restTime > 0))
