@@ -51,7 +51,7 @@ public class VacuumController : UnityEngine.MonoBehaviour
         {
             return;
         }
-        if ((UnityEngine.Object)this.gameObject.rigidbody == (UnityEngine.Object)null || this.gameObject.rigidbody.isKinematic)
+        if (this.gameObject.rigidbody == null || this.gameObject.rigidbody.isKinematic)
         {
             // An object with no rigidbody, or with a kinematic one, is not pulled.
             return;
