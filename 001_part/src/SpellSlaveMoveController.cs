@@ -83,23 +83,23 @@ public class SpellSlaveMoveController : MonoBehaviour
             }
         }
         this.slave = s;
-        if ((UnityEngine.Object)this.slave == (UnityEngine.Object)null)
+        if (this.slave == null)
         {
             // misfire is set before Destroy takes effect at the end of the frame, so OnDestroy
             // sees it.
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
             this.misfire = true;
             return;
         }
         this.controller = this.GetComponent(typeof(CharacterController)) as CharacterController;
-        this.player.SendMessage("SetSlaveMoveInputMode", (object)this);
-        this.slave.SendMessage("SetPersonalActive", (object)false);
+        this.player.SendMessage("SetSlaveMoveInputMode", this);
+        this.slave.SendMessage("SetPersonalActive", false);
         this.gameObject.transform.position = this.slave.transform.position;
         this.gameObject.transform.rotation = this.slave.transform.rotation;
         this.slave.AddComponent("TraceObjectController");
         TraceObjectController toc = this.slave.GetComponent("TraceObjectController") as TraceObjectController;
         toc.TargetObject = this.gameObject;
-        this.slave.SendMessage("SetMeshActive", (object)false);
+        this.slave.SendMessage("SetMeshActive", false);
         this.slave.collider.enabled = false;
         this.cameraTarget = GameObject.Find("CameraTarget");
         this.cameraTarget.SendMessage("SetFadeMove", this.gameObject);
@@ -113,10 +113,10 @@ public class SpellSlaveMoveController : MonoBehaviour
         this.timer += UnityEngine.Time.deltaTime;
         // Destroy only takes effect after this frame, so Update returns here instead of moving once
         // more.
-        if ((UnityEngine.Object)this.slave == (UnityEngine.Object)null || this.inputAttack || this.timer > this.timeLimit)
+        if (this.slave == null || this.inputAttack || this.timer > this.timeLimit)
         {
             this.gameObject.SendMessage("Activate");
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
             return;
         }
         this.dirRight = this.cameraTrans.right;
@@ -151,7 +151,7 @@ public class SpellSlaveMoveController : MonoBehaviour
     public virtual void SetDestroy()
     {
         this.gameObject.SendMessage("Activate");
-        UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
     }
 
     public virtual void OnDestroy()
@@ -160,22 +160,22 @@ public class SpellSlaveMoveController : MonoBehaviour
         {
             return;
         }
-        if ((UnityEngine.Object)this.player != (UnityEngine.Object)null)
+        if (this.player != null)
         {
             // DontRequireReceiver keeps these hand-back messages from raising an error when
             // nothing handles them.
             this.player.SendMessage("UnsetSlaveMoveInputMode", SendMessageOptions.DontRequireReceiver);
         }
-        if ((UnityEngine.Object)this.slave != (UnityEngine.Object)null)
+        if (this.slave != null)
         {
             this.slave.SendMessage("RemoveSlave", SendMessageOptions.DontRequireReceiver);
         }
         // The camera target goes back to the player's camera target only when both objects still
         // exist.
         GameObject playerCT = GameObject.Find("PlayerCameraTarget");
-        if ((UnityEngine.Object)this.cameraTarget != (UnityEngine.Object)null)
+        if (this.cameraTarget != null)
         {
-            if ((UnityEngine.Object)playerCT != (UnityEngine.Object)null)
+            if (playerCT != null)
             {
                 this.cameraTarget.SendMessage("SetFadeMove", playerCT);
             }
