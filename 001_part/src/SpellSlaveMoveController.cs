@@ -59,30 +59,30 @@ public class SpellSlaveMoveController : MonoBehaviour
         // -1 marks that no candidate has been seen yet; after that it holds the smallest squared
         // distance to the player.
         float dist = -(1);
-        GameObject s = null;
+        GameObject nearest = null;
         GameObject[] characters = GameObject.FindGameObjectsWithTag("character");
         for (int i = 0; i < characters.Length; i++)
         {
-            GameObject d = characters[i];
-            if (d.name == "Slave(Clone)")
+            GameObject character = characters[i];
+            if (character.name == "Slave(Clone)")
             {
                 if (!(dist >= 0f))
                 {
-                    s = d;
-                    dist = (d.transform.position - this.player.transform.position).sqrMagnitude;
+                    nearest = character;
+                    dist = (character.transform.position - this.player.transform.position).sqrMagnitude;
                 }
                 else
                 {
-                    float cdis = (d.transform.position - this.player.transform.position).sqrMagnitude;
+                    float cdis = (character.transform.position - this.player.transform.position).sqrMagnitude;
                     if (dist > cdis)
                     {
                         dist = cdis;
-                        s = d;
+                        nearest = character;
                     }
                 }
             }
         }
-        this.slave = s;
+        this.slave = nearest;
         if (this.slave == null)
         {
             // misfire is set before Destroy takes effect at the end of the frame, so OnDestroy
