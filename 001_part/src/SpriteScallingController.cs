@@ -86,8 +86,7 @@ public class SpriteScallingController : MonoBehaviour
 	}
 	
 	public virtual Vector3  CalcTopLeftLocalPosition (){
-		 SpriteScallingController self = this;
-		Vector3 centerLocalPosition = self.calcCenterLocalPosition();
+		Vector3 centerLocalPosition = calcCenterLocalPosition();
 		return new Vector3(centerLocalPosition.x - centerWidth / 2 - leftRightSideWidth / 2, centerLocalPosition.y + centerHeight / 2 + upDownSideHeight / 2, 0);
 	}
 	
@@ -96,15 +95,14 @@ public class SpriteScallingController : MonoBehaviour
 	}
 	
 	public virtual void  SetSize ( float _centerWidth, float _centerHeight, float _leftRightSideWidth, float _upDownSideHeight  ){
-		 SpriteScallingController self = this;
-		if (!self.validSprite()) {
+		if (!validSprite()) {
 			return ;
 		}
 		leftRightSideWidth = _leftRightSideWidth;
 		upDownSideHeight = _upDownSideHeight;
 		centerWidth = _centerWidth;
 		centerHeight = _centerHeight;
-		Vector3 centerLocalPosition = self.calcCenterLocalPosition();
+		Vector3 centerLocalPosition = calcCenterLocalPosition();
 		centerSprite.transform.localScale = new Vector3(centerWidth, centerHeight, centerSprite.transform.localScale.z);
 		centerSprite.transform.localPosition = centerLocalPosition;
 		leftSprite.transform.localScale = new Vector3(leftRightSideWidth, centerHeight + 2 * upDownSideHeight, leftSprite.transform.localScale.z);
