@@ -10,8 +10,8 @@ public class TextareaFontController : MonoBehaviour {
         gameObject.renderer.material.color = color1;
     }
 
-    public void setAlpha(float a) {
-        color1.a = a;
+    public void setAlpha(float alpha) {
+        color1.a = alpha;
     }
 
     public void setText(string text) {
